@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// API `response`.
+/// </summary>
+public class ApiTextureResponse : ApiResponse
+{
+}

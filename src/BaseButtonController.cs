@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Base for dialog buttons: highlights the tapped one, resets the others, then forwards the object
+/// name to button.
+/// </summary>
+public class BaseButtonController : MonoBehaviour {
+
+    public BaseButtonController button;
+
+    protected virtual void Awake() {
+    }
+
+    public void OnClick()
+    {
+        if (button == null)
+        {
+            // button must be assigned, because it receives the OnClick forwarding.
+            throw new System.Exception("Button instance is null!!");
+        }
+
+        
+
+		Button btn = this.gameObject.GetComponent<Button>();
+		ColorBlock colorBlock = btn.colors;
+		ColorBlock prevColor = colorBlock;
+		// Keeps the selected button highlighted by copying its highlighted color into its normal
+		// color.
+		prevColor.normalColor = prevColor.highlightedColor;
+		btn.colors = prevColor;
+
+		// Hands the choice to the OKButton dialog; this needs objects named OKButton and Panel in
+		// the scene.
+		GameObject.Find("OKButton").GetComponent<ChannelDialogButton>().selectedGO = this.gameObject;
+
+		Button[] buttons = GameObject.Find("Panel").GetComponentsInChildren<Button>();
+
+		if (buttons != null)
+		{
+			foreach (Button b in buttons)
+			{
+				if (b != btn)
+				{
+					ColorBlock cb = b.colors;
+					ColorBlock tmpColor = cb;
+					tmpColor.normalColor = Color.white;
+					b.colors = tmpColor;
+
+				}
+			}
+		}
+      
+        button.OnClick(this.gameObject.name);
+    }
+
+	protected virtual void OnClick(string objectName)
+	{
+        
+		Debug.Log("Base Button");
+	
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.Networking;
+
+public class TrackingPositionAPI
+{
+	public class Request
+	{
+		public const string Path = "postions";
+
+	}
+
+	public class Response
+	{
+
+	}
+
+
+	public TrackingPositionAPI()
+	{
+	}
+
+
+	/// <summary>
+	/// Returns a new, empty dictionary on every call.
+	/// </summary>
+	public Dictionary<string , string> GetColumn(){
+		Dictionary<string , string> list = new Dictionary<string, string>();
+
+		return list;
+	}
+}
