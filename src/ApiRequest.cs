@@ -1,7 +1,6 @@
 using System;
 using VELDAZA.HTTP;
 using UnityEngine;
-using Networking.Utils;
 
 /// <summary>
 /// Apiリクエスト。

@@ -2,7 +2,6 @@ using VELDAZA.HTTP;
 using System;
 using System.IO;
 using UnityEngine;
-using Networking.Utils;
 
 /// <summary>
 /// ローカルにあるリソースからTextureを読み込むクラス。

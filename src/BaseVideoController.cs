@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using System;
-using VRSTADIOLIVEVIEWER.Models;
-using AssetBundles;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using VRSTADIOLIVEVIEWER;
 using UniRx;
 using UniRx.Triggers;
 

@@ -396,6 +396,45 @@ public class CategoryManager : MonoBehaviour
         yield return StartCoroutine(MenuContext.Instance.GetMenuController.GetContentsCoroutine(categoryButton.categoryId, categoryButton.Kind));
     }
 
+    /// <summary>
+    /// ページ送り時のカテゴリの演出。カテゴリは切り替えずに、カテゴリボタンの視線を止めて操作できないようにしてから完了を通知する
+    /// ActiveCategoryMenusで操作できる状態に戻る
+    /// </summary>
+    public IEnumerator changeCategoryForcePage(System.Action completeCallback)
+    {
+        ForceCancel();
+        DisabledHandlers();
+
+        // Waits the same 0.3s as changeCategoryWithAnimation before the new page is shown.
+        yield return new WaitForSeconds(0.3f);
+
+        completeCallback();
+    }
+
+    /// <summary>
+    /// カテゴリボタンの選択状態を解除する
+    /// </summary>
+    public void ClearCategorySelection()
+    {
+        CategoryButtons.ForEach(btn =>
+        {
+            btn.UnSelected();
+        });
+    }
+
+    /// <summary>
+    /// コンテンツ読込の完了後にカテゴリボタンを操作できるようにする（二眼の時は表示もする）
+    /// </summary>
+    public void ActiveCategoryMenus()
+    {
+        if (MenuContext.Instance.GetLensType == Constants.LensType.Two)
+        {
+            ShowFadeInCategoryButtons();
+        }
+
+        EnalbedHandlers();
+    }
+
     #endregion, category button
 
     #region AssetBundle

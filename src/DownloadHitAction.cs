@@ -1,6 +1,4 @@
 using UnityEngine;
-using Jsonnect;
-using Network;
 using UnityEngine.Networking;
 using VELDAZA.Dialog;
 

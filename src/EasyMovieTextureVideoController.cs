@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using DG.Tweening;
-using VELDAZA.Http;
-using VELDAZA.Tracking;
 using UnityEngine;
-using SyncSight.Synchronize;
 
 /// <summary>
 /// MovieTextureで動画を再生するコントローラクラス

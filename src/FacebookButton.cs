@@ -32,13 +32,13 @@ public class FacebookButton : ObjectHandler
     {
         IsClick = false;
         ButtonName = GetComponentInChildren<Text>();
-        // Registers as a button trigger with zero distance and its collider set up at start.
+        // Registers as a button trigger with the default long-tap time, mirrored to sync clients.
         SetUp(
-            trigger         : null,
+            args            : null,
             category        : global::Constants.TriggerCategory.Button,
-            collisionType   : global::Constants.CollisionType.Lower,
-            distance        : 0.0f,
-            isInitColider   : true
+            type            : global::Constants.CollisionType.Lower,
+            longTapTime     : 0.0f,
+            isRpc           : true
         );
 
         // The label follows the system language: Japanese or English, nothing else.
@@ -126,8 +126,8 @@ public class FacebookButton : ObjectHandler
             {
                 FacebookManager.Instance.HideFacebookShareButtons();
                 VELDAZA.Dialog.DialogManager.Instance.ShowBrowserConfirmDialog(
-                    onPositive: FacebookManager.Instance.ShareClick,
-                    onNegative: FacebookManager.Instance.CancelClick
+                    yesCallback: FacebookManager.Instance.ShareClick,
+                    noCallback: FacebookManager.Instance.CancelClick
                 );
             }
             else

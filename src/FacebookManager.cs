@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Facebook.Unity;
-using UI.Dialog;
 using UnityEngine;
 using UnityEngine.UI;
 

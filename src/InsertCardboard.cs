@@ -187,7 +187,7 @@ public class InsertCardboard : MonoBehaviour
     {
         GetComponent<Canvas>().enabled = false;
 
-        LoadingView.Instance.SetLoadingArgs();
+        LoadingView.Instance.SetLoadingArgs(null);
         LoadingView.Instance.ShowLoading();
         // Asset bundle preparation starts only after the canvas is hidden and the loading view is
         // showing.

@@ -1,5 +1,4 @@
 using System.Collections;
-using GuruVR;
 using UnityEngine;
 
 public class InsertCardboardScene : SceneBase

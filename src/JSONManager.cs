@@ -4,9 +4,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using Constants;
-using SharpRaven;
-using SharpRaven.Data;
-using PathologicalGames;
 
 /**
  *

@@ -120,7 +120,7 @@ public class MakeCategoryButton : MonoBehaviour
 	/// StartLoadCategory stored just before it showed the dialog.
 	/// </summary>
 	public void Retry(){
-		LoadingIndicator.Args loadingArgs = new LoadingIndicator.Args (null,null,null,LoadingView.Instance.LoadingVisible);
+		LoadingIndicator.Args loadingArgs = new LoadingIndicator.Args (null,null,null,LoadingView.Instance.LoadingVisible,null);
 		LoadingView.Instance.SetLoadingArgs ( loadingArgs , true );
 		LoadingView.Instance.ShowLoading ();
 		StartCoroutine (StartLoadCategory (m_LoadThumbnailInfo.url, m_LoadThumbnailInfo.uuid));

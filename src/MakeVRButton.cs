@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using VELDAZA.Http;
 using UnityEngine;
 
 public class ButtonSiteInfo

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Facebook.Unity;
-using VELDAZA.Assert;
-using VELDAZA.AvatarMotionCore;
 using VELDAZA.AssetBundle;
 using UniRx;
 using UniRx.Triggers;
@@ -1253,6 +1251,11 @@ public class MenuContext : MonoBehaviour
 	public class OvrPrefab
 	{
 		public GameObject OvrEmulatorInput;
+	}
+
+	public static class LensType
+	{
+		public const Constants.LensType SingleLens = Constants.LensType.SingleLens;
 	}
 
 }

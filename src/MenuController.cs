@@ -101,7 +101,7 @@ public class MenuController : MonoBehaviour {
     /// <summary>
     /// コンテンツ読込のObservable
     /// </summary>
-    public UniRx.IObservable<Unit> contentObservable;
+    public IObservable<Unit> contentObservable;
 
     bool m_PauseStatus = false;
 
@@ -174,13 +174,13 @@ public class MenuController : MonoBehaviour {
     void OnApplicationPause( bool pauseStatus )
     {
         m_PauseStatus = pauseStatus;
-        if(!SingletonMonoBehaviour<JSONManager>.Instance.IsLogin || MenuContext.Instance == null || MenuContext.Instance.Mode != MenuContext.GameMode.MULTI
+        if(!SingletonMonoBehaviour<JSONManager>.Instance.IsLogin || MenuContext.Instance == null || MenuContext.Instance.Mode != Constants.MainMode.Menu
             || SingletonMonoBehaviour<JSONManager>.Instance.FirstnetworkIsNotReachable )
         {
             return;
         }
         
-        //マルチの場合はなおす
+        //メニュー画面の場合はなおす
         if(!pauseStatus)
         {
             APIConnecter.Instance.JsonHashUpdate();
@@ -761,7 +761,7 @@ public class MenuController : MonoBehaviour {
     /// リトライを行う前のウェイト
     /// </summary>
     /// <returns></returns>
-    public IEnumerator RetryStartWait(UniRx.IObserver<bool> observer, float waittime) {
+    public IEnumerator RetryStartWait(IObserver<bool> observer, float waittime) {
         yield return new WaitForSeconds(waittime); 
         observer.OnNext(true);
         observer.OnCompleted();
@@ -794,7 +794,7 @@ public class MenuController : MonoBehaviour {
     public IEnumerator ContentsLoadCoroutine (Constants.MenuPageType pageType, bool isLoadingIndicator = false)
     {
         // ローディングを出力する
-        LoadingView.Instance.ShowLoading( isLoadingIndicator );
+        LoadingView.Instance.ShowLoading();
         
         // for文から脱出するのに使う
         bool finishFlag = false;

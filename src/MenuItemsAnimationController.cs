@@ -5,6 +5,7 @@ public class MenuItemsAnimationController
 {
 	private System.Collections.Generic.List<System.Action> MenuItemsAnimationBeforeCallbacks;
 	private System.Collections.Generic.List<System.Action> MenuItemsAnimationFinishCallbacks;
+	private AnimationScenarioController AnimationStrategy;
 
 	public MenuItemsAnimationController()
 	{
@@ -49,5 +50,23 @@ public class MenuItemsAnimationController
 
 			this.MenuItemsAnimationFinishCallbacks = null;
 		}
+	}
+
+	/// <summary>
+	/// Replaces the animation that ExecAnimation runs; the last one set is used.
+	/// </summary>
+	public void SetStrategy(AnimationScenarioController strategy)
+	{
+		this.AnimationStrategy = strategy;
+	}
+
+	public void ExecAnimation()
+	{
+		this.AnimationStrategy.ExecAnimation();
+	}
+
+	public bool GetIsAnimationComplete()
+	{
+		return this.AnimationStrategy.IsComplete;
 	}
 }

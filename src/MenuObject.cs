@@ -4,9 +4,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Net.Util;
+using UniRx;
 using VELDAZA.Dialog;
-using ErrorCode = Constants.ErrorCode;
 
 public partial class MenuObject : MonoBehaviour
 {
@@ -77,6 +76,8 @@ public partial class MenuObject : MonoBehaviour
     public int indexOrder;
 
     BGActive bgActive;
+    // 配置した位置（フォーカスが外れた時に戻る位置）
+    Vector3 baseVec;
 
     public bool IsStay { get { return ((m_AnimState& AnimFlags.Stay) != 0); } }
     public float ProgressValue { get; private set; }
@@ -147,6 +148,91 @@ public partial class MenuObject : MonoBehaviour
     public void SetupsScenario ( ScenarioData data ) {
 
         m_ScenarioData = data;
+    }
+
+    /// <summary>
+    /// One page of tiles (20) goes once round the viewer, 18 degrees apart, at the distance the
+    /// focus animation starts from.
+    /// </summary>
+    const int ElementCount = 20;
+    const float ElementAngle = 360f / ElementCount;
+    const float ElementDistance = 2.5f;
+
+    /// <summary>
+    /// 生成したメニューオブジェクトの状態を初期化する（アニメーション・ダウンロードの状態をクリア）
+    /// </summary>
+    public void Init()
+    {
+        m_AnimState = 0;
+        m_downloadStateFrags = DownloadStateFrag.None;
+        animationTime = 0;
+        OpenState = ButtonOpenState.None;
+        IsDetailOpen = false;
+    }
+
+    /// <summary>
+    /// メニューオブジェクトの要素を設定する
+    /// </summary>
+    /// <param name="parent">親オブジェクト</param>
+    /// <param name="data">シナリオデータ</param>
+    /// <param name="orderParent">並び順の親オブジェクト（この向きを正面にして並べる）</param>
+    /// <param name="line">ボタンを下げる量</param>
+    /// <param name="fontSize">シナリオ名の文字の大きさ</param>
+    /// <param name="index">シナリオ一覧の中の順番</param>
+    public void SetupElement(GameObject parent, ScenarioData data, Transform orderParent, int line, int fontSize, int index)
+    {
+        SetupsScenario(data);
+        indexOrder = index;
+        // The scenario id names the tile, so synced devices and the detail panel find it by name.
+        gameObject.name = data.scenario_id;
+
+        ScenarioInfo info = gameObject.AddComponent<ScenarioInfo>();
+        info.scenario = data;
+        info.order = index;
+
+        transform.SetParent(parent.transform, true);
+
+        // The tile keeps the side offset and height it was made at and goes to its slot on the
+        // ring, at ElementDistance from the viewer: index 1 is 18 degrees right of index 0.
+        Vector3 local = new Vector3(transform.position.x, transform.position.y, ElementDistance);
+        Quaternion slot = orderParent.rotation * Quaternion.Euler(0f, ElementAngle * (index % ElementCount), 0f);
+        transform.position = (slot * local).normalized * ElementDistance;
+
+        Text titleText = Title.transform.Find("Canvas/TitleText").GetComponent<Text>();
+        titleText.text = data.scenario_title;
+        titleText.fontSize = fontSize;
+        balloonText.text = data.scenario_description;
+
+        InitializeUIPosition(line);
+
+        StartCoroutine(LoadThumbnail());
+    }
+
+    /// <summary>
+    /// サムネイルを読み込む前のテクスチャを設定する
+    /// </summary>
+    public void SetThumbnailDefaultTexture()
+    {
+        Thumbnail.material.mainTexture = Resources.Load<Texture2D>(Constants.ResourceOtherPath.DefaultThumbnail);
+    }
+
+    /// <summary>
+    /// Replaces the default texture once the scenario thumbnail has loaded; a failed load keeps
+    /// the default.
+    /// </summary>
+    IEnumerator LoadThumbnail()
+    {
+        ScenarioImageLoader loader = MenuContext.Instance.GetMenuController.GetScenarioLoader;
+        Texture2D texture = null;
+
+        yield return Observable.FromCoroutine<ScenarioImageLoader.ImageResponseParam>(
+            observer => loader.LoadScenarioThumbnailAsync(observer, m_ScenarioData))
+            .StartAsCoroutine(result => texture = result.texture2D);
+
+        if (texture != null)
+        {
+            Thumbnail.material.mainTexture = texture;
+        }
     }
 
 

@@ -7,6 +7,7 @@ using VELDAZA.Dialog;
 public partial class MotionSync : NetworkBehaviour
 {
 	[SyncVar] public float SyncScroolValueVertical = 0;
+	[SyncVar] public Vector3 syncRotation;
 
 	private GameObject TouchToRotate;
 	private GameObject camera;
@@ -72,7 +73,7 @@ public partial class MotionSync : NetworkBehaviour
             // camera snaps.
             camera.transform.rotation = Quaternion.Lerp (camera.transform.rotation, Quaternion.Euler(syncRotation), turningRate * Time.deltaTime);
             // The synced scroll value is applied only while that dialog is open.
-            if (DialogController.Instance.CurrentDialogName == "OkScrollViewDialog(Clone)")
+            if (DialogController.Instance.CurrentDialogName == "OKScrollViewDialog(Clone)")
             {
                 DialogBase dialog = DialogController.Instance.CurrentDialog;
                 dialog.SetScrollValueY(SyncScroolValueVertical);

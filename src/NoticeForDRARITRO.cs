@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UI.Dialog;
-using Jigbox.EventSystems;
 
 public class NoticeForDRARITRO : MonoBehaviour
 {

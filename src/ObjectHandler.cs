@@ -3,11 +3,8 @@ using UniRx;
 using UniRx.Triggers;
 using UnityEngine.EventSystems;
 using System;
-using JG.Cache;
-using Communication;
 using Constants;
 using GodTouches;
-using JG.Application;
 
 public partial class ObjectHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 {
@@ -17,6 +14,9 @@ public partial class ObjectHandler : MonoBehaviour, IPointerEnterHandler, IPoint
 
 	//クリックスタート時間
 	private float m_StartTime = 0.0f;
+
+	//クリックスタート位置
+	private Vector3 m_StartPos;
 
 	//タップ状態
 	private TapEventType m_TapEventType = TapEventType.None;

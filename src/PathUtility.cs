@@ -53,11 +53,11 @@ public class PathUtility
 			if (!Uri.TryCreate(url, UriKind.Absolute, out d))
 			{
 				// A string that is not an absolute URI is treated as a host name under the http
-				// scheme, so the result still has a scheme and authority.
+				// scheme, so the result still has a scheme, authority and path.
 				d = new UriBuilder("http", url).Uri;
 			}
 
-			return d.GetLeftPart(UriPartial.Authority);		
+			return d.GetLeftPart(UriPartial.Path);		
 		}
 		
 		return null;

@@ -1,4 +1,3 @@
-using JG.Cache;
 using System;
 using UnityEngine;
 
@@ -30,6 +29,16 @@ public abstract partial class ProgressCircleBase : MonoBehaviour {
     protected GameObject DotCircleGO;
 
     protected const float DefaultScaleTime = 0.5f;
+
+    //ドットとプログレスサークルの大きさ
+    [SerializeField]
+    protected Vector3 DotCircleScale;
+
+    [SerializeField]
+    protected Vector3 ProgressCircleScale;
+
+    //オブジェクト名ごとの大きさ（0:通常時 1:プログレス中）
+    protected System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Vector3>> ProgressScales;
 
     /// <summary>
     /// These defaults are applied in the constructor, before any serialized inspector values are

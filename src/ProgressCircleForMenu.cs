@@ -1,4 +1,3 @@
-using JG.Application;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -446,7 +445,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
         {
             if (MenuContext.Instance.GetLensType == Constants.LensType.Two)
             {
-                VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.GlassesButton, currentButton, Constants.DialogState.Glasses);
+                VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.GlassesButton, currentButton, Constants.DialogState.Glasses, null);
             }
             else
             {
@@ -467,7 +466,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
     {
         if (currentButton != null)
         {
-            VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.SampleButton, currentButton, Constants.DialogState.Sample);
+            VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.SampleButton, currentButton, Constants.DialogState.Sample, null);
         }
     }
 
@@ -475,7 +474,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
     {
 		if(currentButton != null)
 		{
-            VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.SampleButton2, currentButton, Constants.DialogState.Sample);
+            VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.SampleButton2, currentButton, Constants.DialogState.Sample, null);
 		}
     }
 

@@ -6,6 +6,7 @@ public partial class ScenarioDetailController : MonoBehaviour
 
 	[SerializeField] GameObject DetailPanelPrefab = null;
     ScenarioDetailPanel m_Panel;
+    Vector3 PanelPosition;
 
 	DetailPanelArgs Args;
 

@@ -386,7 +386,7 @@ public class ScenarioDetailPanel : MonoBehaviour
 				info.TextureName,
 				info.WWWPath,
 				info.uuid,
-				ScenarioImageLoader.LoadSpriteType.Texture
+				ScenarioImageLoader.LoadSpriteType.Texture, null, null
 			)
 		)
 		.StartAsCoroutine(

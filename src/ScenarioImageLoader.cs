@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using VELDAZA.Unity.Texture;
-using VELDAZA.Util;
 using UniRx;
 /// <summary>
 /// Loads scenario, content and frame-strip thumbnails from the temporary cache, then the data path,

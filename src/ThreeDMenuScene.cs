@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Jsonnect;
-using JG.Utility;
 using UnityEngine.Networking;
 using Newtonsoft.Json;
-using Jsonnect.Calendar;
-using Network;
-using Jsonnect.Course;
 using Constants;
 
 /// <summary>

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
-using VELDAZA.Util;
-using VELDAZA.Extensions;
-using ClassExtensions;
 
 /// <summary>
 /// Title logo animation. Call Initialize before DoAnimation or AnimationStart: the dictionary and

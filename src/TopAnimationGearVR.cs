@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using VELDAZA.Util;
-using VELDAZA.Extensions;
-using ClassExtensions;
 
 /// <summary>
 /// Headset title screen. Initialize shows loading, then fades while downloadable content is

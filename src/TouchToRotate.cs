@@ -10,6 +10,9 @@ public partial class TouchToRotate {
 
 	float xAngTemp;
 	float yAngTemp;
+
+	Vector3 firstpoint;
+	Vector3 secondpoint;
 	
 	public TouchToRotate(GameObject UpdateOwner,GameObject RotateTarget)
 	{

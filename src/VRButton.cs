@@ -39,6 +39,9 @@ public class VRButton : ObjectHandler
     /// Buttons expect at least three child transforms; basePosition and the colour reset both index
     /// children 0 to 2.
     /// </summary>
+    Vector3[] basePosition;
+    // ホバーで動かす前の位置
+    Vector3 originalPosition;
     const int countdownCnt = 5;
     ProgressCircle progressCircle = null;
 

@@ -436,7 +436,7 @@ public class VideoManager : MonoBehaviour
                 BGThumb2.GetComponent<FadeMaterials>().FadeOut(0.2f);
             }
             
-            yield return this.m_VideoController.ExecVideoFader();
+            yield return this.m_VideoController.ExecVideoFader(null, null);
         }
         else
         {
@@ -444,7 +444,7 @@ public class VideoManager : MonoBehaviour
             {
                 case "vr":
                     //じわっと画面が暗くなっていくよ
-                    yield return this.m_VideoController.ExecVideoFader();
+                    yield return this.m_VideoController.ExecVideoFader(null, null);
 
                     // UWB読み終わってなかったら消す
                     if (!m_VideoController.ContainFlags(Constants.MediaUIFlags.UnloadScene))
@@ -485,7 +485,7 @@ public class VideoManager : MonoBehaviour
                     {
                         this.m_MenuController.HiddenObjects();
                         MenuContext.Instance.ForceDestroyScenarioDetailPanel();
-                    });
+                    }, null, null);
                     yield return this.m_VideoController.ExecVideoFader(null, null, args);
                     break;
 
@@ -698,7 +698,7 @@ public class VideoManager : MonoBehaviour
         if (this.m_VideoController is ProVideoController)
         {
             var proVideoCtrl = (ProVideoController) this.m_VideoController;
-            proVideoCtrl.OpenVideoFromFile();
+            proVideoCtrl.OpenVideoFromFile(false);
             proVideoCtrl.OnFirstFrameReady += this.OnVideoFirstFrameReady;
         }
         yield return null;
@@ -1348,7 +1348,7 @@ public class VideoManager : MonoBehaviour
     private void QRCodeCloseCallback()
     {
         // Lifts the 0.8-alpha black dim to clear over 0.2 s once the panel closes.
-        StartCoroutine(this.m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear)));
+        StartCoroutine(this.m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear), null));
 
         if (isReload)
         {
@@ -1360,7 +1360,7 @@ public class VideoManager : MonoBehaviour
     private void FacebookShareCloseCallback()
     {
         isFacebookButton = false;
-        StartCoroutine(m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear)));
+        StartCoroutine(m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear), null));
         
         MenuContext.Instance.VideoEndVRSetting(false);
 

@@ -67,7 +67,7 @@ namespace VELDAZA.AssetBundle
 		/// ローカルにダウンロードされているアセットバンドルを確認する
 		/// </summary>
 		/// <returns>ローカルに保存されている見れる状態のアセットバンドル一覧</returns>
-		public IEnumerator CheckExistAssetBundleFile(UniRx.IObserver<List<AssetDownloadInfo>> observer)
+		public IEnumerator CheckExistAssetBundleFile(IObserver<List<AssetDownloadInfo>> observer)
 		{
             // A null or empty URL list reports an empty result and completes immediately.
             List<string> assetBundledownloadUrls = m_DownloadUrls;

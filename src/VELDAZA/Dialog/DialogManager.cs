@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Constants;
 using System.Threading;
-using System.Runtime.Remoting;
 using System;
 using UniRx;
 
@@ -840,7 +839,7 @@ namespace VELDAZA.Dialog
         /// data, false on a null response or on an error. Subscribers therefore always run once and
         /// need no error handler.
         /// </summary>
-        public IEnumerator DOTermsOfServiceAPI(UniRx.IObserver<bool> Observer)
+        public IEnumerator DOTermsOfServiceAPI(IObserver<bool> Observer)
         {
             yield return Observable.FromCoroutine<APIConnecter.TermsOfServiceParam>(
                 (observer) => APIConnecter.Instance.TermsOfAPI(observer))

@@ -1,0 +1,242 @@
+// The start of the app: the engine stand-in gets the scene table and the first scene; the frame
+// loop runs while typed commands (stdin, or a script file) drive the pointer, keys and network.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Program
+{
+    public static readonly Dictionary<string, Type> Scenes = new Dictionary<string, Type>
+    {
+        { "Splash", typeof(SplashScene) },
+        { "Insert_Cardboard", typeof(InsertCardboardScene) },
+        { "AssetBundleDownload", typeof(AssetBundleDownloadScene) },
+        { "SelectChannel", typeof(SelectChannelScene) },
+        { "3DMenu", typeof(ThreeDMenuScene) },
+    };
+
+    public const string Usage =
+        "usage: player [--data DIR] [--unpaced] [--package NAME] [--version V] [--language English|Japanese]\n" +
+        "              [--content-host HOST:PORT] [--network wifi|carrier|off] [SCRIPT]";
+
+    public static int Main(string[] args)
+    {
+        var options = new EngineOptions
+        {
+            DataRoot = Path.GetFullPath("player-data"),
+            Identifier = "com.example.guruvr",
+            Version = "1.0",
+            ProductName = "VR Player",
+            FirstScene = "Splash",
+            Scenes = Scenes,
+        };
+        string script = null;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--data": options.DataRoot = Path.GetFullPath(args[++i]); break;
+                case "--unpaced": options.Paced = false; break;
+                case "--package": options.Identifier = args[++i]; break;
+                case "--version": options.Version = args[++i]; break;
+                case "--language": options.Language = Enum.Parse<SystemLanguage>(args[++i], true); break;
+                case "--content-host":
+                    options.HostMap["api.content-host.example"] = args[++i];
+                    options.HostMap["content-host.example"] = args[i];
+                    break;
+                case "--network": options.Reachability = ParseNetwork(args[++i]); break;
+                case "-h": case "--help": Console.WriteLine(Usage); return 0;
+                default:
+                    if (args[i].StartsWith("-")) { Console.Error.WriteLine(Usage); return 2; }
+                    script = args[i];
+                    break;
+            }
+        }
+
+        TextReader input = script != null ? new StreamReader(script) : Console.In;
+        var commands = new BlockingCollection<string>();
+        var reader = new Thread(() =>
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                commands.Add(line);
+            }
+            commands.CompleteAdding();
+        }) { IsBackground = true };
+
+        Engine.SceneChanged += name => Console.WriteLine("scene: " + name);
+        Engine.Start(options);
+        reader.Start();
+
+        while (!Engine.QuitRequested)
+        {
+            string line;
+            if (options.Paced ? commands.TryTake(out line) : TakeBlocking(commands, out line))
+            {
+                if (!Execute(line.Trim()))
+                {
+                    break;
+                }
+            }
+            else if (commands.IsCompleted)
+            {
+                break;
+            }
+            else
+            {
+                Engine.Frame();
+            }
+        }
+        return 0;
+    }
+
+    static bool TakeBlocking(BlockingCollection<string> commands, out string line)
+    {
+        line = null;
+        try
+        {
+            line = commands.Take();
+            return true;
+        }
+        catch (InvalidOperationException)
+        {
+            return false;
+        }
+    }
+
+    static NetworkReachability ParseNetwork(string name)
+    {
+        switch (name)
+        {
+            case "wifi": return NetworkReachability.ReachableViaLocalAreaNetwork;
+            case "carrier": return NetworkReachability.ReachableViaCarrierDataNetwork;
+            case "off": return NetworkReachability.NotReachable;
+            default: throw new ArgumentException("network wifi|carrier|off");
+        }
+    }
+
+    /// <summary>
+    /// Runs one typed command; false ends the player.
+    /// </summary>
+    public static bool Execute(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#"))
+        {
+            return true;
+        }
+        var parts = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        var arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+        try
+        {
+            switch (parts[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                    break;
+                case "tree":
+                    Console.Write(SceneDump.Tree(arg.Length > 0 ? arg : null));
+                    break;
+                case "prefs":
+                    Console.Write(PlayerPrefs.Dump());
+                    break;
+                case "click":
+                    Click(arg);
+                    Console.WriteLine("clicked " + arg);
+                    break;
+                case "gaze":
+                    Physics.GazeTarget = arg == "off" ? null : Find(arg);
+                    Console.WriteLine("gaze " + arg);
+                    break;
+                case "type":
+                    var typed = arg.Split(' ', 2);
+                    PointerInjector.Type(Find(typed[0]), typed.Length > 1 ? typed[1] : string.Empty);
+                    Console.WriteLine("typed " + typed[0]);
+                    break;
+                case "key":
+                    Input.InjectKey(Enum.Parse<KeyCode>(arg, true));
+                    Console.WriteLine("key " + arg);
+                    break;
+                case "drag":
+                    var d = arg.Split(' ');
+                    Input.InjectDrag(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture));
+                    Console.WriteLine("drag " + arg);
+                    break;
+                case "gui":
+                    GUI.InjectButton(arg);
+                    Console.WriteLine("gui " + arg);
+                    break;
+                case "network":
+                    Application.SetReachability(ParseNetwork(arg));
+                    Console.WriteLine("network " + arg);
+                    break;
+                default:
+                    Console.WriteLine("unknown command: " + parts[0]);
+                    break;
+            }
+        }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("error: " + e.Message);
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Clicks the object at the path. A path ending in a method of a component of the object before
+    /// it (`InsertCardboard/HaveCardboard [argument]`) calls that method, as a button's onClick set in
+    /// the scene does.
+    /// </summary>
+    static void Click(string arg)
+    {
+        var parts = arg.Split(' ', 2);
+        var go = SceneDump.FindPath(parts[0]);
+        if (go != null && parts.Length == 1)
+        {
+            PointerInjector.Click(go);
+            return;
+        }
+        var slash = parts[0].LastIndexOf('/');
+        if (slash < 0)
+        {
+            throw new ArgumentException("not found: " + arg);
+        }
+        var target = Find(parts[0].Substring(0, slash));
+        if (parts.Length == 1)
+        {
+            target.SendMessage(parts[0].Substring(slash + 1));
+        }
+        else
+        {
+            target.SendMessage(parts[0].Substring(slash + 1), ParseValue(parts[1]));
+        }
+    }
+
+    static object ParseValue(string text)
+    {
+        bool b;
+        int i;
+        float f;
+        if (bool.TryParse(text, out b)) return b;
+        if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
+        if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+        return text;
+    }
+
+    static GameObject Find(string path)
+    {
+        var go = SceneDump.FindPath(path);
+        if (go == null)
+        {
+            throw new ArgumentException("not found: " + path);
+        }
+        return go;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Constants{
+	public enum HttpResponseType
+	{
+		text = 0,
+		Texture = 1,
+		TextureNonReadable = 2,
+	}
+}

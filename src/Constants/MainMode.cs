@@ -1,0 +1,7 @@
+namespace Constants{
+	public enum MainMode
+	{
+		Menu = 0,
+		Contents = 1,
+	}
+}

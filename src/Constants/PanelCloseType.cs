@@ -1,0 +1,7 @@
+namespace Constants{
+	public enum PanelCloseType
+	{
+		FadeClose = 0,
+		Default = 1,
+	}
+}

@@ -1,0 +1,6 @@
+namespace Constants{
+	public class SchoolCampus
+	{
+		public const int ScenarioNameFontSize = 36;	//メニューオブジェクトのシナリオ名の文字の大きさ
+	}
+}

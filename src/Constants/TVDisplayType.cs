@@ -1,0 +1,7 @@
+namespace Constants{
+	public enum TVDisplayType
+	{
+		BackgroundDisplay = 0,
+		DefaultDisplay = 1,
+	}
+}

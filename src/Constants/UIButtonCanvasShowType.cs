@@ -1,0 +1,7 @@
+namespace Constants{
+	public enum UIButtonCanvasShowType
+	{
+		CategoryList = 0,
+		CommonButtonForResetRotation = 1,
+	}
+}

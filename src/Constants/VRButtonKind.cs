@@ -1,0 +1,6 @@
+namespace Constants{
+	public enum VRButtonKind
+	{
+		UrlOpen = 0,
+	}
+}

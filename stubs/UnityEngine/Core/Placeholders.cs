@@ -1,0 +1,221 @@
+// Stand-in for UnityEngine (engine core): blank placeholders for scene and prefab content (engine data that is not written).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>Within one scene (or one prefab) all fields of one project MonoBehaviour type share one instance.</summary>
+    internal sealed class PlaceholderScope
+    {
+        public readonly Dictionary<Type, Component> Shared = new Dictionary<Type, Component>();
+    }
+
+    internal static class Placeholders
+    {
+        const int MaxDepth = 8;
+        static readonly Assembly s_Stubs = typeof(Object).Assembly;
+        static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
+        static readonly Dictionary<Type, Type> s_Concrete = new Dictionary<Type, Type>();
+
+        internal static bool IsStub(Type t) { return t.Assembly == s_Stubs; }
+
+        /// <summary>Serialized instance fields (public and not [NonSerialized], or [SerializeField]) declared below the engine's base classes.</summary>
+        internal static FieldInfo[] SerializedFields(Type type)
+        {
+            lock (s_Fields)
+            {
+                if (s_Fields.TryGetValue(type, out var arr)) return arr;
+                var list = new List<FieldInfo>();
+                for (var t = type; t != null && !IsEngineBase(t); t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (IsSerialized(f)) list.Add(f);
+                arr = list.ToArray();
+                s_Fields[type] = arr;
+                return arr;
+            }
+        }
+        internal static bool IsEngineBase(Type t)
+        {
+            return t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object)
+                || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
+        }
+        internal static bool IsSerialized(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+        }
+
+        /// <summary>The type itself if concrete; for an abstract type its one concrete subclass in the loaded assemblies; else null.</summary>
+        internal static Type ConcreteFor(Type type)
+        {
+            if (type.IsInterface) return null;
+            if (!type.IsAbstract) return type;
+            lock (s_Concrete)
+            {
+                if (s_Concrete.TryGetValue(type, out var c)) return c;
+                Type found = null; int n = 0;
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                    foreach (var t in TypesOf(a))
+                        if (!t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters && type.IsAssignableFrom(t)) { found = t; n++; }
+                c = n == 1 ? found : null;
+                s_Concrete[type] = c;
+                return c;
+            }
+        }
+        internal static Type[] TypesOf(Assembly a)
+        {
+            if (a.IsDynamic) return Type.EmptyTypes;
+            try { return a.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return Array.FindAll(e.Types, t => t != null); }
+            catch { return Type.EmptyTypes; }
+        }
+
+        static PlaceholderScope ScopeOf(GameObject go)
+        {
+            var root = go.Root;
+            if (root.m_Scene != null) return root.m_Scene.Scope;
+            return root.m_Scope ??= new PlaceholderScope();
+        }
+
+        internal static GameObject MakeChild(string name, Transform parent)
+        {
+            var go = new GameObject(name, false) { IsPlaceholder = true };
+            if (parent is RectTransform) go.ReplaceTransform(new RectTransform());
+            go.m_Transform.m_Parent = parent;
+            parent.m_Children.Add(go.m_Transform);
+            return go;
+        }
+
+        internal static GameObject MakeRoot(string name, SceneData scene)
+        {
+            var go = new GameObject(name, false) { IsPlaceholder = true };
+            World.AddRoot(scene, go);
+            return go;
+        }
+
+        /// <summary>The component at a scene root or a prefab root: fill its fields (no messages are sent here).</summary>
+        internal static void FillRoot(Component c, PlaceholderScope scope)
+        {
+            var t = c.GetType();
+            if (!IsStub(t) && !scope.Shared.ContainsKey(t)) scope.Shared[t] = c;
+            Fill(c, scope, 0, false);
+        }
+
+        /// <summary>GetComponent on a placeholder: add the missing component, fill it, then wake what is new.</summary>
+        internal static Component AddOnDemand(GameObject go, Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type)) return null;
+            var ct = ConcreteFor(type);
+            if (ct == null) return null;
+            if (typeof(Transform).IsAssignableFrom(ct)) return go.AddComponentInternal(ct);
+            var scope = ScopeOf(go);
+            var c = go.AddComponentInternal(ct);
+            if (c == null) return null;
+            if (!IsStub(ct) && !scope.Shared.ContainsKey(ct)) scope.Shared[ct] = c;
+            Fill(c, scope, 1, false);
+            if (go.activeInHierarchy) Engine.ActivateTree(go);
+            return c;
+        }
+
+        static void Fill(Component owner, PlaceholderScope scope, int depth, bool madeForStub)
+        {
+            bool stub = IsStub(owner.GetType());
+            if (stub && madeForStub) return;     // stand-in types are filled one level only
+            foreach (var f in SerializedFields(owner.GetType()))
+            {
+                var ft = f.FieldType;
+                object cur;
+                try { cur = f.GetValue(owner); } catch { continue; }
+                if (typeof(Object).IsAssignableFrom(ft))
+                {
+                    if (cur is Object o && Object.IsAlive(o)) continue;
+                    var v = MakeFor(ft, f.Name, owner, scope, depth, stub);
+                    if (v != null) f.SetValue(owner, v);
+                }
+                else if (!stub && cur == null)
+                {
+                    var v = EmptyValue(ft, 0);
+                    if (v != null) f.SetValue(owner, v);
+                }
+            }
+        }
+
+        static Object MakeFor(Type ft, string fieldName, Component owner, PlaceholderScope scope, int depth, bool ownerIsStub)
+        {
+            if (ft == typeof(Object)) return null;
+            if (depth >= MaxDepth) { if (!typeof(Component).IsAssignableFrom(ft)) return null; }
+            if (ft == typeof(GameObject)) return MakeChild(fieldName, owner.transform);
+            if (typeof(Component).IsAssignableFrom(ft))
+            {
+                var ct = ConcreteFor(ft);
+                if (ct == null) return null;
+                if (typeof(Transform).IsAssignableFrom(ct))
+                {
+                    if (depth >= MaxDepth) return null;
+                    var g = MakeChild(fieldName, owner.transform);
+                    return g.AddComponentInternal(ct);
+                }
+                bool project = !IsStub(ct);
+                if (project && scope.Shared.TryGetValue(ct, out var shared) && Object.IsAlive(shared)) return shared;
+                if (depth >= MaxDepth) return null;
+                var go = MakeChild(project ? ct.Name : fieldName, owner.transform);
+                var c = go.AddComponentInternal(ct);
+                if (c == null) return null;
+                if (project) scope.Shared[ct] = c;
+                Fill(c, scope, depth + 1, ownerIsStub);
+                return c;
+            }
+            if (ft.IsAbstract) return null;
+            if (typeof(ScriptableObject).IsAssignableFrom(ft))
+            {
+                var so = ScriptableObject.CreateInstance(ft);
+                so.name = fieldName;
+                return so;
+            }
+            if (ft.GetConstructor(Type.EmptyTypes) == null) return null;
+            try
+            {
+                var o = (Object)Activator.CreateInstance(ft);
+                o.name = fieldName;
+                return o;
+            }
+            catch (Exception) { return null; }
+        }
+
+        /// <summary>What Unity's serializer leaves in a serialized field that holds nothing: "" for strings, empty arrays and
+        /// lists, a new instance of a [Serializable] class. Null for other types.</summary>
+        internal static object EmptyValue(Type ft, int depth)
+        {
+            if (ft == typeof(string)) return "";
+            if (ft.IsArray && ft.GetArrayRank() == 1 && IsSerializableType(ft.GetElementType())) return Array.CreateInstance(ft.GetElementType(), 0);
+            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializableType(ft.GetGenericArguments()[0]))
+                return Activator.CreateInstance(ft);
+            if (depth < 4 && ft.IsClass && !ft.IsAbstract && !IsStub(ft) && HasSerializable(ft) && !typeof(Object).IsAssignableFrom(ft)
+                && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+            {
+                object inst;
+                try { inst = Activator.CreateInstance(ft); } catch { return null; }
+                foreach (var f in SerializedFields(ft))
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(inst) == null)
+                    {
+                        var v = EmptyValue(f.FieldType, depth + 1);
+                        if (v != null) f.SetValue(inst, v);
+                    }
+                return inst;
+            }
+            return null;
+        }
+
+        internal static bool IsSerializableType(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsValueType) return IsStub(t) || HasSerializable(t);
+            if (t.IsArray || typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface) return false;
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return false;  // nested collections are not serialized
+            return HasSerializable(t) && t.Assembly != typeof(object).Assembly;
+        }
+        internal static bool HasSerializable(Type t) { return t.IsDefined(typeof(SerializableAttribute), false); }
+    }
+}
