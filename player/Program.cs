@@ -11,13 +11,17 @@ using UnityEngine.EventSystems;
 
 public static class Program
 {
-    public static readonly Dictionary<string, Type> Scenes = new Dictionary<string, Type>
+    /// <summary>
+    /// Scene name -> the scripts at the scene's roots: its SceneBase first, then those the code
+    /// reaches only through their static Instance.
+    /// </summary>
+    public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
     {
-        { "Splash", typeof(SplashScene) },
-        { "Insert_Cardboard", typeof(InsertCardboardScene) },
-        { "AssetBundleDownload", typeof(AssetBundleDownloadScene) },
-        { "SelectChannel", typeof(SelectChannelScene) },
-        { "3DMenu", typeof(ThreeDMenuScene) },
+        { "Splash", new[] { typeof(SplashScene) } },
+        { "Insert_Cardboard", new[] { typeof(InsertCardboardScene) } },
+        { "AssetBundleDownload", new[] { typeof(AssetBundleDownloadScene) } },
+        { "SelectChannel", new[] { typeof(SelectChannelScene) } },
+        { "3DMenu", new[] { typeof(ThreeDMenuScene), typeof(MenuContext), typeof(CollisionManager), typeof(TrackingManager), typeof(FacebookManager), typeof(VELDAZA.Dialog.DialogManager) } },
     };
 
     public const string Usage =

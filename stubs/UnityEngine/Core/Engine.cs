@@ -18,7 +18,7 @@ namespace UnityEngine
         public SystemLanguage Language = SystemLanguage.English;
         public NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public Dictionary<string, string> HostMap = new Dictionary<string, string>();
-        public Dictionary<string, Type> Scenes = new Dictionary<string, Type>();
+        public Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>();
         public string FirstScene;
         public TextWriter Out = Console.Out;
     }

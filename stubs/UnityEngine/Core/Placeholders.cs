@@ -134,11 +134,34 @@ namespace UnityEngine
                     var v = MakeFor(ft, f.Name, owner, scope, depth, stub);
                     if (v != null) f.SetValue(owner, v);
                 }
-                else if (!stub && cur == null)
+                else if (!stub)
                 {
-                    var v = EmptyValue(ft, 0);
-                    if (v != null) f.SetValue(owner, v);
+                    if (cur == null)
+                    {
+                        cur = EmptyValue(ft, 0);
+                        if (cur != null) f.SetValue(owner, cur);
+                    }
+                    if (cur != null) FillNested(cur, owner, scope, depth, 0);
                 }
+            }
+        }
+
+        /// <summary>Object references inside a [Serializable] class held by a component get placeholders too, made
+        /// under the component.</summary>
+        static void FillNested(object inst, Component owner, PlaceholderScope scope, int depth, int nest)
+        {
+            var t = inst.GetType();
+            if (t.IsValueType || nest >= 4 || IsStub(t) || !HasSerializable(t) || t.Assembly == typeof(object).Assembly) return;
+            foreach (var f in SerializedFields(t))
+            {
+                var cur = f.GetValue(inst);
+                if (typeof(Object).IsAssignableFrom(f.FieldType))
+                {
+                    if (cur is Object o && Object.IsAlive(o)) continue;
+                    var v = MakeFor(f.FieldType, f.Name, owner, scope, depth, false);
+                    if (v != null) f.SetValue(inst, v);
+                }
+                else if (cur != null) FillNested(cur, owner, scope, depth, nest + 1);
             }
         }
 

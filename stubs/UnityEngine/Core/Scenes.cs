@@ -323,17 +323,21 @@ namespace UnityEngine.SceneManagement
             int i = 0;
             foreach (var k in Engine.Options.Scenes.Keys) { if (k == name) d.BuildIndex = i; i++; }
             World.Loaded.Add(d);
-            if (Engine.Options.Scenes.TryGetValue(name, out var rootType) && rootType != null)
+            if (Engine.Options.Scenes.TryGetValue(name, out var rootTypes) && rootTypes != null)
             {
                 d.FromTable = true;
                 var prev = World.Loading;
                 World.Loading = d;
                 try
                 {
-                    var root = new GameObject(rootType.Name);
-                    root.IsPlaceholder = true;
-                    var comp = root.AddComponentInternal(rootType);
-                    if (comp != null) Placeholders.FillRoot(comp, d.Scope);
+                    foreach (var rootType in rootTypes)
+                    {
+                        if (d.Scope.Shared.ContainsKey(rootType)) continue;   // already made for a field of an earlier root
+                        var root = new GameObject(rootType.Name);
+                        root.IsPlaceholder = true;
+                        var comp = root.AddComponentInternal(rootType);
+                        if (comp != null) Placeholders.FillRoot(comp, d.Scope);
+                    }
                 }
                 finally { World.Loading = prev; }
             }
