@@ -33,6 +33,7 @@ public static class Program
         var options = new EngineOptions
         {
             DataRoot = Path.GetFullPath("player-data"),
+            StreamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets"),
             Identifier = "com.example.guruvr",
             Version = "1.0",
             ProductName = "VR Player",

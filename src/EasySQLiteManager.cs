@@ -11,7 +11,7 @@ public class EasySQLiteManager : MonoBehaviour
 		public bool isDebug;
 		public EnumAndroidPathSetting androidPathSetting;
 		public EnumiOSPathSetting iosPathSetting;
-		public EnumiOSPathSetting editorPathSetting;
+		public EnumiOSPathSetting editorPathSetting = EnumiOSPathSetting.PersistentDataPath;
 		public EnumRefreshSetting refreshSetting;
 		// -- const string ----------------------------------------
 		private const string TrackingSqLitePathVer2 = "Tracking2.sqlite";

@@ -37,7 +37,7 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { return Path.Combine(Engine.Options.DataRoot, "persistent"); } }
         public static string temporaryCachePath { get { return Path.Combine(Engine.Options.DataRoot, "cache"); } }
-        public static string streamingAssetsPath { get { return Path.Combine(Engine.Options.DataRoot, "streaming"); } }
+        public static string streamingAssetsPath { get { return Engine.Options.StreamingAssetsPath ?? Path.Combine(Engine.Options.DataRoot, "streaming"); } }
         public static string dataPath { get { return Path.Combine(Engine.Options.DataRoot, "data"); } }
 
         public static int targetFrameRate { get; set; } = -1;

@@ -13,6 +13,7 @@ namespace UnityEngine
     public sealed class EngineOptions
     {
         public string DataRoot;
+        public string StreamingAssetsPath;
         public bool Paced = true;
         public string Identifier = "com.example.app", Version = "1.0", ProductName = "App";
         public SystemLanguage Language = SystemLanguage.English;

@@ -1,0 +1,69 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+public class CatalogueTests
+{
+    public const string Uuid = "EvgM_nSpB17sCR7lN72t6g";
+    public const string ToDownload = "wait 8\nclick InsertCardboard/NoCardboard\nwait 3\nclick TermsOfServicePanel/OnAgree\nwait 3";
+
+    /// <summary>The server's requests.log ("METHOD target status" a line), empty when nothing was asked.</summary>
+    public static string Requests(AppRun run)
+    {
+        var log = Path.Combine(run.Server.LogDir, "requests.log");
+        return File.Exists(log) ? File.ReadAllText(log) : string.Empty;
+    }
+
+    [Fact]
+    public void HealthCheckGoesOnToTheCatalogueAndOfflineAsksNothing()
+    {
+        using var online = new AppRun();
+        online.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 3");
+        Assert.Matches(@"^GET /api/v4/health_check/\?from=app\S* 200\nGET /api/v4/apps/\?uuid=" + Uuid, Requests(online));
+
+        using var offline = new AppRun();
+        var output = offline.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 3", "--network", "off");
+        Assert.Equal(string.Empty, Requests(offline));
+        Assert.Contains("scene: 3DMenu", output);
+    }
+
+    [Fact]
+    public void CatalogueIsCachedAndDecodedIntoTheCategoryBundles()
+    {
+        using var run = new AppRun();
+        run.Play(ToDownload);
+
+        using var json = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.DataRoot, "cache", Uuid + "_apps.json")));
+        var categories = json.RootElement.GetProperty("categories").EnumerateArray().ToList();
+        Assert.Equal(new[] { "Coast", "City", "Forest" }, categories.Select(c => c.GetProperty("category_name").GetString()));
+        Assert.Equal(5, categories.Sum(c => c.GetProperty("scenarios").GetArrayLength()));
+        Assert.Contains("GET /bundles/cat_coast.unity3d 200\nGET /bundles/cat_city.unity3d 200", Requests(run));
+    }
+
+    [Fact]
+    public void ContentPreparationChangesToTheDownloadOfTheAppAndCategoryBundles()
+    {
+        using var run = new AppRun();
+        var output = run.Play(ToDownload);
+
+        Assert.Contains("scene: AssetBundleDownload", output);
+        var bundles = Requests(run).Split('\n').Where(l => l.Contains("/bundles/"));
+        Assert.Equal(new[] { "menu_main", "cat_coast", "cat_city" }.Select(b => $"GET /bundles/{b}.unity3d 200"), bundles);
+    }
+
+    [Fact]
+    public void TermsFromTheServerShowOnceAndAgreeSavesTheirTimestamp()
+    {
+        using var run = new AppRun();
+        var first = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 3\ntree TermsOfServicePanel\nclick TermsOfServicePanel/OnAgree\nwait 3\nprefs");
+
+        Assert.Matches(@"Title \[[^\]]*Text\] ""Terms of Service""", first);
+        Assert.Contains("TermsDialogTimestamp=1717200000\n", first);
+        Assert.Contains("scene: AssetBundleDownload", first);
+
+        var next = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 3\ntree TermsOfServicePanel");
+        Assert.DoesNotContain("Terms of Service", next);
+        Assert.Contains("scene: 3DMenu", next);
+    }
+}
