@@ -21,6 +21,14 @@ public class MainCameraCollision : MonoBehaviour
 		m_HitHandler = null;
 	}
 
+	/// <summary>
+	/// 視線の当たりを渡す当たり判定
+	/// </summary>
+	protected virtual CollisionControllerBase Collision
+	{
+		get { return CollisionManager.Instance.MenuCollision; }
+	}
+
 	void Update()
 	{
 		Camera mainCamera = Camera.main;
@@ -43,14 +51,14 @@ public class MainCameraCollision : MonoBehaviour
 			if (handler != m_HitHandler)
 			{
 				m_HitHandler = handler;
-				CollisionManager.Instance.MenuCollision.EntryhitCollision(handler);
+				Collision.EntryhitCollision(handler);
 			}
 		}
 		else if (m_HitHandler != null)
 		{
 			// The gaze left every button: everything hit so far is cancelled.
 			m_HitHandler = null;
-			CollisionManager.Instance.MenuCollision.CancelAll();
+			Collision.CancelAll();
 		}
 	}
 }

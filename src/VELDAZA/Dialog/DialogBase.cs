@@ -282,5 +282,24 @@ namespace VELDAZA.Dialog
                 scroll.verticalScrollbar.value = valueY;
             }
         }
+
+        /// <summary>
+        /// クリック(1眼)でも注視(2眼)でも、コールバックを実行してからダイアログを閉じる
+        /// </summary>
+        protected DialogButton SetButton(string buttonName, string label, Action callback)
+        {
+            DialogButton button = transform.Find(buttonName).GetComponent<DialogButton>();
+            button.SetButtonText(label);
+            Action onClick = () =>
+            {
+                // Ignored while the dialog is not active (opening, or already closing).
+                if (!IsEnabled) return;
+                if (callback != null) callback();
+                CloseCallback();
+            };
+            button.SetClickCallback(onClick);
+            button.SetSelectedCallback(onClick);
+            return button;
+        }
     }
 }

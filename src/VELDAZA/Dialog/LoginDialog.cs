@@ -54,10 +54,7 @@ namespace VELDAZA.Dialog
             loginButton.SetClickCallback(Login);
             loginButton.SetSelectedCallback(Login);
 
-            DialogButton cancelButton = transform.Find("CancelButton").GetComponent<DialogButton>();
-            cancelButton.SetButtonText(LanguageTextConstants.cancelButtonText);
-            cancelButton.SetClickCallback(Cancel);
-            cancelButton.SetSelectedCallback(Cancel);
+            DialogButton cancelButton = SetButton("CancelButton", LanguageTextConstants.cancelButtonText, m_Args.CancelCallback);
 
             SetHandler(
                 () => { loginButton.SingleLensHandler(); cancelButton.SingleLensHandler(); },
@@ -99,13 +96,6 @@ namespace VELDAZA.Dialog
                 {
                     MessageLabel.text = LanguageTextConstants.NoNetworkLoginText;
                 });
-        }
-
-        void Cancel()
-        {
-            if (!IsEnabled) return;
-            if (m_Args.CancelCallback != null) m_Args.CancelCallback();
-            CloseCallback();
         }
     }
 }

@@ -39,15 +39,8 @@ namespace VELDAZA.Dialog
             AccountLabel.text = LanguageTextConstants.LogoutDialogAccountText + "\n" + SingletonMonoBehaviour<JSONManager>.Instance.GetEmail;
             MessageLabel.text = LanguageTextConstants.LogoutConfirmText;
 
-            DialogButton logoutButton = transform.Find("LogoutButton").GetComponent<DialogButton>();
-            logoutButton.SetButtonText(LanguageTextConstants.LogoutButtonText);
-            logoutButton.SetClickCallback(Logout);
-            logoutButton.SetSelectedCallback(Logout);
-
-            DialogButton cancelButton = transform.Find("CancelButton").GetComponent<DialogButton>();
-            cancelButton.SetButtonText(LanguageTextConstants.cancelButtonText);
-            cancelButton.SetClickCallback(Cancel);
-            cancelButton.SetSelectedCallback(Cancel);
+            DialogButton logoutButton = SetButton("LogoutButton", LanguageTextConstants.LogoutButtonText, Logout);
+            DialogButton cancelButton = SetButton("CancelButton", LanguageTextConstants.cancelButtonText, m_Args.CancelCallback);
 
             SetHandler(
                 () => { logoutButton.SingleLensHandler(); cancelButton.SingleLensHandler(); },
@@ -57,19 +50,10 @@ namespace VELDAZA.Dialog
 
         void Logout()
         {
-            if (!IsEnabled) return;
             PlayerPrefs.DeleteKey("LoginEmail");
             PlayerPrefs.DeleteKey("LoginPassword");
             PlayerPrefs.Save();
             if (m_Args.LogoutCallback != null) m_Args.LogoutCallback();
-            CloseCallback();
-        }
-
-        void Cancel()
-        {
-            if (!IsEnabled) return;
-            if (m_Args.CancelCallback != null) m_Args.CancelCallback();
-            CloseCallback();
         }
     }
 }

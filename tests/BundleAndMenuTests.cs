@@ -1,0 +1,96 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class BundleAndMenuTests
+{
+    const string ToTerms = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\n";
+    const string ToDownload = ToTerms + "click TermsOfServicePanel/OnAgree\n";
+    static readonly string[] Bundles = { "menu_main", "cat_coast", "cat_city" };
+
+    static string Requests(AppRun run)
+    {
+        var log = Path.Combine(run.Server.LogDir, "requests.log");
+        return File.Exists(log) ? File.ReadAllText(log) : "";
+    }
+
+    static string[] Texts(string output, string name)
+    {
+        return Regex.Matches(output, name + @" \[CanvasRenderer, Text\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
+    }
+
+    [Fact]
+    public void BundleDownloadReaches100PercentCachesTheBundlesAndOpensTheMenu()
+    {
+        using var run = new AppRun();
+
+        var output = run.Play(ToDownload + "wait 1.8\ntree AssetBundleDownloadManager\nwait 6");
+
+        var full = output.IndexOf("progressText [CanvasRenderer, Text] \"Downloading 100%\"");
+        Assert.True(full > output.IndexOf("scene: AssetBundleDownload"), output);
+        Assert.True(output.IndexOf("scene: 3DMenu") > full, output);
+        var served = Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data", "files", "bundles");
+        var cached = Directory.GetFiles(Path.Combine(run.DataRoot, "cache", "bundles")).Select(File.ReadAllText).OrderBy(s => s);
+        Assert.Equal(Bundles.Select(b => File.ReadAllText(Path.Combine(served, b + ".unity3d"))).OrderBy(s => s), cached);
+        foreach (var b in Bundles)
+        {
+            Assert.Contains($"GET /bundles/{b}.unity3d 200", Requests(run));
+        }
+    }
+
+    [Fact]
+    public void OfflineTheMenuOpensFromCachedBundlesOrIsForcedOpenWithoutThem()
+    {
+        using (var run = new AppRun())
+        {
+            run.Play(ToDownload + "wait 6");
+            var before = Requests(run);
+
+            var output = run.Play("wait 8\nnetwork off\nclick InsertCardboard/HaveCardboard\nwait 10");
+
+            Assert.DoesNotContain("scene: AssetBundleDownload", output);
+            Assert.Contains("scene: 3DMenu", output);
+            Assert.Contains("scene: BG_Menu", output);
+            Assert.Equal(before, Requests(run));
+        }
+        using (var run = new AppRun())
+        {
+            // the catalogue from an earlier start, no bundles
+            Directory.CreateDirectory(Path.Combine(run.DataRoot, "cache"));
+            File.Copy(Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data", "apps", "EvgM_nSpB17sCR7lN72t6g.json"),
+                Path.Combine(run.DataRoot, "cache", "EvgM_nSpB17sCR7lN72t6g_apps.json"));
+
+            var output = run.Play(ToTerms + "wait 8", "--network", "off");
+
+            var download = output.IndexOf("scene: AssetBundleDownload");
+            Assert.True(download > 0 && output.IndexOf("scene: 3DMenu") > download, output);
+            Assert.DoesNotContain("scene: BG_Menu", output);
+            Assert.False(Directory.Exists(Path.Combine(run.DataRoot, "cache", "bundles")));
+            Assert.Equal("", Requests(run));
+        }
+    }
+
+    [Fact]
+    public void CancellingTheDownloadOpensTheMenuOnce()
+    {
+        using var run = new AppRun();
+
+        var output = run.Play(ToDownload + "wait 0.5\ntree AssetBundleDownloadManager\nclick AssetBundleDownload/GoCancelButton\nwait 8\ntree CategoryManager");
+
+        Assert.Equal(new[] { "Downloading 0%" }, Texts(output, "progressText"));
+        Assert.Single(Regex.Matches(output, "scene: 3DMenu"));
+        Assert.Contains("Coast", Texts(output, "CategoryTitle"));
+    }
+
+    [Fact]
+    public void MenuShowsTheCatalogueCategoriesAndTheNewestScenarioTiles()
+    {
+        using var run = new AppRun();
+
+        var output = run.Play(ToDownload + "wait 10\ntree ThreeDMenuScene");
+
+        Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest" }, Texts(output, "CategoryTitle"));
+        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText"));
+    }
+}
