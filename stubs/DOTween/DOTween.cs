@@ -22,7 +22,6 @@ namespace DG.Tweening
     {
         static readonly List<Tween> active = new List<Tween>();
         static DOTweenComponent runner;
-        static EngineOptions runnerEngine; // the engine start the runner belongs to
 
         public static Sequence Sequence()
         {
@@ -38,11 +37,10 @@ namespace DG.Tweening
 
         internal static void Register(Tween t)
         {
-            if (runner == null || !ReferenceEquals(runnerEngine, Engine.Options))
+            if (runner == null)
             {
-                // A missing runner means a fresh engine: tweens of the old one are dropped.
+                // A missing runner means a fresh engine (a restart destroys the old one): tweens of the old one are dropped.
                 active.Clear();
-                runnerEngine = Engine.Options;
                 var go = new GameObject("[DOTween]");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 runner = go.AddComponent<DOTweenComponent>();

@@ -17,15 +17,14 @@ namespace UniRx
     public sealed class MainThreadDispatcher : MonoBehaviour
     {
         static MainThreadDispatcher instance;
-        static EngineOptions instanceEngine; // the engine start the runner belongs to
 
         internal static MainThreadDispatcher Instance
         {
             get
             {
-                if (instance == null || !ReferenceEquals(instanceEngine, Engine.Options))
+                // null also after an engine restart, which destroys the old runner
+                if (instance == null)
                 {
-                    instanceEngine = Engine.Options;
                     var go = new GameObject("MainThreadDispatcher");
                     DontDestroyOnLoad(go);
                     instance = go.AddComponent<MainThreadDispatcher>();
