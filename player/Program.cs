@@ -24,6 +24,47 @@ public static class Program
         { "3DMenu", new[] { typeof(ThreeDMenuScene), typeof(MenuContext), typeof(CollisionManager), typeof(TrackingManager), typeof(FacebookManager), typeof(VELDAZA.Dialog.DialogManager) } },
     };
 
+    /// <summary>
+    /// What the jobs need of scenes and prefabs beyond blank placeholders: objects that the code reaches by name and by
+    /// path, scripts that sit together on one object, and the entries of lists that the scene or prefab fills.
+    /// </summary>
+    public static readonly Dictionary<string, SceneContent> Content = new Dictionary<string, SceneContent>
+    {
+        { "Insert_Cardboard", new SceneContent
+            {
+                Objects = { { "CodeDialog/ErrorText", new Type[0] } },
+                Fields = { { "InsertCardboard.Texts", new[] { "CardboardText", "InsertText", "Button_NoText", "Button_YesText", "Placeholder", "InfoText", "CancelButtonText" } } },
+            } },
+        { "3DMenu", new SceneContent
+            {
+                Objects =
+                {
+                    { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
+                    { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
+                },
+                Fields =
+                {
+                    { "MyNetManager.discovery", new[] { "/NetworkDiscovery" } },
+                    { "MainCameraCollision.buttonSync", new string[0] },     // ButtonSync registers itself when it starts
+                    { "ProgressCircleforMenu.buttonSync", new string[0] },
+                    { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
+                    { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
+                },
+            } },
+        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
+        { "Prefabs/ScenarioThumbnail", new SceneContent
+            {
+                Objects = { { "", new[] { typeof(MenuObject) } } },
+                Fields =
+                {
+                    { "MenuObject.balloon", new[] { "Balloon" } },
+                    { "MenuObject.balloonText", new[] { "Balloon/Canvas/BalloonText" } },
+                    { "MenuObject.m_MenuObjectHandlers", new[] { "Thumbnail", "MenuObjectDownloadProgressIndicator/CancelButton", "DetailButton" } },
+                    { "MenuObjectDownloadProgressIndicator.circleMaterials", new[] { "CircleIndicator", "Circleframe" } },
+                },
+            } },
+    };
+
     public const string Usage =
         "usage: player [--data DIR] [--unpaced] [--package NAME] [--version V] [--language English|Japanese]\n" +
         "              [--content-host HOST:PORT] [--network wifi|carrier|off] [SCRIPT]";
@@ -39,6 +80,7 @@ public static class Program
             ProductName = "VR Player",
             FirstScene = "Splash",
             Scenes = Scenes,
+            Content = Content,
         };
         string script = null;
         for (int i = 0; i < args.Length; i++)

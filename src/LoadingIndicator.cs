@@ -292,7 +292,8 @@ public class LoadingIndicator : MonoBehaviour
         // count toward EndTime.
         if (IsLoadingCallback != null)
         {
-            while (IsLoadingCallback())
+            // A later Open's loop may close the indicator and clear the callback while this one waits.
+            while (IsLoadingCallback != null && IsLoadingCallback())
             {
                 deltarotate = IndicatorSpeed * Time.deltaTime;
                 LoadingGO.transform.Rotate(Vector3.forward, deltarotate);

@@ -37,7 +37,7 @@ public class BootTests
     {
         using var run = new AppRun();
 
-        var output = run.Play("wait 1\ntree\nwait 7\ntree", "--version", "2.5");
+        var output = run.Play("wait 1\ntree\nwait 7\ntree", "--version", "2.5", "--language", "Japanese");
 
         Assert.Matches(@"VersionGO \[[^\]]*Text[^\]]*\] ""v2\.5""", output);
         var storage = output.IndexOf("Permission requested: WRITE_EXTERNAL_STORAGE");
@@ -46,5 +46,6 @@ public class BootTests
         var insert = output.IndexOf("scene: Insert_Cardboard");
         Assert.True(insert > 0, output);
         Assert.Matches(@"\n\s+InsertCardboard \[[^\]]*InsertCardboard", output.Substring(insert));
+        Assert.Contains("CardboardText [CanvasRenderer, Text] \"Google Cardboard などの VR ケースをお持ちですか？\"", output);
     }
 }

@@ -88,8 +88,9 @@ public class BundleAndMenuTests
     {
         using var run = new AppRun();
 
-        var output = run.Play(ToDownload + "wait 10\ntree ThreeDMenuScene");
+        var output = run.Play(ToDownload + "wait 10\ntree CategoryManager\ntree MenuController");
 
+        Assert.DoesNotContain("Exception", output);
         Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest" }, Texts(output, "CategoryTitle"));
         Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText"));
     }

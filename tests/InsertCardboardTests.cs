@@ -26,14 +26,14 @@ public class InsertCardboardTests
     {
         using var run = new AppRun();
         var output = run.Play("wait 8\n" + Code("PRV01") + "prefs\n"
-            + Code("WRONG") + "tree CodeDialog\ntree CodeInputField\n"
+            + Code("WRONG") + "tree CodeDialog\n"
             + "click InsertCardboard/enterCode\nwait 2\nprefs\n"
             + "network off\n" + Code("PRV01") + "tree CodeDialog");
 
         Assert.Contains("Code=PRV01\nPREVIEWUPDATE=true\n", output);
-        Assert.Contains("\"This code is not correct.\"\nCodeInputField [InputField]\n", output);
+        Assert.Matches("\nCodeDialog .*\n(  .*\n)*  ErrorText \\[CanvasRenderer, Text\\] \"This code is not correct.\"\n", output);
         Assert.Contains("Code=\nPREVIEWUPDATE=true\n", output);
-        Assert.Contains("ErrorText [CanvasRenderer, Text] \"Cannot connect to server.\"", output);
+        Assert.Contains("  ErrorText [CanvasRenderer, Text] \"Cannot connect to server.\"", output);
     }
 
     [Fact]
@@ -53,7 +53,7 @@ public class InsertCardboardTests
         var output = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 0.7\ntree LoadingIndicator\nwait 0.2\ntree LoadingIndicator\n"
             + "wait 2\nclick TermsOfServicePanel/OnAgree\nwait 25\ntree LoadingIndicator");
 
-        var shown = output.Split("LoadingIndicator [LoadingIndicator]\n").Skip(1).Select(s => s.StartsWith("  LoadingGO"));
+        var shown = output.Split("LoadingIndicator [LoadingIndicator] at ").Skip(1).Select(s => s.Split('\n')[1].StartsWith("  LoadingGO"));
         Assert.Equal(new[] { false, true, false }, shown);
         Assert.Contains("scene: AssetBundleDownload", output);
     }

@@ -20,8 +20,21 @@ namespace UnityEngine
         public NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public Dictionary<string, string> HostMap = new Dictionary<string, string>();
         public Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>();
+        /// <summary>Scene or prefab content (by scene name, Resources path or prefab name) that blank placeholders do not give.</summary>
+        public Dictionary<string, SceneContent> Content = new Dictionary<string, SceneContent>();
         public string FirstScene;
         public TextWriter Out = Console.Out;
+    }
+
+    /// <summary>What a job needs of a scene or a prefab beyond blank placeholders, in its plainest form.</summary>
+    public sealed class SceneContent
+    {
+        /// <summary>Objects by path from the scene's roots (or the prefab's root), with the scripts that sit together on each.</summary>
+        public Dictionary<string, Type[]> Objects = new Dictionary<string, Type[]>();
+        /// <summary>"Script.field" -> the objects (paths under the script's object, or from the roots with a leading "/"), blank
+        /// assets (names) or prefabs (names in EngineOptions.Content) that the reference, array or list holds; none for a
+        /// reference the scene leaves empty.</summary>
+        public Dictionary<string, string[]> Fields = new Dictionary<string, string[]>();
     }
 
     public static class Engine

@@ -10,6 +10,9 @@ namespace UnityEngine
     internal sealed class PlaceholderScope
     {
         public readonly Dictionary<Type, Component> Shared = new Dictionary<Type, Component>();
+        public SceneContent Content;          // what the table gives beyond blanks, if anything
+        public SceneData Scene;               // a scene's scope
+        public GameObject Root;               // a prefab's scope
     }
 
     internal static class Placeholders
@@ -128,6 +131,12 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 object cur;
                 try { cur = f.GetValue(owner); } catch { continue; }
+                if (!stub && scope.Content != null && scope.Content.Fields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out var items)
+                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0)))
+                {
+                    f.SetValue(owner, Bound(ft, items, owner, scope, depth));
+                    continue;
+                }
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (cur is Object o && Object.IsAlive(o)) continue;
@@ -169,7 +178,8 @@ namespace UnityEngine
         {
             if (ft == typeof(Object)) return null;
             if (depth >= MaxDepth) { if (!typeof(Component).IsAssignableFrom(ft)) return null; }
-            if (ft == typeof(GameObject)) return MakeChild(fieldName, owner.transform);
+            var given = scope.Content != null ? ChildNamed(owner.transform, fieldName) : null;   // made for the table's content
+            if (ft == typeof(GameObject)) return given ?? MakeChild(fieldName, owner.transform);
             if (typeof(Component).IsAssignableFrom(ft))
             {
                 var ct = ConcreteFor(ft);
@@ -177,12 +187,14 @@ namespace UnityEngine
                 if (typeof(Transform).IsAssignableFrom(ct))
                 {
                     if (depth >= MaxDepth) return null;
+                    if (given != null) return given.transform;
                     var g = MakeChild(fieldName, owner.transform);
                     return g.AddComponentInternal(ct);
                 }
                 bool project = !IsStub(ct);
                 if (project && scope.Shared.TryGetValue(ct, out var shared) && Object.IsAlive(shared)) return shared;
                 if (depth >= MaxDepth) return null;
+                if (given != null && !project) return ComponentOn(given, ct, scope, depth);
                 var go = MakeChild(project ? ct.Name : fieldName, owner.transform);
                 var c = go.AddComponentInternal(ct);
                 if (c == null) return null;
@@ -205,6 +217,109 @@ namespace UnityEngine
                 return o;
             }
             catch (Exception) { return null; }
+        }
+
+        /// <summary>The content's objects, each with its scripts together, made before the rest of a scene or prefab.</summary>
+        internal static void MakeObjects(PlaceholderScope scope)
+        {
+            if (scope.Content == null) return;
+            var made = new List<Component>();
+            foreach (var kv in scope.Content.Objects)
+            {
+                var go = ObjectAt(scope, null, kv.Key);
+                foreach (var t in kv.Value)
+                {
+                    var c = Existing(go, t) ?? go.AddComponentInternal(ConcreteFor(t));
+                    if (c == null) continue;
+                    if (!IsStub(c.GetType())) scope.Shared[c.GetType()] = c;
+                    made.Add(c);
+                }
+            }
+            foreach (var c in made) Fill(c, scope, 0, false);
+        }
+
+        /// <summary>A prefab the content gives by name: detached, like a Resources prefab.</summary>
+        internal static GameObject MakePrefab(string name, SceneContent content)
+        {
+            var prefab = new GameObject(name, false) { IsPlaceholder = true };
+            prefab.m_Scope = new PlaceholderScope { Content = content, Root = prefab };
+            MakeObjects(prefab.m_Scope);
+            return prefab;
+        }
+
+        internal static bool IsPrefabName(string name)
+        {
+            var o = Engine.Options;
+            return o.Content.ContainsKey(name) && !o.Scenes.ContainsKey(name) && !name.Contains("/");
+        }
+
+        /// <summary>The value of a field that the content gives: one object, or an array or list of them.</summary>
+        static object Bound(Type ft, string[] items, Component owner, PlaceholderScope scope, int depth)
+        {
+            bool array = ft.IsArray, list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+            var et = array ? ft.GetElementType() : list ? ft.GetGenericArguments()[0] : ft;
+            var values = new List<object>();
+            foreach (var item in items) values.Add(Item(et, item, owner, scope, depth));
+            if (!array && !list) return values.Count > 0 ? values[0] : null;
+            var result = array ? (IList)Array.CreateInstance(et, values.Count) : (IList)Activator.CreateInstance(ft);
+            for (int i = 0; i < values.Count; i++) { if (array) result[i] = values[i]; else result.Add(values[i]); }
+            return result;
+        }
+
+        static object Item(Type et, string item, Component owner, PlaceholderScope scope, int depth)
+        {
+            if (IsPrefabName(item))
+            {
+                var prefab = MakePrefab(item, Engine.Options.Content[item]);
+                return et == typeof(GameObject) ? prefab : ComponentOn(prefab, ConcreteFor(et), prefab.m_Scope, depth);
+            }
+            var under = item.StartsWith("/") ? null : owner.transform;     // "/a/b": from the scope's roots
+            item = item.TrimStart('/');
+            if (et == typeof(GameObject)) return ObjectAt(scope, under, item);
+            if (typeof(Component).IsAssignableFrom(et)) return ComponentOn(ObjectAt(scope, under, item), ConcreteFor(et), scope, depth);
+            var o = (Object)Activator.CreateInstance(ConcreteFor(et));
+            o.name = item;
+            return o;
+        }
+
+        static Component ComponentOn(GameObject go, Type ct, PlaceholderScope scope, int depth)
+        {
+            var c = Existing(go, ct);
+            if (c != null || ct == null) return c;
+            c = go.AddComponentInternal(ct);
+            if (c == null || typeof(Transform).IsAssignableFrom(ct)) return c;
+            if (!IsStub(ct) && !scope.Shared.ContainsKey(ct)) scope.Shared[ct] = c;
+            Fill(c, scope, depth + 1, false);
+            return c;
+        }
+
+        static Component Existing(GameObject go, Type t)
+        {
+            foreach (var c in go.m_Components) if (t.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+            return null;
+        }
+
+        static GameObject ChildNamed(Transform t, string name)
+        {
+            foreach (var c in t.m_Children) if (c.m_GameObject.m_Name == name) return c.m_GameObject;
+            return null;
+        }
+
+        /// <summary>The object at a path under an object, or from the scope's roots (a prefab's root for ""); made where missing.</summary>
+        static GameObject ObjectAt(PlaceholderScope scope, Transform under, string path)
+        {
+            var parts = path.Length == 0 ? new string[0] : path.Split('/');
+            var t = under ?? scope.Root?.transform;
+            int i = 0;
+            if (t == null)
+            {
+                GameObject first = null;
+                foreach (var r in scope.Scene.Roots) if (r.m_Name == parts[0]) { first = r; break; }
+                t = (first ?? MakeRoot(parts[0], scope.Scene)).transform;
+                i = 1;
+            }
+            for (; i < parts.Length; i++) t = (ChildNamed(t, parts[i]) ?? MakeChild(parts[i], t)).transform;
+            return t.m_GameObject;
         }
 
         /// <summary>What Unity's serializer leaves in a serialized field that holds nothing: "" for strings, empty arrays and

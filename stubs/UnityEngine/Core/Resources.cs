@@ -87,7 +87,12 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var prefab = new GameObject(name, false) { IsPlaceholder = true };
-                prefab.m_Scope = new PlaceholderScope();
+                prefab.m_Scope = new PlaceholderScope { Root = prefab };
+                if (Engine.Options.Content.TryGetValue(path, out var content))
+                {
+                    prefab.m_Scope.Content = content;
+                    Placeholders.MakeObjects(prefab.m_Scope);
+                }
                 var ct = FindComponentType(name);
                 Component comp = null;
                 if (ct != null)

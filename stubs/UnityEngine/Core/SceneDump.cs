@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class SceneDump
     {
         /// <summary>The active hierarchy (or the subtree at path): one line per active object, indented by depth:
-        /// <c>Name [Comp1, Comp2] "text"</c>.</summary>
+        /// <c>Name [Comp1, Comp2] "text"</c>; a subtree's first line ends with the object's world position.</summary>
         public static string Tree(string path = null)
         {
             var sb = new StringBuilder();
@@ -18,6 +18,9 @@ namespace UnityEngine
                 var go = FindPath(path);
                 if (go == null) return "not found: " + path + "\n";
                 Dump(go, 0, sb);
+                var at = sb.ToString().IndexOf('\n');
+                var p = go.transform.position;
+                if (at >= 0) sb.Insert(at, FormattableString.Invariant($" at ({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
                 return sb.ToString();
             }
             foreach (var s in World.Scenes())

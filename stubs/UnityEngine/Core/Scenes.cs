@@ -119,7 +119,7 @@ namespace UnityEngine
                 if (MatchesPath(go, parts, rooted)) return go;
             // a placeholder scene makes what is missing (not clones, and not what exists but is inactive)
             var active = Active;
-            if (active == null || !active.FromTable || !active.Live || name.EndsWith("(Clone)")) return null;
+            if (active == null || !active.FromTable || !active.Live || name.EndsWith("(Clone)") || Placeholders.IsPrefabName(parts[0])) return null;
             foreach (var go in AllObjects())
                 if (MatchesPath(go, parts, rooted)) return null;
             GameObject first = null;
@@ -330,6 +330,12 @@ namespace UnityEngine.SceneManagement
                 World.Loading = d;
                 try
                 {
+                    if (Engine.Options.Content.TryGetValue(name, out var content))
+                    {
+                        d.Scope.Content = content;
+                        d.Scope.Scene = d;
+                        Placeholders.MakeObjects(d.Scope);
+                    }
                     foreach (var rootType in rootTypes)
                     {
                         if (d.Scope.Shared.ContainsKey(rootType)) continue;   // already made for a field of an earlier root
