@@ -41,6 +41,7 @@ public static class Program
                 {
                     { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
+                    { "Dialog", new[] { typeof(VELDAZA.Dialog.DialogManager) } },
                 },
                 Fields =
                 {
@@ -49,6 +50,8 @@ public static class Program
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
+                    { "DialogManager.DialogButtons", new[] { "OKButton", "CancelButton", "CenterOKButton" } },   // in ButtonEnabledDictionary's order
+                    { "DialogManager.Description", new[] { "Description" } },
                 },
             } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },

@@ -97,7 +97,7 @@ namespace VELDAZA.Dialog
             {
                 Description.UpdateDescription(string.Empty);
                 WifiText.text = "映像をより快適にご覧いただくため、Wi-Fiに接続することをおすすめいたします。\n\nこのまま続行する場合、大量のデータ通信による速度制限の対象となることがございます。よろしいですか。";
-                OkButtonText.GetComponentInChildren<Text>().text = "OK";
+                CenterOkButtonText.GetComponentInChildren<Text>().text = "OK";
                 OkButtonText.GetComponentInChildren<Text>().text = "OK";
                 CancelButtonText.GetComponentInChildren<Text>().text = "キャンセル";
             }
