@@ -52,6 +52,7 @@ public static class Program
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
                     { "DialogManager.DialogButtons", new[] { "OKButton", "CancelButton", "CenterOKButton" } },   // in ButtonEnabledDictionary's order
                     { "DialogManager.Description", new[] { "Description" } },
+                    { "FacebookManager.FacebookButtons", new[] { "ShareButton" } },
                 },
             } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
