@@ -54,6 +54,13 @@ public class DialogTests
             Assert.EndsWith("m_MainCamera [Camera] at (0, 0, 0)", output.Trim());
             Assert.Equal(1, Count(File.ReadAllText(Path.Combine(run.Server.LogDir, "requests.log")), "GET /api/v4/apps/terms"));
         }
+        using (var run = new AppRun())
+        {
+            // started offline, the privacy policy was never fetched
+            var output = run.Play(Menu(run, "NoCardboard") + "wait 5\nclick CloseButton/OnPrivacyPolicy\nwait 12\ntree m_MainCamera", "--network", "off");
+
+            Assert.Matches("MessageLabel \\[CanvasRenderer, Text\\] \"\\\\nCannot connect to network.\"\n.*\n.*\n.*\n.*\n      ButtonText \\[CanvasRenderer, Text\\] \"Close\"", output.Replace("\r", ""));
+        }
     }
 
     [Fact]
