@@ -41,6 +41,7 @@ public static class Program
                 {
                     { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
+                    { "TrackingFSM", new[] { typeof(TrackingUploadFsm) } },          // player/SceneMachines.cs
                 },
                 Fields =
                 {

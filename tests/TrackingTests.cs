@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class TrackingTests
+{
+    const string ToTheMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 12\n";
+    const string Restart = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 12\n";
+
+    static string Db(AppRun run) { return Path.Combine(run.DataRoot, "persistent", "Tracking2.sqlite"); }
+
+    static string[] Log(AppRun run, string name)
+    {
+        var log = Path.Combine(run.Server.LogDir, name);
+        return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+    }
+
+    static Dictionary<string, string> Ids(string output)
+    {
+        return Regex.Matches(output, @"^(user|device|session)_uuid=(.*)$", RegexOptions.Multiline).ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+    }
+
+    static void SetPref(AppRun run, string key, string value)
+    {
+        var file = Path.Combine(run.DataRoot, "prefs.json");
+        var prefs = JsonNode.Parse(File.ReadAllText(file));
+        prefs["strings"][key] = value;
+        File.WriteAllText(file, prefs.ToJsonString());
+    }
+
+    [Fact]
+    public void SessionIdIsKeptFor30MinutesAndRenewedAfterThemOrByAPreviewCode()
+    {
+        using var run = new AppRun();
+        var first = Ids(run.Play(ToTheMenu + "prefs"));
+        Assert.Equal(3, first.Count);
+        Assert.All(first.Values, id => Assert.Matches("^[0-9]{8}-[0-9a-f-]{36}$", id));
+
+        SetPref(run, "create_time_session_uuid", DateTime.Now.AddMinutes(-29).ToString());
+        Assert.Equal(first, Ids(run.Play(Restart + "prefs")));
+
+        SetPref(run, "create_time_session_uuid", DateTime.Now.AddMinutes(-31).ToString());
+        var late = Ids(run.Play(Restart + "prefs"));
+        Assert.Equal((first["user"], first["device"]), (late["user"], late["device"]));
+        Assert.NotEqual(first["session"], late["session"]);
+
+        var preview = Ids(run.Play("wait 8\nclick InsertCardboard/ShowCodeDialog\ntype CodeInputField PRV01\nclick InsertCardboard/enterCode\nwait 2\n" + Restart + "prefs"));
+        Assert.Equal((first["user"], first["device"]), (preview["user"], preview["device"]));
+        Assert.NotEqual(late["session"], preview["session"]);
+    }
+
+    [Fact]
+    public void TheMenuSendsEachStoredViewLogOnceAndDeletesItButSendsNothingOffline()
+    {
+        using var run = new AppRun();
+        run.Play(ToTheMenu);
+        foreach (var (content, time) in new[] { ("c1", "1760000000"), ("c2", "1760000005") })
+        {
+            Sql.Run(Db(run), "INSERT INTO LogVer2 (user_id, session_id, content_id, tracked_timestamp, tracked_type, format) VALUES (?, ?, ?, ?, ?, ?)",
+                "u1", "s1", content, time, "videoview", "json");
+        }
+
+        run.Play(Restart, "--network", "off");
+        Assert.Empty(Log(run, "trackings.log"));
+        Assert.Equal(2, Sql.Run(Db(run), "SELECT id FROM LogVer2").Count);
+
+        run.Play(Restart);
+        var sent = Log(run, "trackings.log");
+        Assert.Equal(2, sent.Length);
+        Assert.Contains("user_id=u1&session_id=s1&tracked_timestamp=1760000000&tracked_type=videoview&", sent[0]);
+        Assert.Contains("&content_id=c1&", sent[0]);
+        Assert.Contains("&content_id=c2&", sent[1]);
+        Assert.Empty(Sql.Run(Db(run), "SELECT id FROM LogVer2"));
+    }
+
+    /// <summary>The tracking database read and written through the native SQLite, values bound as parameters.</summary>
+    static class Sql
+    {
+        [DllImport("sqlite3")] static extern int sqlite3_open(string file, out IntPtr db);
+        [DllImport("sqlite3")] static extern int sqlite3_close(IntPtr db);
+        [DllImport("sqlite3")] static extern int sqlite3_prepare_v2(IntPtr db, string sql, int bytes, out IntPtr stmt, IntPtr tail);
+        [DllImport("sqlite3")] static extern int sqlite3_bind_text(IntPtr stmt, int index, string value, int bytes, IntPtr destructor);
+        [DllImport("sqlite3")] static extern int sqlite3_step(IntPtr stmt);
+        [DllImport("sqlite3")] static extern int sqlite3_column_count(IntPtr stmt);
+        [DllImport("sqlite3")] static extern IntPtr sqlite3_column_text(IntPtr stmt, int column);
+        [DllImport("sqlite3")] static extern int sqlite3_finalize(IntPtr stmt);
+
+        public static List<string[]> Run(string file, string sql, params string[] values)
+        {
+            var rows = new List<string[]>();
+            Assert.Equal(0, sqlite3_open(file, out var db));
+            Assert.Equal(0, sqlite3_prepare_v2(db, sql, -1, out var stmt, IntPtr.Zero));
+            for (int i = 0; i < values.Length; i++)
+            {
+                sqlite3_bind_text(stmt, i + 1, values[i], -1, new IntPtr(-1));
+            }
+            while (sqlite3_step(stmt) == 100)
+            {
+                rows.Add(Enumerable.Range(0, sqlite3_column_count(stmt)).Select(c => Marshal.PtrToStringUTF8(sqlite3_column_text(stmt, c))).ToArray());
+            }
+            sqlite3_finalize(stmt);
+            sqlite3_close(db);
+            return rows;
+        }
+    }
+}
