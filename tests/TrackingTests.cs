@@ -78,6 +78,28 @@ public class TrackingTests
         Assert.Empty(Sql.Run(Db(run), "SELECT id FROM LogVer2"));
     }
 
+    [Fact]
+    public void StoredGazePositionsArePostedWhenTheMenuOpensAndKeptOffline()
+    {
+        using var run = new AppRun();
+        run.Play(ToTheMenu);
+        foreach (var (positions, time) in new[] { ("0.5:10:-5", "1760000000"), ("1:12.5:-4", "1760000001") })
+        {
+            Sql.Run(Db(run), "INSERT INTO PositionsTrackingTable (user_id, session_id, content_id, scenario_id, play_mode, positions, tracked_timestamp, format) VALUES (?, ?, ?, ?, ?, ?, ?, ?)",
+                "u1", "s1", "c2011", "s201", "2", positions, time, "json");
+        }
+
+        run.Play(Restart, "--network", "off");
+        Assert.Empty(Log(run, "positions.log"));
+        Assert.Equal(2, Sql.Run(Db(run), "SELECT id FROM PositionsTrackingTable").Count);
+
+        run.Play(Restart);
+        var posted = Assert.Single(Log(run, "positions.log"));
+        Assert.Contains("\"user_id\":\"u1\",\"session_id\":\"s1\",\"content_id\":\"c2011\",\"scenario_id\":\"s201\",\"play_mode\":2,\"positions\":\"0.5:10:-5\",\"tracked_timestamp\":1760000000", posted);
+        Assert.Contains("\"positions\":\"1:12.5:-4\"", posted);
+        Assert.Empty(Sql.Run(Db(run), "SELECT id FROM PositionsTrackingTable"));
+    }
+
     /// <summary>The tracking database read and written through the native SQLite, values bound as parameters.</summary>
     static class Sql
     {
