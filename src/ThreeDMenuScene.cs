@@ -143,6 +143,8 @@ public class ThreeDMenuScene : SceneBase
             previewInput = true;
         }
         MainPlayer.Instance.userData.UpdateSessionID(previewInput);
+        // TrackingManager read the session id when the scene awoke; read again, its rows carry a renewed one.
+        TrackingManager.Instance.SetupUUID();
     }
 
     /// <summary>

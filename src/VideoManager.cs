@@ -841,6 +841,7 @@ public class VideoManager : MonoBehaviour
 			}
 			else 
 			{
+                this.m_VideoController.m_TrackingParam = new ContentPlayTrackingParameter(Constants.TransitionTrackingType.PlayNext, this.nextContentId, this.currentContent.content_id, this.GetSeekPosition());
             	this.playContentById(this.nextContentId);
 			}
         }
@@ -917,6 +918,7 @@ public class VideoManager : MonoBehaviour
         {
             // isPrevious = true, so a loop replay does not push the item onto the back stack
             // again.
+            this.m_VideoController.m_TrackingParam = new ContentPlayTrackingParameter(Constants.TransitionTrackingType.Loop, this.currentContentId, this.currentContent.content_id, this.GetSeekPosition());
             this.play(this.currentContent, true);
             return;
         }
