@@ -42,6 +42,7 @@ public static class Program
                     { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
                     { "Dialog", new[] { typeof(VELDAZA.Dialog.DialogManager) } },
+                    { "TrackingFSM", new[] { typeof(TrackingUploadFsm) } },          // player/SceneMachines.cs
                 },
                 Fields =
                 {
