@@ -22,6 +22,10 @@ public static class Program
         { "AssetBundleDownload", new[] { typeof(AssetBundleDownloadScene) } },
         { "SelectChannel", new[] { typeof(SelectChannelScene) } },
         { "3DMenu", new[] { typeof(ThreeDMenuScene), typeof(MenuContext), typeof(CollisionManager), typeof(TrackingManager), typeof(FacebookManager), typeof(VELDAZA.Dialog.DialogManager) } },
+        { "Shopping", new Type[0] },
+        { "DemoEasySQLiteDynamic", new[] { typeof(DemoEasySQLiteDynamicController) } },
+        { "DemoEasySQLiteStatic", new[] { typeof(DemoEasySQLiteStaticController) } },
+        { "AndroidSensor", new[] { typeof(AndroidSensor) } },
     };
 
     /// <summary>
@@ -41,6 +45,8 @@ public static class Program
                 {
                     { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
+                    { "ADButton", new[] { typeof(ADButton) } },
+                    { "ADButton/Text", new[] { typeof(MeshRenderer) } },
                 },
                 Fields =
                 {
@@ -49,8 +55,14 @@ public static class Program
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
+                    { "DialogManager.DialogButtons", new[] { "OKButton", "CancelButton", "CenterOKButton" } },
+                    { "ThreeDMenuScene.VRDebugInfo", new string[0] },
+                    { "ADButton.url", new[] { "https://ad.example/sample" } },
+                    { "ADButton.hitType", new[] { "SampleButton" } },
                 },
             } },
+        { "Prefabs/DRARITRO_Notice", new SceneContent { Objects = { { "", new[] { typeof(NoticeForDRARITRO) } }, { "Toggle", new[] { typeof(UnityEngine.UI.Toggle) } } } } },
+        { "Shopping", new SceneContent { Objects = { { "Shopping/Cart", new[] { typeof(ShoppingButton) } }, { "Shopping/Facebook", new[] { typeof(ShoppingButton) } }, { "Shopping/Heart", new[] { typeof(ShoppingButton) } } } } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {
@@ -66,7 +78,7 @@ public static class Program
     };
 
     public const string Usage =
-        "usage: player [--data DIR] [--unpaced] [--package NAME] [--version V] [--language English|Japanese]\n" +
+        "usage: player [--data DIR] [--unpaced] [--package NAME] [--scene NAME] [--version V] [--language English|Japanese]\n" +
         "              [--content-host HOST:PORT] [--network wifi|carrier|off] [SCRIPT]";
 
     public static int Main(string[] args)
@@ -90,6 +102,7 @@ public static class Program
                 case "--data": options.DataRoot = Path.GetFullPath(args[++i]); break;
                 case "--unpaced": options.Paced = false; break;
                 case "--package": options.Identifier = args[++i]; break;
+                case "--scene": options.FirstScene = args[++i]; break;
                 case "--version": options.Version = args[++i]; break;
                 case "--language": options.Language = Enum.Parse<SystemLanguage>(args[++i], true); break;
                 case "--content-host":
@@ -204,7 +217,8 @@ public static class Program
                     break;
                 case "type":
                     var typed = arg.Split(' ', 2);
-                    PointerInjector.Type(Find(typed[0]), typed.Length > 1 ? typed[1] : string.Empty);
+                    if (SceneDump.FindPath(typed[0]) == null) GUI.InjectText(typed[0], typed.Length > 1 ? typed[1] : string.Empty);   // an IMGUI field after that label
+                    else PointerInjector.Type(Find(typed[0]), typed.Length > 1 ? typed[1] : string.Empty);
                     Console.WriteLine("typed " + typed[0]);
                     break;
                 case "key":

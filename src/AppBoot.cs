@@ -55,6 +55,7 @@ public class AppBoot
             m_singletonGOList.Add(MakeSingletonGO<GlobalCardboard>());
             m_singletonGOList.Add(MakeSingletonGO<JSONManager>());
             m_singletonGOList.Add(MakeSingletonGO<VELDAZA.Dialog.DialogController>());
+            AddDebugModeSingleton();
 		}
     }
 

@@ -32,6 +32,13 @@ public abstract class SceneBase : MonoBehaviour
 
         Init(args);
         Prepare();
+        SetDebugMenu();
+    }
+
+    [System.Diagnostics.Conditional("DEBUG_MODE")]
+    void SetDebugMenu()
+    {
+        DebugSystem.Instance.SetMenuItems(this, GetDebugMenuItems());
     }
 
     public virtual void Init(object args)

@@ -132,7 +132,7 @@ namespace UnityEngine
                 object cur;
                 try { cur = f.GetValue(owner); } catch { continue; }
                 if (!stub && scope.Content != null && scope.Content.Fields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out var items)
-                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0)))
+                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0) || cur is string || ft.IsEnum))
                 {
                     f.SetValue(owner, Bound(ft, items, owner, scope, depth));
                     continue;
@@ -273,6 +273,7 @@ namespace UnityEngine
                 var prefab = MakePrefab(item, Engine.Options.Content[item]);
                 return et == typeof(GameObject) ? prefab : ComponentOn(prefab, ConcreteFor(et), prefab.m_Scope, depth);
             }
+            if (et == typeof(string) || et.IsEnum) return et.IsEnum ? Enum.Parse(et, item) : item;     // a value the scene sets
             var under = item.StartsWith("/") ? null : owner.transform;     // "/a/b": from the scope's roots
             item = item.TrimStart('/');
             if (et == typeof(GameObject)) return ObjectAt(scope, under, item);

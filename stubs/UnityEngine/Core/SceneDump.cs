@@ -9,7 +9,9 @@ namespace UnityEngine
     public static class SceneDump
     {
         /// <summary>The active hierarchy (or the subtree at path): one line per active object, indented by depth:
-        /// <c>Name [Comp1, Comp2] "text"</c>; a subtree's first line ends with the object's world position.</summary>
+        /// then, for the whole hierarchy, the texts the last frame's IMGUI drew ("GUI: a | b");
+        /// <c>Name [Comp1, Comp2] "text"</c>; a subtree's first line ends with the object's world rotation (where turned) and
+        /// position.</summary>
         public static string Tree(string path = null)
         {
             var sb = new StringBuilder();
@@ -20,7 +22,9 @@ namespace UnityEngine
                 Dump(go, 0, sb);
                 var at = sb.ToString().IndexOf('\n');
                 var p = go.transform.position;
-                if (at >= 0) sb.Insert(at, FormattableString.Invariant($" at ({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
+                var e = go.transform.eulerAngles;
+                var turned = go.transform.rotation == Quaternion.identity ? "" : FormattableString.Invariant($" turned ({e.x:0.#}, {e.y:0.#}, {e.z:0.#})");
+                if (at >= 0) sb.Insert(at, turned + FormattableString.Invariant($" at ({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
                 return sb.ToString();
             }
             foreach (var s in World.Scenes())
@@ -28,6 +32,7 @@ namespace UnityEngine
                 sb.Append("Scene ").Append(s.Name).Append(s == World.Active ? " (active)" : "").Append('\n');
                 foreach (var r in s.Roots.ToArray()) Dump(r, 1, sb);
             }
+            if (GUI.DrawnLabels.Count > 0) sb.Append("GUI: ").Append(string.Join(" | ", GUI.DrawnLabels).Replace("\n", "\\n")).Append('\n');
             return sb.ToString();
         }
 

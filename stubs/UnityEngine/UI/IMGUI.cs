@@ -66,7 +66,7 @@ namespace UnityEngine
     }
 
     /// <summary>Immediate-mode GUI without drawing: it records the texts drawn in the current frame's OnGUI
-    /// calls and answers buttons the player pressed by label (InjectButton).</summary>
+    /// calls and answers buttons the player pressed by label (InjectButton) and fields typed into (InjectText).</summary>
     public static class GUI
     {
         private static GUISkin s_Skin;
@@ -93,6 +93,21 @@ namespace UnityEngine
         /// <summary>The next GUI/GUILayout Button or Toggle drawn with this caption is pressed (once).</summary>
         public static void InjectButton(string label) { s_Pressed.Add(label ?? string.Empty); }
 
+        private static readonly Dictionary<string, string> s_Typed = new Dictionary<string, string>();
+
+        /// <summary>The next GUI text field or area drawn right after the label <paramref name="label"/> (blanks at its
+        /// ends aside) gets this text, as if typed (once).</summary>
+        public static void InjectText(string label, string text) { s_Typed[label.Trim()] = text; }
+
+        private static string Typed(string text)
+        {
+            CheckFrame();
+            string typed;
+            if (s_Labels.Count == 0 || !s_Typed.TryGetValue(s_Labels[s_Labels.Count - 1].Trim(), out typed)) return text;
+            s_Typed.Remove(s_Labels[s_Labels.Count - 1].Trim());
+            return typed;
+        }
+
         /// <summary>Starts a GUI frame: forgets the last frame's texts and groups. Also done on the first
         /// GUI call of a new frame.</summary>
         public static void BeginFrame()
@@ -104,7 +119,7 @@ namespace UnityEngine
         }
 
         /// <summary>Engine start: also forgets buttons injected but never drawn.</summary>
-        internal static void Reset() { s_Pressed.Clear(); BeginFrame(); s_Frame = -1; s_Skin = null; color = contentColor = backgroundColor = Color.white; }
+        internal static void Reset() { s_Pressed.Clear(); s_Typed.Clear(); BeginFrame(); s_Frame = -1; s_Skin = null; color = contentColor = backgroundColor = Color.white; }
 
         private static void CheckFrame() { if (Time.frameCount != s_Frame) BeginFrame(); }
 
@@ -123,11 +138,12 @@ namespace UnityEngine
         public static void Box(Rect position, string text) { Record(text); }
         public static bool Button(Rect position, string text) { return Pressed(text); }
         public static bool Toggle(Rect position, bool value, string text) { return Pressed(text) ? !value : value; }
-        public static string TextField(Rect position, string text) { Record(text); return text; }
-        public static string TextArea(Rect position, string text) { Record(text); return text; }
+        public static string TextField(Rect position, string text) { text = Typed(text); Record(text); return text; }
+        public static string TextArea(Rect position, string text) { text = Typed(text); Record(text); return text; }
 
         public static string TextArea(Rect position, string text, int maxLength)
         {
+            text = Typed(text);
             if (text != null && maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
             Record(text);
             return text;
