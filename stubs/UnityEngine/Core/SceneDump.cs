@@ -9,9 +9,8 @@ namespace UnityEngine
     public static class SceneDump
     {
         /// <summary>The active hierarchy (or the subtree at path): one line per active object, indented by depth:
-        /// then, for the whole hierarchy, the texts the last frame's IMGUI drew ("GUI: a | b");
         /// <c>Name [Comp1, Comp2] "text"</c>; a subtree's first line ends with the object's world rotation (where turned) and
-        /// position.</summary>
+        /// position; the whole hierarchy ends with the texts the last frame's IMGUI drew ("GUI: a | b").</summary>
         public static string Tree(string path = null)
         {
             var sb = new StringBuilder();
