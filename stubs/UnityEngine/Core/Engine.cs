@@ -134,6 +134,7 @@ namespace UnityEngine
             Coroutines.AfterUpdate();
             Coroutines.PollOperations();
             Dispatch(Msg.LateUpdate);
+            GUI.BeginFrame();     // a frame without OnGUI leaves no texts from an earlier one
             Dispatch(Msg.OnGUI);
             Coroutines.EndOfFrame();
             ProcessDestroys();
