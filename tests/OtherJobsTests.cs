@@ -37,7 +37,7 @@ public class OtherJobsTests
         using var run = new AppRun();
 
         // HitRay and OpenURL stand for the listeners the scene wires to the button.
-        var output = run.Play(ToMenu + "click ADButton/HitRay\nwait 1\ntree DialogManager/WifiText\nwait 1\ntree DialogManager/WifiText\nclick ADButton/OpenURL");
+        var output = run.Play(ToMenu + "click ADButton/HitRay\nwait 1\ntree Dialog/WifiText\nwait 1\ntree Dialog/WifiText\nclick ADButton/OpenURL");
 
         var filling = output.IndexOf("WifiText [CanvasRenderer, Text] ");
         Assert.True(filling > 0 && output.IndexOf("WifiText [CanvasRenderer, Text(off)]") > filling, output);
