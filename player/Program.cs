@@ -28,6 +28,12 @@ public static class Program
     /// What the jobs need of scenes and prefabs beyond blank placeholders: objects that the code reaches by name and by
     /// path, scripts that sit together on one object, and the entries of lists that the scene or prefab fills.
     /// </summary>
+    static readonly SceneContent ArrowPrefab = new SceneContent
+    {
+        Objects = { { "", new[] { typeof(ScenarioArrowButton) } } },
+        Fields = { { "ObjectHandler.parentGameObject", new string[0] } },     // no children: MenuItemsGO's children with some are tiles
+    };
+
     public static readonly Dictionary<string, SceneContent> Content = new Dictionary<string, SceneContent>
     {
         { "Insert_Cardboard", new SceneContent
@@ -49,8 +55,27 @@ public static class Program
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
+                    { "MakeCategoryButton.CategoryButtonPrefab", new[] { "CategoryButtonPrefab" } },
+                    { "CategoryListPanel.CategoryButtonPrefab2", new[] { "CategoryListButtonPrefab" } },
+                    { "CategoryListPanel.CloseButton", new[] { "CloseButton" } },
+                    { "CategoryListPanel.RightButton", new[] { "RightButton" } },
+                    { "CategoryListPanel.LeftButton", new[] { "LeftButton" } },
+                    { "MenuController.RightArrowPrefab", new[] { "RightArrowPrefab" } },
+                    { "MenuController.LeftArrowPrefab", new[] { "LeftArrowPrefab" } },
                 },
             } },
+        { "CategoryButtonPrefab", new SceneContent
+            {
+                Objects = { { "", new[] { typeof(CategoryButton) } } },
+                Fields = { { "CategoryButton.CategoryThumbnail", new[] { "Thumbnail" } } },
+            } },
+        { "CategoryListButtonPrefab", new SceneContent
+            {
+                Objects = { { "", new[] { typeof(CategoryListButton) } } },
+                Fields = { { "CategoryButton.CategoryThumbnail", new[] { "Thumbnail" } } },
+            } },
+        { "RightArrowPrefab", ArrowPrefab },
+        { "LeftArrowPrefab", ArrowPrefab },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {

@@ -111,6 +111,8 @@ public class CardboardController : BaseVRCotroller
         {
             SetLensType(Constants.LensType.Two);
         }
+        // The next start opens in the lens chosen last.
+        PlayerPrefs.SetString(Constants.PlayerPrefsConstants.isCardboard, m_LensType == Constants.LensType.Two ? "true" : "false");
 
         EndCallback();
     }

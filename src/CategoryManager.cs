@@ -359,13 +359,9 @@ public class CategoryManager : MonoBehaviour
                     yield return null;
                 }
 
-                // If a bundle scene is already loaded it is unloaded here. Otherwise the URL is
-                // recorded and the scene name is left empty.
-                if (!string.IsNullOrEmpty(MenuContext.Instance.CurrentAssetBundleSceneName))
-                {
-                	yield return StartCoroutine(MenuContext.Instance.m_AssetBundleLoader.CurrentUnloadSceneAsync());
-                }
-                else
+                // LoadAssetBundle has unloaded the last bundle scene and OnSceneLoaded recorded the
+                // new one. Without a scene name the URL is recorded and the name is left empty.
+                if (string.IsNullOrEmpty(MenuContext.Instance.CurrentAssetBundleSceneName))
                 {
                     MenuContext.Instance.CurrentAssetBundleURL = categoryButton.assetBundleUrl;
                     MenuContext.Instance.CurrentAssetBundleSceneName = string.Empty;

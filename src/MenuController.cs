@@ -362,6 +362,7 @@ public class MenuController : MonoBehaviour {
     /// <param name="kind">カテゴリボタンの種類</param>
     public IEnumerator GetContentsCoroutine (int categoryid, Constants.CategoryButtonKind kind)
     {
+        _pageIndex = 0;
         switch (kind) {
             case Constants.CategoryButtonKind.DownLoaded:
                 SingletonMonoBehaviour<JSONManager>.Instance.LoadDownloadedScenarios();
@@ -820,10 +821,17 @@ public class MenuController : MonoBehaviour {
             MenuObjects.Clear();
         } 
 
+        // The arrows page by 20 (NEXT and PREV); a new list starts at its first page.
+        if( pageType == Constants.MenuPageType.NEXT ) {
+            _pageIndex++;
+        } else if( pageType == Constants.MenuPageType.PREV ) {
+            _pageIndex = Mathf.Max( 0, _pageIndex - 1 );
+        }
+
         //いくつ表示するか測る
         int objectCount = 0;
         //取得したジェイソンデータを並び替えする。
-        foreach ( var scenario in this.scenarioList ) {
+        foreach ( var scenario in this.scenarioList.Skip( _pageIndex * 20 ) ) {
             // At most 20 thumbnails are built per load. Scenarios beyond the 20th are not shown on
             // this page.
             if (objectCount >= 20) {
@@ -891,6 +899,8 @@ public class MenuController : MonoBehaviour {
             objectCount++;
         }
 
+        SetArrowButtons( _pageIndex * 20 + objectCount < scenarioList.Count, _pageIndex > 0 );
+
         //アニメーションの要素を渡す
         var animationScenarioController = new AnimationScenarioController(
             NewMenuObjectTransform,             // 親オブジェクト
@@ -954,6 +964,35 @@ public class MenuController : MonoBehaviour {
         if( this.downloadQueue == null || this.downloadQueue.Count == 0 ) {
             yield return StartCoroutine( DeleteUnUsedFiles() );
         }
+    }
+
+    /// <summary>
+    /// ページ送りの矢印ボタンを作り直す（右は次のページがある時、左は2ページ目以降）
+    /// </summary>
+    void SetArrowButtons( bool right, bool left )
+    {
+        if( RightButtonGO != null ) {
+            Destroy( RightButtonGO );
+        }
+        if( LeftButtonGO != null ) {
+            Destroy( LeftButtonGO );
+        }
+        ScenarioButtonDictionary = new Dictionary<string, ScenarioArrowButton>();
+        RightButtonGO = right ? MakeArrowButton( RightArrowPrefab, ScenarioArrowButton.ScenarioArrowButtonType.RIGHT, 10f ) : null;
+        LeftButtonGO = left ? MakeArrowButton( LeftArrowPrefab, ScenarioArrowButton.ScenarioArrowButtonType.LEFT, -10f ) : null;
+    }
+
+    /// <summary>
+    /// 矢印ボタンを正面のサムネイルの下、angle度横に置く
+    /// </summary>
+    GameObject MakeArrowButton( GameObject prefab, ScenarioArrowButton.ScenarioArrowButtonType type, float angle )
+    {
+        GameObject go = Instantiate( prefab, MenuItemsGO.transform );
+        go.transform.position = Quaternion.Euler( 0f, angle, 0f ) * new Vector3( 0f, -0.6f, _distance );
+        ScenarioArrowButton button = go.GetComponent<ScenarioArrowButton>();
+        button.Type = type;
+        ScenarioButtonDictionary.Add( type.ToString(), button );
+        return go;
     }
 
     /// <summary>

@@ -68,7 +68,8 @@ namespace UnityEngine
         }
 
         /// <summary>"Root/Child/Grandchild" from the roots of every loaded scene (DontDestroyOnLoad too), else the path's
-        /// end anywhere (as GameObject.Find matches it), else a bare name anywhere, depth-first. Active objects first.</summary>
+        /// end anywhere (as GameObject.Find matches it), else a bare name anywhere, depth-first. Active objects first.
+        /// A part "Name#n" is the n-th shown object of that name among its siblings (clones of one prefab).</summary>
         public static GameObject FindPath(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
@@ -78,14 +79,14 @@ namespace UnityEngine
                 foreach (var s in World.Scenes())
                     foreach (var r in s.Roots.ToArray())
                     {
-                        if (r.m_Name != parts[0]) continue;
+                        if (!Is(r, parts[0])) continue;
                         var hit = Descend(r, parts, 1, activeOnly);
                         if (hit != null) return hit;
                     }
                 foreach (var s in World.Scenes())
                     foreach (var r in s.Roots.ToArray())
                         foreach (var go in World.Walk(r, activeOnly))
-                            if (go.m_Name == parts[parts.Length - 1] && Ends(go, parts)) return go;
+                            if (Is(go, parts[parts.Length - 1]) && Ends(go, parts)) return go;
             }
             return null;
         }
@@ -95,7 +96,7 @@ namespace UnityEngine
             if (activeOnly && !go.activeInHierarchy) return null;
             if (i == parts.Length) return go;
             foreach (var ch in go.m_Transform.m_Children.ToArray())
-                if (ch.m_GameObject.m_Name == parts[i])
+                if (Is(ch.m_GameObject, parts[i]))
                 {
                     var hit = Descend(ch.m_GameObject, parts, i + 1, activeOnly);
                     if (hit != null) return hit;
@@ -103,12 +104,23 @@ namespace UnityEngine
             return null;
         }
 
+        static bool Is(GameObject go, string part)
+        {
+            int hash = part.LastIndexOf('#'), n, k = 0;
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out n)) return go.m_Name == part;
+            if (go.m_Name != part.Substring(0, hash) || go.m_Transform.m_Parent == null) return false;
+            foreach (var ch in go.m_Transform.m_Parent.m_Children)
+                if (ch.m_GameObject.m_Name == go.m_Name && !ch.m_GameObject.m_Destroyed && ch.m_GameObject.activeInHierarchy && ++k == n)
+                    return ch.m_GameObject == go;
+            return false;
+        }
+
         static bool Ends(GameObject go, string[] parts)
         {
             var t = go.m_Transform;
             for (int i = parts.Length - 1; i >= 0; i--)
             {
-                if (t == null || t.m_GameObject.m_Name != parts[i]) return false;
+                if (t == null || !Is(t.m_GameObject, parts[i])) return false;
                 t = t.m_Parent;
             }
             return true;
