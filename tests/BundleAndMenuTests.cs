@@ -91,7 +91,8 @@ public class BundleAndMenuTests
         var output = run.Play(ToDownload + "wait 10\ntree CategoryManager\ntree MenuController");
 
         Assert.DoesNotContain("Exception", output);
-        Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest" }, Texts(output, "CategoryTitle"));
-        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText"));
+        Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden", "Desert" }, Texts(output, "CategoryTitle"));
+        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText").Take(5));
+        Assert.Equal(16, Texts(output, "TitleText").Length);
     }
 }

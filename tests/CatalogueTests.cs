@@ -36,8 +36,8 @@ public class CatalogueTests
 
         using var json = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.DataRoot, "cache", Uuid + "_apps.json")));
         var categories = json.RootElement.GetProperty("categories").EnumerateArray().ToList();
-        Assert.Equal(new[] { "Coast", "City", "Forest" }, categories.Select(c => c.GetProperty("category_name").GetString()));
-        Assert.Equal(5, categories.Sum(c => c.GetProperty("scenarios").GetArrayLength()));
+        Assert.Equal(new[] { "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden", "Desert" }, categories.Select(c => c.GetProperty("category_name").GetString()));
+        Assert.Equal(30, categories.Sum(c => c.GetProperty("scenarios").GetArrayLength()));
         Assert.Contains("GET /bundles/cat_coast.unity3d 200\nGET /bundles/cat_city.unity3d 200", Requests(run));
     }
 

@@ -1,0 +1,134 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class MenuTests
+{
+    const string TwoLensMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 10\n";
+    const string SingleLensMenu = "wait 8\nclick InsertCardboard/NoCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 10\n";
+    // The 3D category buttons: New content, Downloaded, Coast, City, ...
+    const string Downloaded = "CategoryButtonPrefab(Clone)#2/Thumbnail", Coast = "CategoryButtonPrefab(Clone)#3/Thumbnail", City = "CategoryButtonPrefab(Clone)#4/Thumbnail";
+
+    static string[] Texts(string output, string name)
+    {
+        return Regex.Matches(output, name + @" \[CanvasRenderer, Text(?:\(off\))?\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
+    }
+
+    static string[] Tiles(string output)
+    {
+        return Regex.Matches(output, @"^  (\S+) \[MenuObject", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
+    }
+
+    /// <summary>The output after the terms, cut at each line starting with a command's echo ("clicked", "gaze", "key").</summary>
+    static string[] Steps(string output)
+    {
+        const string Agreed = "clicked TermsOfServicePanel/OnAgree\n";
+        return Regex.Split(output.Substring(output.IndexOf(Agreed) + Agreed.Length), @"^(?=clicked |gaze |key )", RegexOptions.Multiline);
+    }
+
+    [Fact]
+    public void CategoryButtonShowsItsScenariosOverItsBackgroundScene()
+    {
+        using var run = new AppRun();
+
+        var step = Steps(run.Play(TwoLensMenu + "click " + City + "\nwait 5\ntree MenuItemsGO\ntree")).Last();
+
+        Assert.Equal(new[] { "s201", "s202" }, Tiles(step));
+        Assert.Equal(new[] { "3DMenu", "BG_City", "DontDestroyOnLoad" }, Regex.Matches(step, @"^Scene (\S+)", RegexOptions.Multiline).Select(m => m.Groups[1].Value));
+    }
+
+    [Fact]
+    public void CategoryListPagesByTenAndItsButtonsSwitchCategoryOrClose()
+    {
+        using var run = new AppRun();
+
+        var steps = Steps(run.Play(SingleLensMenu + "click CategoryListTranstionButton\nwait 2\ntree CategoryListPanel\n" +
+            "click CategoryListPanel/RightButton/OnRight\nwait 1\ntree CategoryListPanel/ButtonParent\nclick CategoryListPanel/LeftButton/OnLeft\nwait 1\n" +
+            "click Citylist/Thumbnail\nwait 6\ntree CategoryListPanel/Background\ntree MenuItemsGO\n" +
+            "click CategoryListTranstionButton\nwait 2\ntree CategoryListPanel/Background\nclick CategoryListPanel/CloseButton/OnClose\nwait 1\ntree CategoryListPanel/Background"));
+
+        Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden" }, Texts(steps[1], "CategoryTitle"));
+        Assert.Equal(2, Regex.Matches(steps[1], @"DotPrefab\(Clone\) \[").Count);
+        Assert.Equal(new[] { "Desert" }, Texts(steps[2], "CategoryTitle"));
+        Assert.Contains("Background [CanvasRenderer, Image(off)]", steps[4]);
+        Assert.Equal(new[] { "s201", "s202" }, Tiles(steps[4]));
+        Assert.Contains("Background [CanvasRenderer, Image]", steps[5]);
+        Assert.Contains("Background [CanvasRenderer, Image(off)]", steps[6]);
+    }
+
+    [Fact]
+    public void ArrowsPageTheTilesByTwenty()
+    {
+        using var run = new AppRun();
+
+        var steps = Steps(run.Play(TwoLensMenu + "click " + Coast + "\nwait 6\ntree MenuItemsGO\ngaze RightArrowPrefab(Clone)\nwait 4\ntree MenuItemsGO\n" +
+            "gaze LeftArrowPrefab(Clone)\nwait 4\ntree MenuItemsGO"));
+
+        var first = Enumerable.Range(1, 20).Select(i => $"s1{i:00}").ToArray();
+        Assert.Equal(first, Tiles(steps[1]));
+        Assert.Equal(new[] { "s121" }, Tiles(steps[2]));
+        Assert.Contains("LeftArrowPrefab(Clone) [", steps[2]);
+        Assert.DoesNotContain("RightArrowPrefab(Clone) [", steps[2]);
+        Assert.Equal(first, Tiles(steps[3]));
+        Assert.Contains("RightArrowPrefab(Clone) [", steps[3]);
+        Assert.DoesNotContain("LeftArrowPrefab(Clone) [", steps[3]);
+    }
+
+    [Fact]
+    public void GazeOnATileBringsItCloserWithItsBalloonUntilTheGazeLeaves()
+    {
+        using var run = new AppRun();
+
+        var steps = Steps(run.Play(TwoLensMenu + "tree s201\ngaze s201/Thumbnail\nwait 1\ntree s201\ngaze off\nwait 1\ntree s201"));
+
+        var z = steps.Select(s => Regex.Match(s, @"^s201 \[.*, ([-\d.]+)\)$", RegexOptions.Multiline).Groups[1].Value).ToArray();
+        Assert.True(float.Parse(z[1]) < float.Parse(z[0]) - 0.3f, string.Join(" ", z));
+        Assert.Equal(z[0], z[2]);
+        Assert.Contains("Canvas [Canvas(off)]", steps[0]);
+        Assert.Contains("Canvas [Canvas]", steps[1]);
+        Assert.Contains("Canvas [Canvas(off)]", steps[2]);
+    }
+
+    [Fact]
+    public void DwellSelectRunsTheActionOnceAfterTheCircleFills()
+    {
+        using var run = new AppRun();
+
+        var output = run.Play(TwoLensMenu + "gaze " + City + "\nwait 1\ntree MenuItemsGO\nwait 10\ntree MenuItemsGO");
+
+        var steps = Regex.Split(output, "^(?=MenuItemsGO )", RegexOptions.Multiline);
+        Assert.Equal(new[] { "s201", "s101", "s102", "s202", "s301" }, Tiles(steps[1]).Take(5));
+        Assert.DoesNotContain("scene: BG_City", steps[0]);
+        Assert.Equal(new[] { "s201", "s202" }, Tiles(steps[2]));
+        Assert.Single(Regex.Matches(output, "scene: BG_City"));
+    }
+
+    [Fact]
+    public void LensSwitchesBetweenTheSingleAndTwoLensMenuAndIsKept()
+    {
+        using var run = new AppRun();
+
+        // Back in two-lens view switches to one lens; the switch button switches back.
+        var steps = Steps(run.Play(TwoLensMenu + "key Escape\nwait 2\ntree " + City.Replace("/Thumbnail", "") + "\ntree UIButtonCanvas\nprefs\n" +
+            "click CategoryListTranstionButton\nwait 2\nclick Citylist/Thumbnail\nwait 6\nclick SwitchCardboardButton\nwait 2\ntree " +
+            City.Replace("/Thumbnail", "") + "\ntree UIButtonCanvas\nprefs"));
+
+        Assert.Contains("CategoryTitle [CanvasRenderer, Text(off)] \"City\"", steps[1]);
+        Assert.Contains("UIButtonCanvas [Canvas]", steps[1]);
+        Assert.Contains("isCardboard=false", steps[1]);
+        Assert.Contains("CategoryTitle [CanvasRenderer, Text] \"City\"", steps[4]);
+        Assert.Contains("UIButtonCanvas [Canvas(off)]", steps[4]);
+        Assert.Contains("isCardboard=true", steps[4]);
+    }
+
+    [Fact]
+    public void DownloadedCategoryWithNothingDownloadedSaysSo()
+    {
+        using var run = new AppRun();
+
+        var output = run.Play(TwoLensMenu + "click " + Downloaded + "\nwait 5\ntree NoDataMessage\ntree MenuItemsGO");
+
+        Assert.Contains("m_MessageText [CanvasRenderer, Text] \"No downloaded content.\"", output);
+        Assert.Empty(Tiles(output.Substring(output.IndexOf("MenuItemsGO "))));
+    }
+}
