@@ -24,16 +24,17 @@ public static class Program
         { "3DMenu", new[] { typeof(ThreeDMenuScene), typeof(MenuContext), typeof(CollisionManager), typeof(TrackingManager), typeof(FacebookManager), typeof(VELDAZA.Dialog.DialogManager) } },
     };
 
-    /// <summary>
-    /// What the jobs need of scenes and prefabs beyond blank placeholders: objects that the code reaches by name and by
-    /// path, scripts that sit together on one object, and the entries of lists that the scene or prefab fills.
-    /// </summary>
+    // The tile pages' arrow buttons (declared before Content, which holds it).
     static readonly SceneContent ArrowPrefab = new SceneContent
     {
         Objects = { { "", new[] { typeof(ScenarioArrowButton) } } },
         Fields = { { "ObjectHandler.parentGameObject", new string[0] } },     // no children: MenuItemsGO's children with some are tiles
     };
 
+    /// <summary>
+    /// What the jobs need of scenes and prefabs beyond blank placeholders: objects that the code reaches by name and by
+    /// path, scripts that sit together on one object, and the entries of lists that the scene or prefab fills.
+    /// </summary>
     public static readonly Dictionary<string, SceneContent> Content = new Dictionary<string, SceneContent>
     {
         { "Insert_Cardboard", new SceneContent
