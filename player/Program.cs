@@ -28,6 +28,13 @@ public static class Program
         { "AndroidSensor", new[] { typeof(AndroidSensor) } },
     };
 
+    // The tile pages' arrow buttons (declared before Content, which holds it).
+    static readonly SceneContent ArrowPrefab = new SceneContent
+    {
+        Objects = { { "", new[] { typeof(ScenarioArrowButton) } } },
+        Fields = { { "ObjectHandler.parentGameObject", new string[0] } },     // no children: MenuItemsGO's children with some are tiles
+    };
+
     /// <summary>
     /// What the jobs need of scenes and prefabs beyond blank placeholders: objects that the code reaches by name and by
     /// path, scripts that sit together on one object, and the entries of lists that the scene or prefab fills.
@@ -67,6 +74,27 @@ public static class Program
             } },
         { "Prefabs/DRARITRO_Notice", new SceneContent { Objects = { { "", new[] { typeof(NoticeForDRARITRO) } }, { "Toggle", new[] { typeof(UnityEngine.UI.Toggle) } } } } },
         { "Shopping", new SceneContent { Objects = { { "Shopping/Cart", new[] { typeof(ShoppingButton) } }, { "Shopping/Facebook", new[] { typeof(ShoppingButton) } }, { "Shopping/Heart", new[] { typeof(ShoppingButton) } } } } },
+                    { "MakeCategoryButton.CategoryButtonPrefab", new[] { "CategoryButtonPrefab" } },
+                    { "CategoryListPanel.CategoryButtonPrefab2", new[] { "CategoryListButtonPrefab" } },
+                    { "CategoryListPanel.CloseButton", new[] { "CloseButton" } },
+                    { "CategoryListPanel.RightButton", new[] { "RightButton" } },
+                    { "CategoryListPanel.LeftButton", new[] { "LeftButton" } },
+                    { "MenuController.RightArrowPrefab", new[] { "RightArrowPrefab" } },
+                    { "MenuController.LeftArrowPrefab", new[] { "LeftArrowPrefab" } },
+                },
+            } },
+        { "CategoryButtonPrefab", new SceneContent
+            {
+                Objects = { { "", new[] { typeof(CategoryButton) } } },
+                Fields = { { "CategoryButton.CategoryThumbnail", new[] { "Thumbnail" } } },
+            } },
+        { "CategoryListButtonPrefab", new SceneContent
+            {
+                Objects = { { "", new[] { typeof(CategoryListButton) } } },
+                Fields = { { "CategoryButton.CategoryThumbnail", new[] { "Thumbnail" } } },
+            } },
+        { "RightArrowPrefab", ArrowPrefab },
+        { "LeftArrowPrefab", ArrowPrefab },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {
