@@ -49,6 +49,41 @@ public static class Program
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
+                    { "MenuContext.m_ScenarioDetailController", new[] { "ScenarioDetailCanvas/DetailParent" } },
+                    { "ThreeDMenuScene.DetailController", new string[0] },
+                    { "ScenarioDetailController.DetailPanelPrefab", new[] { "ScenarioDetailPanel" } },
+                    { "SettingMenuPanel.BackgroundGO", new[] { "Background" } },
+                    { "SettingMenuPanel.Items", new[] { "Background/Version", "Background/PrivacyPolicy" } },
+                    { "SettingMenuPanel.CloseButton", new[] { "Background/Close" } },
+                },
+            } },
+        { "ScenarioDetailPanel", new SceneContent
+            {
+                Objects =
+                {
+                    { "", new[] { typeof(ScenarioDetailPanel) } },
+                    { "ButtonParent/Play", new[] { typeof(ScenarioDetailButton) } },
+                    { "ButtonParent/Delete", new[] { typeof(ScenarioDetailButton) } },
+                    { "ButtonParent/Download", new[] { typeof(ScenarioDetailButton) } },
+                    { "ButtonParent/Streaming", new[] { typeof(ScenarioDetailButton) } },
+                    { "CloseButton", new[] { typeof(ScenarioDetailButton) } },
+                },
+                Fields =
+                {
+                    { "ScenarioDetailPanel.ButtonGOs", new[] { "ButtonParent/Play", "ButtonParent/Delete", "ButtonParent/Download", "ButtonParent/Streaming", "CloseButton" } },
+                    { "ScenarioDetailPanel.m_controller", new string[0] },    // these four are set in Awake
+                    { "ScenarioDetailPanel.DetailCanvas", new string[0] },
+                    { "ScenarioDetailPanel.DetailTwoCanvas", new string[0] },
+                    { "ScenarioDetailPanel.FadeSphere", new string[0] },
+                },
+                Values =
+                {
+                    { "ButtonParent/Play:ScenarioDetailButton.Type", "Play" },
+                    { "ButtonParent/Delete:ScenarioDetailButton.Type", "Delete" },
+                    { "ButtonParent/Delete:active", "false" },
+                    { "ButtonParent/Download:ScenarioDetailButton.Type", "Download" },
+                    { "ButtonParent/Streaming:ScenarioDetailButton.Type", "Streaming" },
+                    { "CloseButton:ScenarioDetailButton.Type", "Close" },
                 },
             } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },

@@ -167,6 +167,8 @@ public class MenuController : MonoBehaviour {
         m_State = 0;
         RetryCount = 0;
         m_ScenarioImageLoader.SetUp();
+        m_ScenarioImageLoader.m_SerialSprites = new Dictionary<string, ScenarioImageLoader.TextureInfo>();
+        m_ScenarioImageLoader.m_ContentInfos = new List<ScenarioImageLoader.TextureInfo>();
         animationController = new MenuItemsAnimationController();
         m_contentDownloader = new ContentsDownloader(this, GetComponent<DownloadContents>());
     }
@@ -190,12 +192,14 @@ public class MenuController : MonoBehaviour {
     
     public IEnumerator Setup ()
     {
-        // On a retry the contents are not fetched again here. A one-second pause with loading
-        // shown precedes the decode, and RetryCount grows on each retry.
+        // On a retry the app id is not set up again. A one-second pause with loading shown and a
+        // new network check (the decode reads it) precede the decode, and RetryCount grows on
+        // each retry.
         if ( IsRetry ) {
             RetryCount++;
             ShowLoading();
             yield return new WaitForSeconds( 1.0f );
+            yield return StartCoroutine( APIConnecter.Instance.CheckNetworkStatus( true ) );
         } else {
             yield return StartCoroutine( GetContentsSetupCoroutine() );
         }

@@ -204,6 +204,8 @@ public partial class MenuObject : MonoBehaviour
         balloonText.text = data.scenario_description;
 
         InitializeUIPosition(line);
+        ScenarioImageLoader loader = MenuContext.Instance.GetMenuController.GetScenarioLoader;
+        AddDetailInfo(loader.m_SerialSprites, loader.m_ContentInfos);
 
         StartCoroutine(LoadThumbnail());
     }

@@ -50,10 +50,11 @@ public class SettingMenuItem : ObjectHandler
     /// </summary>
     public void Prepare()
     {
-        // The privacy-policy entry is hidden when the app data has no policy URL.
+        // The privacy-policy entry is hidden when the app data has no policy URL, or there is no
+        // app data (offline before any catalogue was received).
         if (m_SettingMenuType == SettingMenuType.PRIVACY_POLICY)
         {
-            if (string.IsNullOrEmpty(MainPlayer.Instance.appData.privacy_policy_page_url))
+            if (MainPlayer.Instance.appData == null || string.IsNullOrEmpty(MainPlayer.Instance.appData.privacy_policy_page_url))
             {              
                 gameObject.SetActive(false);
             }
