@@ -132,9 +132,15 @@ namespace UnityEngine
                 object cur;
                 try { cur = f.GetValue(owner); } catch { continue; }
                 if (!stub && scope.Content != null && scope.Content.Fields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out var items)
-                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0) || cur is string || ft.IsEnum))
+                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0)))
                 {
                     f.SetValue(owner, Bound(ft, items, owner, scope, depth));
+                    continue;
+                }
+                if (!stub && scope.Content != null && scope.Content.Values.Count > 0
+                    && scope.Content.Values.TryGetValue(PathIn(scope, owner.transform) + ":" + f.DeclaringType.Name + "." + f.Name, out var value))
+                {
+                    f.SetValue(owner, ft.IsEnum ? Enum.Parse(ft, value) : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
@@ -187,6 +193,7 @@ namespace UnityEngine
                 if (typeof(Transform).IsAssignableFrom(ct))
                 {
                     if (depth >= MaxDepth) return null;
+                    if (given != null && !ct.IsInstanceOfType(given.transform)) given.ReplaceTransform(new RectTransform());
                     if (given != null) return given.transform;
                     var g = MakeChild(fieldName, owner.transform);
                     return g.AddComponentInternal(ct);
@@ -227,6 +234,7 @@ namespace UnityEngine
             foreach (var kv in scope.Content.Objects)
             {
                 var go = ObjectAt(scope, null, kv.Key);
+                if (scope.Content.Values.TryGetValue(kv.Key + ":active", out var active)) go.m_ActiveSelf = bool.Parse(active);
                 foreach (var t in kv.Value)
                 {
                     var c = Existing(go, t) ?? go.AddComponentInternal(ConcreteFor(t));
@@ -273,7 +281,6 @@ namespace UnityEngine
                 var prefab = MakePrefab(item, Engine.Options.Content[item]);
                 return et == typeof(GameObject) ? prefab : ComponentOn(prefab, ConcreteFor(et), prefab.m_Scope, depth);
             }
-            if (et == typeof(string) || et.IsEnum) return et.IsEnum ? Enum.Parse(et, item) : item;     // a value the scene sets
             var under = item.StartsWith("/") ? null : owner.transform;     // "/a/b": from the scope's roots
             item = item.TrimStart('/');
             if (et == typeof(GameObject)) return ObjectAt(scope, under, item);
@@ -298,6 +305,14 @@ namespace UnityEngine
         {
             foreach (var c in go.m_Components) if (t.IsInstanceOfType(c) && !c.m_Destroyed) return c;
             return null;
+        }
+
+        /// <summary>An object's path from its prefab's root ("" for the root), or from the scene's roots.</summary>
+        static string PathIn(PlaceholderScope scope, Transform t)
+        {
+            var parts = new List<string>();
+            for (; t != null && t.m_GameObject != scope.Root; t = t.m_Parent) parts.Insert(0, t.m_GameObject.m_Name);
+            return string.Join("/", parts);
         }
 
         static GameObject ChildNamed(Transform t, string name)
@@ -332,10 +347,11 @@ namespace UnityEngine
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializableType(ft.GetGenericArguments()[0]))
                 return Activator.CreateInstance(ft);
             if (depth < 4 && ft.IsClass && !ft.IsAbstract && !IsStub(ft) && HasSerializable(ft) && !typeof(Object).IsAssignableFrom(ft)
-                && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly)
             {
-                object inst;
-                try { inst = Activator.CreateInstance(ft); } catch { return null; }
+                object inst;   // the serializer makes one without a parameterless constructor too, running none
+                try { inst = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); }
+                catch { return null; }
                 foreach (var f in SerializedFields(ft))
                     if (!typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(inst) == null)
                     {
