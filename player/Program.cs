@@ -39,7 +39,7 @@ public static class Program
             {
                 Objects =
                 {
-                    { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
+                    { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(VideoDownLoader), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
                 },
                 Fields =
@@ -49,6 +49,11 @@ public static class Program
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
+                    { "ScenarioDetailPanel.ButtonGOs", new[] { "DeleteButton", "PlayButton", "DownloadButton", "StreamingButton" } },
+                    { "DeleteButton/ScenarioDetailButton.Type", new[] { "Delete" } },
+                    { "PlayButton/ScenarioDetailButton.Type", new[] { "Play" } },
+                    { "DownloadButton/ScenarioDetailButton.Type", new[] { "Download" } },
+                    { "StreamingButton/ScenarioDetailButton.Type", new[] { "Streaming" } },
                 },
             } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
@@ -67,7 +72,7 @@ public static class Program
 
     public const string Usage =
         "usage: player [--data DIR] [--unpaced] [--package NAME] [--version V] [--language English|Japanese]\n" +
-        "              [--content-host HOST:PORT] [--network wifi|carrier|off] [SCRIPT]";
+        "              [--content-host HOST:PORT] [--network wifi|carrier|off] [--free-space BYTES] [SCRIPT]";
 
     public static int Main(string[] args)
     {
@@ -97,6 +102,7 @@ public static class Program
                     options.HostMap["content-host.example"] = args[i];
                     break;
                 case "--network": options.Reachability = ParseNetwork(args[++i]); break;
+                case "--free-space": options.FreeSpace = long.Parse(args[++i], CultureInfo.InvariantCulture); break;
                 case "-h": case "--help": Console.WriteLine(Usage); return 0;
                 default:
                     if (args[i].StartsWith("-")) { Console.Error.WriteLine(Usage); return 2; }

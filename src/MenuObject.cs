@@ -205,6 +205,8 @@ public partial class MenuObject : MonoBehaviour
 
         InitializeUIPosition(line);
 
+        ScenarioImageLoader loader = MenuContext.Instance.GetMenuController.GetScenarioLoader;
+        AddDetailInfo(loader.m_SerialSprites, loader.m_ContentInfos);
         StartCoroutine(LoadThumbnail());
     }
 

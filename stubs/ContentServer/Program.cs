@@ -7,12 +7,13 @@ namespace ContentServer
 {
     public static class Program
     {
-        // dotnet run --project stubs/ContentServer -- [--port 5080] [--data DIR] [--log DIR]
+        // dotnet run --project stubs/ContentServer -- [--port 5080] [--data DIR] [--log DIR] [--video-rate BYTES_A_SECOND]
         // Runs until killed (Ctrl+C, SIGTERM) or, when stdin is a pipe, until that pipe is closed.
         public static int Main(string[] args)
         {
             int port = 5080;
             string data = null, log = null;
+            int videoRate = 0;
             for (int i = 0; i < args.Length; i++)
             {
                 string next = i + 1 < args.Length ? args[i + 1] : null;
@@ -21,13 +22,15 @@ namespace ContentServer
                     case "--port": port = int.Parse(next); i++; break;
                     case "--data": data = next; i++; break;
                     case "--log": log = next; i++; break;
+                    case "--video-rate": videoRate = int.Parse(next); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: ContentServer [--port N] [--data DIR] [--log DIR]");
+                        Console.Error.WriteLine("usage: ContentServer [--port N] [--data DIR] [--log DIR] [--video-rate N]");
                         return 2;
                 }
             }
             using (var server = Server.Start(port, data, log))
             {
+                server.VideoRate = videoRate;
                 Console.WriteLine("Content server on http://127.0.0.1:" + server.Port + "/");
                 Console.WriteLine("data " + server.DataDir + ", logs " + server.LogDir);
                 var done = new ManualResetEventSlim();

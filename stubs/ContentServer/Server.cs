@@ -36,6 +36,8 @@ namespace ContentServer
         public int Port { get; private set; }
         public string DataDir { get; private set; }
         public string LogDir { get; private set; }
+        /// <summary>Bytes a second at which files under videos/ are sent, like a slow network; 0 sends them at once.</summary>
+        public int VideoRate { get; set; }
 
         Server(TcpListener l, string dataDir, string logDir)
         {
@@ -118,7 +120,12 @@ namespace ContentServer
                         + "\r\nContent-Length: " + res.Body.Length + "\r\nConnection: " + (close ? "close" : "keep-alive") + "\r\n\r\n";
                     var bytes = Encoding.ASCII.GetBytes(head);
                     net.Write(bytes, 0, bytes.Length);
-                    if (req.Method != "HEAD") net.Write(res.Body, 0, res.Body.Length);
+                    int step = VideoRate > 0 && req.Path.StartsWith("/videos/") ? Math.Max(1, VideoRate / 100) : Math.Max(1, res.Body.Length);
+                    for (int i = 0; req.Method != "HEAD" && i < res.Body.Length; i += step)
+                    {
+                        net.Write(res.Body, i, Math.Min(step, res.Body.Length - i));
+                        if (step < res.Body.Length) Thread.Sleep(10);
+                    }
                     if (close) return;
                 }
             }

@@ -19,6 +19,8 @@ namespace UnityEngine
         public SystemLanguage Language = SystemLanguage.English;
         public NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public Dictionary<string, string> HostMap = new Dictionary<string, string>();
+        /// <summary>The free space that android.os.StatFs reports, in bytes; null for the real file system's.</summary>
+        public long? FreeSpace;
         public Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>();
         /// <summary>Scene or prefab content (by scene name, Resources path or prefab name) that blank placeholders do not give.</summary>
         public Dictionary<string, SceneContent> Content = new Dictionary<string, SceneContent>();
@@ -33,7 +35,7 @@ namespace UnityEngine
         public Dictionary<string, Type[]> Objects = new Dictionary<string, Type[]>();
         /// <summary>"Script.field" -> the objects (paths under the script's object, or from the roots with a leading "/"), blank
         /// assets (names) or prefabs (names in EngineOptions.Content) that the reference, array or list holds; none for a
-        /// reference the scene leaves empty.</summary>
+        /// reference the scene leaves empty; an enum field's value by name. "Object/Script.field" is that field on the object so named.</summary>
         public Dictionary<string, string[]> Fields = new Dictionary<string, string[]>();
     }
 

@@ -131,8 +131,9 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 object cur;
                 try { cur = f.GetValue(owner); } catch { continue; }
-                if (!stub && scope.Content != null && scope.Content.Fields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out var items)
-                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0)))
+                var key = f.DeclaringType.Name + "." + f.Name;
+                if (!stub && scope.Content != null && (scope.Content.Fields.TryGetValue(owner.name + "/" + key, out var items) || scope.Content.Fields.TryGetValue(key, out items))
+                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0) || ft.IsEnum))
                 {
                     f.SetValue(owner, Bound(ft, items, owner, scope, depth));
                     continue;
@@ -268,6 +269,7 @@ namespace UnityEngine
 
         static object Item(Type et, string item, Component owner, PlaceholderScope scope, int depth)
         {
+            if (et.IsEnum) return Enum.Parse(et, item);
             if (IsPrefabName(item))
             {
                 var prefab = MakePrefab(item, Engine.Options.Content[item]);
@@ -323,7 +325,7 @@ namespace UnityEngine
         }
 
         /// <summary>What Unity's serializer leaves in a serialized field that holds nothing: "" for strings, empty arrays and
-        /// lists, a new instance of a [Serializable] class. Null for other types.</summary>
+        /// lists, a new instance of a [Serializable] class (no constructor run if it has no parameterless one). Null for other types.</summary>
         internal static object EmptyValue(Type ft, int depth)
         {
             if (ft == typeof(string)) return "";
@@ -331,10 +333,10 @@ namespace UnityEngine
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializableType(ft.GetGenericArguments()[0]))
                 return Activator.CreateInstance(ft);
             if (depth < 4 && ft.IsClass && !ft.IsAbstract && !IsStub(ft) && HasSerializable(ft) && !typeof(Object).IsAssignableFrom(ft)
-                && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly)
             {
                 object inst;
-                try { inst = Activator.CreateInstance(ft); } catch { return null; }
+                try { inst = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); } catch { return null; }
                 foreach (var f in SerializedFields(ft))
                     if (!typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(inst) == null)
                     {

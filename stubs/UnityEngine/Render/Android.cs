@@ -197,10 +197,10 @@ namespace UnityEngine
 
                 case "static " + Environment + ".getExternalStorageDirectory": return Dir(Path.Combine(Engine.Options.DataRoot, "sdcard"));
 
-                // android.os.StatFs: the real file system's space, in 4 KiB blocks.
+                // android.os.StatFs: the real file system's space (free space as the player's option sets it), in 4 KiB blocks.
                 case StatFs + ".getBlockSize": return StatFsBlockSize;
-                case StatFs + ".getAvailableBlocks": return Blocks(new DriveInfo((string)obj.payload).AvailableFreeSpace);
-                case StatFs + ".getFreeBlocks": return Blocks(new DriveInfo((string)obj.payload).TotalFreeSpace);
+                case StatFs + ".getAvailableBlocks": return Blocks(Engine.Options.FreeSpace ?? new DriveInfo((string)obj.payload).AvailableFreeSpace);
+                case StatFs + ".getFreeBlocks": return Blocks(Engine.Options.FreeSpace ?? new DriveInfo((string)obj.payload).TotalFreeSpace);
                 case StatFs + ".getBlockCount": return Blocks(new DriveInfo((string)obj.payload).TotalSize);
 
                 // The window: its attributes are kept; applying them is device UI.
