@@ -41,6 +41,7 @@ public static class Program
                 {
                     { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(VideoDownLoader), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
+                    { "Dialog", new[] { typeof(VELDAZA.Dialog.DialogManager) } },
                 },
                 Fields =
                 {
@@ -49,11 +50,12 @@ public static class Program
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
-                    { "ScenarioDetailPanel.ButtonGOs", new[] { "DeleteButton", "PlayButton", "DownloadButton", "StreamingButton" } },
-                    { "DeleteButton/ScenarioDetailButton.Type", new[] { "Delete" } },
-                    { "PlayButton/ScenarioDetailButton.Type", new[] { "Play" } },
-                    { "DownloadButton/ScenarioDetailButton.Type", new[] { "Download" } },
-                    { "StreamingButton/ScenarioDetailButton.Type", new[] { "Streaming" } },
+                    { "ScenarioDetailPanel.ButtonGOs", new[] { "ButtonParent/Play", "ButtonParent/Delete", "ButtonParent/Download", "ButtonParent/Streaming" } },
+                    { "Play/ScenarioDetailButton.Type", new[] { "Play" } },
+                    { "Delete/ScenarioDetailButton.Type", new[] { "Delete" } },
+                    { "Download/ScenarioDetailButton.Type", new[] { "Download" } },
+                    { "Streaming/ScenarioDetailButton.Type", new[] { "Streaming" } },
+                    { "DialogManager.DialogButtons", new[] { "OKButton", "CancelButton", "CenterOKButton" } },   // in ButtonEnabledDictionary's order
                 },
             } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },

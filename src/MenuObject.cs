@@ -204,9 +204,9 @@ public partial class MenuObject : MonoBehaviour
         balloonText.text = data.scenario_description;
 
         InitializeUIPosition(line);
-
         ScenarioImageLoader loader = MenuContext.Instance.GetMenuController.GetScenarioLoader;
         AddDetailInfo(loader.m_SerialSprites, loader.m_ContentInfos);
+
         StartCoroutine(LoadThumbnail());
     }
 

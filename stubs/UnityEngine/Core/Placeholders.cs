@@ -188,6 +188,7 @@ namespace UnityEngine
                 if (typeof(Transform).IsAssignableFrom(ct))
                 {
                     if (depth >= MaxDepth) return null;
+                    if (given != null && !ct.IsInstanceOfType(given.transform)) given.ReplaceTransform(new RectTransform());
                     if (given != null) return given.transform;
                     var g = MakeChild(fieldName, owner.transform);
                     return g.AddComponentInternal(ct);
@@ -325,7 +326,7 @@ namespace UnityEngine
         }
 
         /// <summary>What Unity's serializer leaves in a serialized field that holds nothing: "" for strings, empty arrays and
-        /// lists, a new instance of a [Serializable] class (no constructor run if it has no parameterless one). Null for other types.</summary>
+        /// lists, a new instance of a [Serializable] class. Null for other types.</summary>
         internal static object EmptyValue(Type ft, int depth)
         {
             if (ft == typeof(string)) return "";
@@ -335,8 +336,9 @@ namespace UnityEngine
             if (depth < 4 && ft.IsClass && !ft.IsAbstract && !IsStub(ft) && HasSerializable(ft) && !typeof(Object).IsAssignableFrom(ft)
                 && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly)
             {
-                object inst;
-                try { inst = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); } catch { return null; }
+                object inst;   // the serializer makes one without a parameterless constructor too, running none
+                try { inst = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); }
+                catch { return null; }
                 foreach (var f in SerializedFields(ft))
                     if (!typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(inst) == null)
                     {

@@ -1,0 +1,143 @@
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+public class DownloadTests
+{
+    const string ToMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 15\n";
+    const string Restart = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 12\n";
+    // the detail panel of the harbor scenario (three videos, 732 bytes), then a press of one of its buttons
+    const string Detail = "gaze s101/Thumbnail\nwait 1\ngaze s101/DetailButton\nwait 4\n";
+    const string Download = Detail + "click ButtonParent/Download/OnDetailButtonClick\n";
+    static readonly string[] Videos = { "harbor_intro.mp4", "harbor_pier.mp4", "harbor_boats.mp4" };
+
+    static string Requests(AppRun run)
+    {
+        var log = Path.Combine(run.Server.LogDir, "requests.log");
+        return File.Exists(log) ? File.ReadAllText(log) : "";
+    }
+
+    static string[] Cached(AppRun run, string pattern)
+    {
+        var dir = Path.Combine(run.DataRoot, "cache");
+        return Directory.Exists(dir) ? Directory.GetFiles(dir, pattern).Select(Path.GetFileName).OrderBy(n => n).ToArray() : new string[0];
+    }
+
+    static int[] Percents(string output)
+    {
+        return Regex.Matches(output, @"Progress \[CanvasRenderer, Text\] ""(\d+)%""").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+    }
+
+    [Fact]
+    public void DownloadMeasuresTheFilesWritesThemThroughPartialFilesShowsTheRisingPercentAndThenOffersPlayAndDelete()
+    {
+        using var run = new AppRun();
+        run.Server.VideoRate = 200;
+        var partials = new ConcurrentDictionary<string, bool>();
+        using var stop = new CancellationTokenSource();
+        var watch = Task.Run(() =>
+        {
+            while (!stop.IsCancellationRequested)
+            {
+                foreach (var f in Cached(run, "*.!wf")) partials[f] = true;
+                Thread.Sleep(10);
+            }
+        });
+
+        var output = run.Play(ToMenu + Download + string.Concat(Enumerable.Repeat("wait 0.5\ntree s101/MenuObjectDownloadProgressIndicator/Progress\n", 16)));
+        stop.Cancel();
+        watch.Wait();
+
+        var percents = Percents(output);
+        Assert.True(percents.Count(p => p > 0 && p < 100) >= 3 && percents.SequenceEqual(percents.OrderBy(p => p)), output);
+        Assert.Contains("Progress [CanvasRenderer, Text(off)]", output.Substring(output.LastIndexOf('%')));
+        var requests = Requests(run);
+        Assert.True(requests.IndexOf("HEAD /videos/harbor_boats.mp4 200") < requests.IndexOf("GET /videos/harbor_intro.mp4 200"), requests);
+        var served = Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data", "files", "videos");
+        foreach (var v in Videos)
+        {
+            Assert.Equal(File.ReadAllBytes(Path.Combine(served, v)), File.ReadAllBytes(Path.Combine(run.DataRoot, "cache", v)));
+            Assert.Contains(v + ".!wf", partials.Keys);
+        }
+        Assert.Empty(Cached(run, "*.!wf"));
+
+        var again = run.Play(Restart + Detail + "tree ScenarioDetailController");
+
+        Assert.Contains("Delete [ScenarioDetailButton", again);
+        Assert.Contains("Play [ScenarioDetailButton", again);
+        Assert.DoesNotContain("Download [ScenarioDetailButton", again);
+    }
+
+    [Fact]
+    public void WithLessFreeSpaceThanTwiceTheSizeTheDiskFullDialogShowsAndNothingIsDownloaded()
+    {
+        using var run = new AppRun();
+
+        var output = run.Play(ToMenu + Download + "wait 3\ntree Dialog\ntree s101/MenuObjectDownloadProgressIndicator", "--free-space", "1400");
+
+        Assert.Contains("ErrorText [CanvasRenderer, Text] \"There is not enough available storage to download contents.", output);
+        Assert.Contains("CenterOKButton [", output);
+        Assert.Contains("Progress [CanvasRenderer, Text(off)]", output);
+        Assert.Contains("HEAD /videos/harbor_boats.mp4 200", Requests(run));
+        Assert.DoesNotContain("GET /videos/", Requests(run));
+        Assert.Empty(Cached(run, "*.mp4*"));
+    }
+
+    [Fact]
+    public void TheTilesCancelAbortsTheRunningDownloadAndResetsTheTileAndTheNextStartDeletesThePartialFile()
+    {
+        using var run = new AppRun();
+        run.Server.VideoRate = 100;
+
+        var output = run.Play(ToMenu + Download + "wait 1\ntree s101/MenuObjectDownloadProgressIndicator\nclick s101/OnCancelDownload\nwait 6\ntree s101/MenuObjectDownloadProgressIndicator");
+
+        var cancel = output.IndexOf("clicked s101/OnCancelDownload");
+        Assert.True(Percents(output.Substring(0, cancel)).Single() < 33, output);
+        Assert.Contains("Progress [CanvasRenderer, Text(off)]", output.Substring(cancel));
+        Assert.DoesNotContain("CircleIndicator", output.Substring(cancel));
+        Assert.Equal(new[] { "harbor_intro.mp4.!wf" }, Cached(run, "*.mp4*"));
+        Assert.DoesNotContain("GET /videos/harbor_pier.mp4", Requests(run));
+
+        run.Play(Restart);
+
+        Assert.Empty(Cached(run, "*.mp4*"));
+    }
+
+    [Fact]
+    public void DeleteAsksAndNoKeepsTheScenariosFilesWhileYesRemovesThem()
+    {
+        using var run = new AppRun();
+        run.Play(ToMenu + Download + "wait 3");
+        const string Delete = Restart + Detail + "click ButtonParent/Delete/OnDetailButtonClick\nwait 1\ntree YesNoDialog(Clone)\n";
+
+        var no = run.Play(Delete + "gaze NoButton\nwait 3\ntree YesNoDialog(Clone)");
+
+        Assert.Contains("MessageLabel [CanvasRenderer, Text] \"\\nAre you sure you want to delete this content?\"", no);
+        Assert.Contains("not found: YesNoDialog(Clone)", no);
+        Assert.Equal(Videos.OrderBy(v => v), Cached(run, "*.mp4*"));
+
+        run.Play(Delete + "gaze YesButton\nwait 3");
+
+        Assert.Empty(Cached(run, "*.mp4*"));
+    }
+
+    [Fact]
+    public void OnCarrierDataDownloadAsksFirstNoStopsAndYesDownloads()
+    {
+        using var run = new AppRun();
+        const string Ask = "network carrier\n" + Download + "wait 1\ntree YesNoDialog(Clone)\n";
+
+        var no = run.Play(ToMenu + Ask + "gaze NoButton\nwait 3");
+
+        Assert.Contains("MessageLabel [CanvasRenderer, Text] \"Turn on Wi-Fi to download the video file quickly and to avoid data charges.", no);
+        Assert.DoesNotContain("GET /videos/", Requests(run));
+
+        run.Play(Restart + Ask + "gaze YesButton\nwait 5");
+
+        Assert.Equal(Videos.OrderBy(v => v), Cached(run, "*.mp4*"));
+    }
+}
