@@ -39,7 +39,7 @@ public static class Program
             {
                 Objects =
                 {
-                    { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(VideoDownLoader), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
+                    { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
                     { "Dialog", new[] { typeof(VELDAZA.Dialog.DialogManager) } },
                 },

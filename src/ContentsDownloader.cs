@@ -104,7 +104,7 @@ public class ContentsDownloader
     public IEnumerator DownloadContentsRoutine(Dictionary<string,object> dic, DownloadActionInfo actionInfo, Action<GameObject> completeAllCallback)
     {
         var scenario = (ScenarioData)dic["scenario"];
-        videoDownloader = m_Behavior.GetComponent<VideoDownLoader>();
+        videoDownloader = m_Behavior.gameObject.AddComponent<VideoDownLoader>();
         var tempContentsList = scenario.itemList;
         yield return m_Behavior.StartCoroutine(CalculateContentLength(scenario));
 

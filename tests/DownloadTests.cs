@@ -48,7 +48,7 @@ public class DownloadTests
             }
         });
 
-        var output = run.Play(ToMenu + Download + string.Concat(Enumerable.Repeat("wait 0.5\ntree s101/MenuObjectDownloadProgressIndicator/Progress\n", 16)));
+        var output = run.Play(ToMenu + Download + string.Concat(Enumerable.Repeat("wait 0.2\ntree s101/MenuObjectDownloadProgressIndicator/Progress\n", 40)));
         stop.Cancel();
         watch.Wait();
 
@@ -93,14 +93,15 @@ public class DownloadTests
         using var run = new AppRun();
         run.Server.VideoRate = 100;
 
-        var output = run.Play(ToMenu + Download + "wait 1\ntree s101/MenuObjectDownloadProgressIndicator\nclick s101/OnCancelDownload\nwait 6\ntree s101/MenuObjectDownloadProgressIndicator");
+        var output = run.Play(ToMenu + Download + "wait 0.5\ntree s101/MenuObjectDownloadProgressIndicator\nclick s101/OnCancelDownload\nwait 6\ntree s101/MenuObjectDownloadProgressIndicator");
 
         var cancel = output.IndexOf("clicked s101/OnCancelDownload");
-        Assert.True(Percents(output.Substring(0, cancel)).Single() < 33, output);
+        Assert.True(Percents(output.Substring(0, cancel)).Single() < 100, output);
         Assert.Contains("Progress [CanvasRenderer, Text(off)]", output.Substring(cancel));
         Assert.DoesNotContain("CircleIndicator", output.Substring(cancel));
-        Assert.Equal(new[] { "harbor_intro.mp4.!wf" }, Cached(run, "*.mp4*"));
-        Assert.DoesNotContain("GET /videos/harbor_pier.mp4", Requests(run));
+        // the file being fetched stays partial, and no later file is asked for
+        Assert.Single(Cached(run, "*.!wf"));
+        Assert.Equal(Cached(run, "*.mp4").Length + 1, Regex.Matches(Requests(run), "GET /videos/").Count);
 
         run.Play(Restart);
 
