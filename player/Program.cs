@@ -79,6 +79,12 @@ public static class Program
                 {
                     { "ADButton:ADButton.url", "https://ad.example/sample" },
                     { "ADButton:ADButton.hitType", "SampleButton" },
+                    { "ScenarioDetailPanel.ButtonGOs", new[] { "ButtonParent/Play", "ButtonParent/Delete", "ButtonParent/Download", "ButtonParent/Streaming" } },
+                    { "Play/ScenarioDetailButton.Type", new[] { "Play" } },
+                    { "Delete/ScenarioDetailButton.Type", new[] { "Delete" } },
+                    { "Download/ScenarioDetailButton.Type", new[] { "Download" } },
+                    { "Streaming/ScenarioDetailButton.Type", new[] { "Streaming" } },
+                    { "DialogManager.DialogButtons", new[] { "OKButton", "CancelButton", "CenterOKButton" } },   // in ButtonEnabledDictionary's order
                 },
             } },
         { "ScenarioDetailPanel", new SceneContent
@@ -150,6 +156,8 @@ public static class Program
     public const string Usage =
         "usage: player [--data DIR] [--unpaced] [--package NAME] [--scene NAME] [--version V] [--language English|Japanese]\n" +
         "              [--content-host HOST:PORT] [--network wifi|carrier|off] [SCRIPT]";
+        "usage: player [--data DIR] [--unpaced] [--package NAME] [--version V] [--language English|Japanese]\n" +
+        "              [--content-host HOST:PORT] [--network wifi|carrier|off] [--free-space BYTES] [SCRIPT]";
 
     public static int Main(string[] args)
     {
@@ -180,6 +188,7 @@ public static class Program
                     options.HostMap["content-host.example"] = args[i];
                     break;
                 case "--network": options.Reachability = ParseNetwork(args[++i]); break;
+                case "--free-space": options.FreeSpace = long.Parse(args[++i], CultureInfo.InvariantCulture); break;
                 case "-h": case "--help": Console.WriteLine(Usage); return 0;
                 default:
                     if (args[i].StartsWith("-")) { Console.Error.WriteLine(Usage); return 2; }
