@@ -79,12 +79,6 @@ public static class Program
                 {
                     { "ADButton:ADButton.url", "https://ad.example/sample" },
                     { "ADButton:ADButton.hitType", "SampleButton" },
-                    { "ScenarioDetailPanel.ButtonGOs", new[] { "ButtonParent/Play", "ButtonParent/Delete", "ButtonParent/Download", "ButtonParent/Streaming" } },
-                    { "Play/ScenarioDetailButton.Type", new[] { "Play" } },
-                    { "Delete/ScenarioDetailButton.Type", new[] { "Delete" } },
-                    { "Download/ScenarioDetailButton.Type", new[] { "Download" } },
-                    { "Streaming/ScenarioDetailButton.Type", new[] { "Streaming" } },
-                    { "DialogManager.DialogButtons", new[] { "OKButton", "CancelButton", "CenterOKButton" } },   // in ButtonEnabledDictionary's order
                 },
             } },
         { "ScenarioDetailPanel", new SceneContent
@@ -155,8 +149,6 @@ public static class Program
 
     public const string Usage =
         "usage: player [--data DIR] [--unpaced] [--package NAME] [--scene NAME] [--version V] [--language English|Japanese]\n" +
-        "              [--content-host HOST:PORT] [--network wifi|carrier|off] [SCRIPT]";
-        "usage: player [--data DIR] [--unpaced] [--package NAME] [--version V] [--language English|Japanese]\n" +
         "              [--content-host HOST:PORT] [--network wifi|carrier|off] [--free-space BYTES] [SCRIPT]";
 
     public static int Main(string[] args)

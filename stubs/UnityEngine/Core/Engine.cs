@@ -35,7 +35,7 @@ namespace UnityEngine
         public Dictionary<string, Type[]> Objects = new Dictionary<string, Type[]>();
         /// <summary>"Script.field" -> the objects (paths under the script's object, or from the roots with a leading "/"), blank
         /// assets (names) or prefabs (names in EngineOptions.Content) that the reference, array or list holds; none for a
-        /// reference the scene leaves empty; an enum field's value by name. "Object/Script.field" is that field on the object so named.</summary>
+        /// reference the scene leaves empty.</summary>
         public Dictionary<string, string[]> Fields = new Dictionary<string, string[]>();
         /// <summary>"path:Script.field" -> a serialized plain value (number, string, enum name) of the script on the object at
         /// that path (from the prefab's root, or from the scene's roots); "path:active" -> "false" for an object of Objects that

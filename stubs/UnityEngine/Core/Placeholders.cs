@@ -131,9 +131,8 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 object cur;
                 try { cur = f.GetValue(owner); } catch { continue; }
-                var key = f.DeclaringType.Name + "." + f.Name;
-                if (!stub && scope.Content != null && (scope.Content.Fields.TryGetValue(owner.name + "/" + key, out var items) || scope.Content.Fields.TryGetValue(key, out items))
-                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0) || ft.IsEnum))
+                if (!stub && scope.Content != null && scope.Content.Fields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out var items)
+                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0)))
                 {
                     f.SetValue(owner, Bound(ft, items, owner, scope, depth));
                     continue;
@@ -277,7 +276,6 @@ namespace UnityEngine
 
         static object Item(Type et, string item, Component owner, PlaceholderScope scope, int depth)
         {
-            if (et.IsEnum) return Enum.Parse(et, item);
             if (IsPrefabName(item))
             {
                 var prefab = MakePrefab(item, Engine.Options.Content[item]);
