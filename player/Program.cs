@@ -74,6 +74,13 @@ public static class Program
                     { "SettingMenuPanel.BackgroundGO", new[] { "Background" } },
                     { "SettingMenuPanel.Items", new[] { "Background/Version", "Background/PrivacyPolicy" } },
                     { "SettingMenuPanel.CloseButton", new[] { "Background/Close" } },
+                    { "MakeCategoryButton.CategoryButtonPrefab", new[] { "CategoryButtonPrefab" } },
+                    { "CategoryListPanel.CategoryButtonPrefab2", new[] { "CategoryListButtonPrefab" } },
+                    { "CategoryListPanel.CloseButton", new[] { "CloseButton" } },
+                    { "CategoryListPanel.RightButton", new[] { "RightButton" } },
+                    { "CategoryListPanel.LeftButton", new[] { "LeftButton" } },
+                    { "MenuController.RightArrowPrefab", new[] { "RightArrowPrefab" } },
+                    { "MenuController.LeftArrowPrefab", new[] { "LeftArrowPrefab" } },
                 },
                 Values =
                 {
@@ -112,15 +119,6 @@ public static class Program
             } },
         { "Prefabs/DRARITRO_Notice", new SceneContent { Objects = { { "", new[] { typeof(NoticeForDRARITRO) } }, { "Toggle", new[] { typeof(UnityEngine.UI.Toggle) } } } } },
         { "Shopping", new SceneContent { Objects = { { "Shopping/Cart", new[] { typeof(ShoppingButton) } }, { "Shopping/Facebook", new[] { typeof(ShoppingButton) } }, { "Shopping/Heart", new[] { typeof(ShoppingButton) } } } } },
-                    { "MakeCategoryButton.CategoryButtonPrefab", new[] { "CategoryButtonPrefab" } },
-                    { "CategoryListPanel.CategoryButtonPrefab2", new[] { "CategoryListButtonPrefab" } },
-                    { "CategoryListPanel.CloseButton", new[] { "CloseButton" } },
-                    { "CategoryListPanel.RightButton", new[] { "RightButton" } },
-                    { "CategoryListPanel.LeftButton", new[] { "LeftButton" } },
-                    { "MenuController.RightArrowPrefab", new[] { "RightArrowPrefab" } },
-                    { "MenuController.LeftArrowPrefab", new[] { "LeftArrowPrefab" } },
-                },
-            } },
         { "CategoryButtonPrefab", new SceneContent
             {
                 Objects = { { "", new[] { typeof(CategoryButton) } } },
