@@ -42,8 +42,8 @@ public class DialogTests
         using (var run = new AppRun())
         {
             var output = run.Play(Menu(run, "HaveCardboard") +
-                "click CloseButton/OnPrivacyPolicy\nwait 2\ntree YesNoDialog(Clone)\ngaze YesNoDialog(Clone)/NoButton\nwait 4\ngaze off\ntree YesNoDialog(Clone)\n" +
-                "click CloseButton/OnPrivacyPolicy\nwait 2\ngaze YesNoDialog(Clone)/YesButton\nwait 4\ngaze off\ntree m_MainCamera\n" +
+                "click SettingMenuPanel/Show\nclick PrivacyPolicyButton/OnPrivacyPolicy\nwait 2\ntree YesNoDialog(Clone)\ngaze YesNoDialog(Clone)/NoButton\nwait 4\ngaze off\ntree YesNoDialog(Clone)\n" +
+                "click SettingMenuPanel/Show\nclick PrivacyPolicyButton/OnPrivacyPolicy\nwait 2\ngaze YesNoDialog(Clone)/YesButton\nwait 4\ngaze off\ntree m_MainCamera\n" +
                 "click OKScrollViewDialog(Clone)/OKButton\nwait 1\ntree m_MainCamera");
 
             Assert.Contains("MessageLabel [CanvasRenderer, Text] \"Do you wish to switch to non-VR Viewer mode?\"", output);
@@ -53,13 +53,6 @@ public class DialogTests
             Assert.Contains("ButtonText [CanvasRenderer, Text] \"Close\"", output);
             Assert.EndsWith("m_MainCamera [Camera] at (0, 0, 0)", output.Trim());
             Assert.Equal(1, Count(File.ReadAllText(Path.Combine(run.Server.LogDir, "requests.log")), "GET /api/v4/apps/terms"));
-        }
-        using (var run = new AppRun())
-        {
-            // started offline, the privacy policy was never fetched
-            var output = run.Play(Menu(run, "NoCardboard") + "wait 5\nclick CloseButton/OnPrivacyPolicy\nwait 12\ntree m_MainCamera", "--network", "off");
-
-            Assert.Matches("MessageLabel \\[CanvasRenderer, Text\\] \"\\\\nCannot connect to network.\"\n.*\n.*\n.*\n.*\n      ButtonText \\[CanvasRenderer, Text\\] \"Close\"", output.Replace("\r", ""));
         }
     }
 

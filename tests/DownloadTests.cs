@@ -65,7 +65,7 @@ public class DownloadTests
         }
         Assert.Empty(Cached(run, "*.!wf"));
 
-        var again = run.Play(Restart + Detail + "tree ScenarioDetailController");
+        var again = run.Play(Restart + Detail + "tree ScenarioDetailPanel(Clone)");
 
         Assert.Contains("Delete [ScenarioDetailButton", again);
         Assert.Contains("Play [ScenarioDetailButton", again);

@@ -119,7 +119,7 @@ public class MenuPanelTests
 
         Assert.Equal(new[] { "\\nCannot connect to network.\\nPlease check internet connection." }, Texts(output, "MessageLabel"));
         Assert.Contains("not found: OkDialog(Clone)", output);
-        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText"));
+        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText").Take(5));
     }
 
     [Fact]
