@@ -41,6 +41,11 @@ public static class Program
                 {
                     { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
+                    { "Bookmark/Item1", new[] { typeof(BookMarkItem) } },
+                    { "Bookmark/Item2", new[] { typeof(BookMarkItem) } },
+                    { "Bookmark/Item3", new[] { typeof(BookMarkItem) } },
+                    { "Bookmark2/Item1", new Type[0] },
+                    { "Bookmark2/Item2", new Type[0] },
                 },
                 Fields =
                 {
@@ -49,6 +54,31 @@ public static class Program
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
+                    { "MenuContext.m_ScenarioDetailController", new[] { "ScenarioDetailCanvas/DetailParent" } },
+                    { "ThreeDMenuScene.DetailController", new string[0] },
+                    { "ScenarioDetailController.DetailPanelPrefab", new[] { "ScenarioDetailPanel" } },
+                },
+            } },
+        { "ScenarioDetailPanel", new SceneContent
+            {
+                Objects =
+                {
+                    { "", new[] { typeof(ScenarioDetailPanel) } },
+                    { "ButtonParent/Play", new[] { typeof(ScenarioDetailButton) } },
+                    { "ButtonParent/Delete", new[] { typeof(ScenarioDetailButton) } },
+                    { "ButtonParent/Download", new[] { typeof(ScenarioDetailButton) } },
+                    { "ButtonParent/Streaming", new[] { typeof(ScenarioDetailButton) } },
+                    { "CloseButton", new[] { typeof(ScenarioDetailButton) } },
+                },
+                Fields = { { "ScenarioDetailPanel.ButtonGOs", new[] { "ButtonParent/Play", "ButtonParent/Delete", "ButtonParent/Download", "ButtonParent/Streaming", "CloseButton" } } },
+                Values =
+                {
+                    { "ButtonParent/Play:ScenarioDetailButton.Type", "Play" },
+                    { "ButtonParent/Delete:ScenarioDetailButton.Type", "Delete" },
+                    { "ButtonParent/Delete:active", "false" },
+                    { "ButtonParent/Download:ScenarioDetailButton.Type", "Download" },
+                    { "ButtonParent/Streaming:ScenarioDetailButton.Type", "Streaming" },
+                    { "CloseButton:ScenarioDetailButton.Type", "Close" },
                 },
             } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },

@@ -74,6 +74,9 @@ namespace RenderHeads.Media.AVProVideo
             return true;
         }
 
+        /// <summary>What the player shows, for the player's tree: state, position / duration (mm:ss), what is open.</summary>
+        public string text { get { return State.Describe() + " " + m_VideoPath; } }
+
         public void Play() { State.Play(); }
         public void Pause() { State.Pause(); }
         /// <summary>Stops playback where it is (the position is kept, as a pause).</summary>
@@ -210,6 +213,13 @@ namespace RenderHeads.Media.AVProVideo
                     var (type, code) = m_Pending.Dequeue();
                     Owner.Raise(type, code);
                 }
+            }
+
+            public string Describe()
+            {
+                string state = m_Playing ? "playing" : m_Finished ? "finished" : m_Paused ? "paused" : m_Ready ? "ready"
+                    : m_Opening ? "opening" : m_LastError != ErrorCode.None ? "error" : "closed";
+                return string.Format("{0} {1:mm\\:ss} / {2:mm\\:ss}", state, TimeSpan.FromMilliseconds(m_TimeMs), TimeSpan.FromMilliseconds(m_DurationMs));
             }
 
             // ---- IMediaControl ----

@@ -35,6 +35,10 @@ namespace UnityEngine
         /// assets (names) or prefabs (names in EngineOptions.Content) that the reference, array or list holds; none for a
         /// reference the scene leaves empty.</summary>
         public Dictionary<string, string[]> Fields = new Dictionary<string, string[]>();
+        /// <summary>"path:Script.field" -> a serialized plain value (number, string, enum name) of the script on the object at
+        /// that path (from the prefab's root, or from the scene's roots); "path:active" -> "false" for an object of Objects that
+        /// the scene or prefab holds inactive.</summary>
+        public Dictionary<string, string> Values = new Dictionary<string, string>();
     }
 
     public static class Engine

@@ -137,6 +137,12 @@ namespace UnityEngine
                     f.SetValue(owner, Bound(ft, items, owner, scope, depth));
                     continue;
                 }
+                if (!stub && scope.Content != null && scope.Content.Values.Count > 0
+                    && scope.Content.Values.TryGetValue(PathIn(scope, owner.transform) + ":" + f.DeclaringType.Name + "." + f.Name, out var value))
+                {
+                    f.SetValue(owner, ft.IsEnum ? Enum.Parse(ft, value) : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
+                    continue;
+                }
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (cur is Object o && Object.IsAlive(o)) continue;
@@ -187,6 +193,7 @@ namespace UnityEngine
                 if (typeof(Transform).IsAssignableFrom(ct))
                 {
                     if (depth >= MaxDepth) return null;
+                    if (given != null && !ct.IsInstanceOfType(given.transform)) given.ReplaceTransform(new RectTransform());
                     if (given != null) return given.transform;
                     var g = MakeChild(fieldName, owner.transform);
                     return g.AddComponentInternal(ct);
@@ -227,6 +234,7 @@ namespace UnityEngine
             foreach (var kv in scope.Content.Objects)
             {
                 var go = ObjectAt(scope, null, kv.Key);
+                if (scope.Content.Values.TryGetValue(kv.Key + ":active", out var active)) go.m_ActiveSelf = bool.Parse(active);
                 foreach (var t in kv.Value)
                 {
                     var c = Existing(go, t) ?? go.AddComponentInternal(ConcreteFor(t));
@@ -299,6 +307,14 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>An object's path from its prefab's root ("" for the root), or from the scene's roots.</summary>
+        static string PathIn(PlaceholderScope scope, Transform t)
+        {
+            var parts = new List<string>();
+            for (; t != null && t.m_GameObject != scope.Root; t = t.m_Parent) parts.Insert(0, t.m_GameObject.m_Name);
+            return string.Join("/", parts);
+        }
+
         static GameObject ChildNamed(Transform t, string name)
         {
             foreach (var c in t.m_Children) if (c.m_GameObject.m_Name == name) return c.m_GameObject;
@@ -331,10 +347,11 @@ namespace UnityEngine
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializableType(ft.GetGenericArguments()[0]))
                 return Activator.CreateInstance(ft);
             if (depth < 4 && ft.IsClass && !ft.IsAbstract && !IsStub(ft) && HasSerializable(ft) && !typeof(Object).IsAssignableFrom(ft)
-                && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly)
             {
+                // like Unity's serializer, a class without a parameterless constructor is made without one
                 object inst;
-                try { inst = Activator.CreateInstance(ft); } catch { return null; }
+                try { inst = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); } catch { return null; }
                 foreach (var f in SerializedFields(ft))
                     if (!typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(inst) == null)
                     {
