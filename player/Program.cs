@@ -57,6 +57,8 @@ public static class Program
                     { "MenuContext.m_ScenarioDetailController", new[] { "ScenarioDetailCanvas/DetailParent" } },
                     { "ThreeDMenuScene.DetailController", new string[0] },
                     { "ScenarioDetailController.DetailPanelPrefab", new[] { "ScenarioDetailPanel" } },
+                    { "MenuContext.VRButtonPrefab", new[] { "VRButton" } },
+                    { "CategoryButton.CategoryThumbnail", new[] { "Thumbnail" } },
                 },
             } },
         { "ScenarioDetailPanel", new SceneContent
@@ -81,6 +83,7 @@ public static class Program
                     { "CloseButton:ScenarioDetailButton.Type", "Close" },
                 },
             } },
+        { "VRButton", new SceneContent { Objects = { { "", new[] { typeof(VRButton) } } }, Values = { { ":tag", "VRButton" } } } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {

@@ -37,7 +37,7 @@ namespace UnityEngine
         public Dictionary<string, string[]> Fields = new Dictionary<string, string[]>();
         /// <summary>"path:Script.field" -> a serialized plain value (number, string, enum name) of the script on the object at
         /// that path (from the prefab's root, or from the scene's roots); "path:active" -> "false" for an object of Objects that
-        /// the scene or prefab holds inactive.</summary>
+        /// the scene or prefab holds inactive; "path:tag" -> its tag.</summary>
         public Dictionary<string, string> Values = new Dictionary<string, string>();
     }
 

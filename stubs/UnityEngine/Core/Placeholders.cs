@@ -235,6 +235,7 @@ namespace UnityEngine
             {
                 var go = ObjectAt(scope, null, kv.Key);
                 if (scope.Content.Values.TryGetValue(kv.Key + ":active", out var active)) go.m_ActiveSelf = bool.Parse(active);
+                if (scope.Content.Values.TryGetValue(kv.Key + ":tag", out var tag)) go.tag = tag;
                 foreach (var t in kv.Value)
                 {
                     var c = Existing(go, t) ?? go.AddComponentInternal(ConcreteFor(t));
