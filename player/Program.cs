@@ -59,7 +59,10 @@ public static class Program
                     { "ScenarioDetailController.DetailPanelPrefab", new[] { "ScenarioDetailPanel" } },
                     { "MenuContext.VRButtonPrefab", new[] { "VRButton" } },
                     { "CategoryButton.CategoryThumbnail", new[] { "Thumbnail" } },
+                    { "FacebookManager.FacebookButtons", new[] { "Share", "Cancel" } },
+                    { "FacebookButton.m_Button", new[] { "" } },
                 },
+                Values = { { "FacebookManager/Cancel:FacebookButton.Type", "Cancel" } },
             } },
         { "ScenarioDetailPanel", new SceneContent
             {

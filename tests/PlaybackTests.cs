@@ -1,0 +1,134 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class PlaybackTests
+{
+    const string Viewer = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 12\n";
+    const string NoViewer = "wait 8\nclick InsertCardboard/NoCardboard\nwait 12\n";
+
+    /// <summary>A run past the terms whose Harbor Walk (s101) is downloaded, as the downloader leaves it.</summary>
+    static AppRun Downloaded()
+    {
+        var run = new AppRun();
+        run.SeedPrefs("TermsDialogTimestamp", "1717200000");
+        var cache = Directory.CreateDirectory(Path.Combine(run.DataRoot, "cache")).FullName;
+        foreach (var video in new[] { "harbor_intro", "harbor_pier", "harbor_boats" })
+        {
+            File.Copy(Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data", "files", "videos", video + ".mp4"), Path.Combine(cache, video + ".mp4"));
+        }
+        return run;
+    }
+
+    /// <summary>What the video player showed at each `tree MediaPlayerA`: state, position / duration, what is open.</summary>
+    static string[] Player(string output)
+    {
+        return Regex.Matches(output, @"MediaPlayerA \[MediaPlayer\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
+    }
+
+    static string Requests(AppRun run)
+    {
+        return File.ReadAllText(Path.Combine(run.Server.LogDir, "requests.log"));
+    }
+
+    [Fact]
+    public void PlayOpensTheDownloadedFileAndTheTimeRises()
+    {
+        using var run = Downloaded();
+
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 2\ntree MediaPlayerA\nwait 1\ntree MediaPlayerA");
+
+        var file = "file:///" + Path.Combine(run.DataRoot, "cache", "harbor_intro.mp4");
+        Assert.Equal(new[] { "playing 00:01 / 00:04 " + file, "playing 00:02 / 00:04 " + file }, Player(output));
+        Assert.DoesNotContain("GET /videos/", Requests(run));
+    }
+
+    [Fact]
+    public void StreamingChecksTheUrlFirstThenPlaysIt()
+    {
+        using var run = new AppRun();
+        run.SeedPrefs("TermsDialogTimestamp", "1717200000");
+
+        var output = run.Play(Viewer + "click s201/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 3\ntree MediaPlayerA");
+
+        Assert.Equal(new[] { "playing 00:02 / 00:05 http://content-host.example/videos/market_stalls.mp4" }, Player(output));
+        var log = Requests(run);
+        Assert.True(log.IndexOf("HEAD /videos/market_stalls.mp4 200") < log.IndexOf("GET /videos/market_stalls.mp4 200"), log);
+    }
+
+    [Fact]
+    public void TheControlBarPausesResumesAndJumps()
+    {
+        using var run = Downloaded();
+
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 3.5\nclick LowerUI/Pause\nwait 2\ntree MediaPlayerA\n"
+            + "click LowerUI/Play\nwait 0.1\nclick LowerUI/Bwd\nwait 0.1\ntree MediaPlayerA\nclick LowerUI/Fwd\nwait 0.1\ntree MediaPlayerA");
+
+        Assert.Equal(new[] { "paused 00:02", "playing 00:00", "playing 00:03" }, Player(output).Select(s => s.Substring(0, s.IndexOf(" /"))));
+    }
+
+    [Fact]
+    public void AtItsEndEachItemDoesWhatItsControlSays()
+    {
+        using var run = new AppRun();
+        run.SeedPrefs("TermsDialogTimestamp", "1717200000");
+
+        // Market Stalls: "next"; Lanterns: "menu"
+        var output = run.Play(Viewer + "click s201/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 8\ntree MediaPlayerA\nwait 5\ntree MediaPlayerA\ntree s201/Title");
+
+        var played = Player(output);
+        Assert.Matches("^playing 00:0[01] / 00:03 http://content-host.example/videos/market_lanterns.mp4$", played[0]);
+        Assert.StartsWith("closed", played[1]);
+        Assert.Contains("TitleText [CanvasRenderer, Text] \"Night Market\"", output);
+    }
+
+    [Fact]
+    public void AGazedButtonPlaysItsItem()
+    {
+        using var run = Downloaded();
+
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 2\ngaze The Pier\nwait 3\ngaze off\ntree MediaPlayerA");
+
+        Assert.Contains("harbor_pier.mp4", Player(output).Single());
+    }
+
+    [Fact]
+    public void BackGoesToThePreviousItemThenToTheMenu()
+    {
+        using var run = new AppRun();
+        run.SeedPrefs("TermsDialogTimestamp", "1717200000");
+
+        var output = run.Play(NoViewer + "click s201/ShowDetail\nwait 2\nclick Streaming\nwait 7\nkey Escape\nwait 3\ntree MediaPlayerA\nkey Escape\nwait 4\ntree MediaPlayerA");
+
+        var played = Player(output);
+        Assert.StartsWith("playing 00:02 / 00:05 http://content-host.example/videos/market_stalls.mp4", played[0]);
+        Assert.StartsWith("closed", played[1]);
+    }
+
+    [Fact]
+    public void HomeRestoresTheMenuAndSendsTheViewedPositions()
+    {
+        using var run = Downloaded();
+
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 4.5\nclick LowerUI/Home\nwait 4\ntree MediaPlayerA\ntree s101/Title");
+
+        Assert.StartsWith("closed", Player(output).Single());
+        Assert.Contains("TitleText [CanvasRenderer, Text] \"Harbor Walk\"", output);
+        Assert.Contains("POST /api/v4/trackings/positions 200", Requests(run));
+        Assert.Contains("\"content_id\":\"c1011\"", File.ReadAllText(Path.Combine(run.Server.LogDir, "positions.log")));
+    }
+
+    [Fact]
+    public void AfterPlaybackTheScenarioIsSharedAndThePanelCloses()
+    {
+        using var run = Downloaded();
+
+        var output = run.Play(NoViewer + "click s101/ShowDetail\nwait 2\nclick Play\nwait 2.5\nclick LowerUI/Home\nwait 4\ntree FacebookManager\nclick FacebookManager/Share\nwait 1\ntree FacebookManager");
+
+        var shown = output.IndexOf("FacebookManager [FacebookManager, Canvas] ");
+        var shared = output.IndexOf("Facebook share: https://content-host.example/share/s101");
+        Assert.True(shown > 0 && shared > shown, output);
+        Assert.Contains("FacebookManager [FacebookManager, Canvas(off)] ", output.Substring(shared));
+    }
+}
