@@ -59,10 +59,10 @@ public static class Program
                     { "ScenarioDetailController.DetailPanelPrefab", new[] { "ScenarioDetailPanel" } },
                     { "MenuContext.VRButtonPrefab", new[] { "VRButton" } },
                     { "CategoryButton.CategoryThumbnail", new[] { "Thumbnail" } },
-                    { "FacebookManager.FacebookButtons", new[] { "Share", "Cancel" } },
+                    { "FacebookManager.FacebookButtons", new[] { "ShareButton", "CancelButton" } },
                     { "FacebookButton.m_Button", new[] { "" } },
                 },
-                Values = { { "FacebookManager/Cancel:FacebookButton.Type", "Cancel" } },
+                Values = { { "FacebookManager/CancelButton:FacebookButton.Type", "Cancel" } },
             } },
         { "ScenarioDetailPanel", new SceneContent
             {

@@ -94,6 +94,31 @@ public class PlaybackTests
     }
 
     [Fact]
+    public void ASiteButtonOpensTheSiteAfterTheConfirmDialog()
+    {
+        using var run = Downloaded();
+
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 3\ngaze About the harbor\nwait 2\ngaze off\nwait 1\n"
+            + "tree MediaPlayerA\ntree YesNoDialog(Clone)/MessageLabel\nclick YesButton/Click");
+
+        Assert.StartsWith("paused", Player(output).Single());
+        var asked = output.IndexOf("MessageLabel [CanvasRenderer, Text] \"Would you like to\\nswitch to web browser?\"");
+        Assert.True(asked > 0 && output.IndexOf("OpenURL: https://content-host.example/about/harbor") > asked, output);
+    }
+
+    [Fact]
+    public void PauseAndHeadsetOffPausePlaybackUntilResume()
+    {
+        using var run = Downloaded();
+
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 2\n"
+            + "click VideoManager/OnApplicationPause true\nwait 1\nclick VideoManager/OnApplicationPause false\nwait 1\ntree MediaPlayerA\nclick LowerUI/Resume\nwait 1\ntree MediaPlayerA\n"
+            + "click VideoManager/OnHMDUnMounted\nwait 1\nclick VideoManager/OnHMDMounted\nwait 1\ntree MediaPlayerA\nclick LowerUI/Resume\nwait 1\ntree MediaPlayerA");
+
+        Assert.Equal(new[] { "paused 00:01", "playing 00:02", "paused 00:02", "playing 00:03" }, Player(output).Select(s => s.Substring(0, s.IndexOf(" /"))));
+    }
+
+    [Fact]
     public void BackGoesToThePreviousItemThenToTheMenu()
     {
         using var run = new AppRun();
@@ -124,7 +149,7 @@ public class PlaybackTests
     {
         using var run = Downloaded();
 
-        var output = run.Play(NoViewer + "click s101/ShowDetail\nwait 2\nclick Play\nwait 2.5\nclick LowerUI/Home\nwait 4\ntree FacebookManager\nclick FacebookManager/Share\nwait 1\ntree FacebookManager");
+        var output = run.Play(NoViewer + "click s101/ShowDetail\nwait 2\nclick Play\nwait 2.5\nclick LowerUI/Home\nwait 4\ntree FacebookManager\nclick FacebookManager/ShareButton\nwait 1\ntree FacebookManager");
 
         var shown = output.IndexOf("FacebookManager [FacebookManager, Canvas] ");
         var shared = output.IndexOf("Facebook share: https://content-host.example/share/s101");
