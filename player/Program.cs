@@ -35,6 +35,19 @@ public static class Program
                 Objects = { { "CodeDialog/ErrorText", new Type[0] } },
                 Fields = { { "InsertCardboard.Texts", new[] { "CardboardText", "InsertText", "Button_NoText", "Button_YesText", "Placeholder", "InfoText", "CancelButtonText" } } },
             } },
+        { "SelectChannel", new SceneContent
+            {
+                Objects =
+                {
+                    { "SelectChannelScene", new[] { typeof(SelectChannelScene) } },
+                    { "SelectChannelScene/ChannelPanel/Panel/Send1", new[] { typeof(ChannelButtonController), typeof(UnityEngine.UI.Button) } },
+                    { "SelectChannelScene/ChannelPanel/Panel/Recv1", new[] { typeof(ChannelButtonController), typeof(UnityEngine.UI.Button) } },
+                    { "SelectChannelScene/ChannelPanel/OKButton", new[] { typeof(ChannelDialogButton) } },
+                    { "SelectChannelScene/ChannelPanel/ClearButton", new[] { typeof(ChannelDialogButton) } },
+                    { "SelectChannelScene/MainCamera", new[] { typeof(Camera), typeof(SelectChannelRaycaster) } },
+                },
+                Fields = { { "ChannelDialogButton.selectedGO", new string[0] } },
+            } },
         { "3DMenu", new SceneContent
             {
                 Objects =
@@ -50,6 +63,8 @@ public static class Program
                 Fields =
                 {
                     { "MyNetManager.discovery", new[] { "/NetworkDiscovery" } },
+                    { "ThreeDMenuScene.jsonManager", new string[0] },       // unused; the scene's copy would end the boot's singleton
+                    { "CategoryManager.jsonManager", new string[0] },
                     { "MainCameraCollision.buttonSync", new string[0] },     // ButtonSync registers itself when it starts
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
@@ -87,7 +102,7 @@ public static class Program
                 },
             } },
         { "VRButton", new SceneContent { Objects = { { "", new[] { typeof(VRButton) } } }, Values = { { ":tag", "VRButton" } } } },
-        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
+        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere/ProgressCircleCtrl", new[] { typeof(ProgressCircle) } } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {
                 Objects = { { "", new[] { typeof(MenuObject) } } },

@@ -94,8 +94,9 @@ public class MyNetManager : NetworkManager
 	
 	private void DOScreenSaver(bool start)
 	{
-		LocalFilePaths lp = new LocalFilePaths();
-		string filePath = lp.DataPath + "screensaver" + ".mp4";
+		// The screensaver player opens the file from the persistent data folder (LocalFilePaths has
+		// no data path on Android).
+		string filePath = Application.persistentDataPath + "/screensaver" + ".mp4";
 
 		if (File.Exists (filePath)) {
 			// Starting is passed on only when no screensaver is running, while stopping is always

@@ -21,6 +21,14 @@ public class PlaybackTests
         return run;
     }
 
+    /// <summary>A viewer: smart sync on (SYNC "1"), channel Recv1 picked in SelectChannel; no host is running.</summary>
+    const string ToViewer = NoViewer + "click SmartSyncButton/OnClick\nwait 5\ngaze Recv1\ndrag 0 0\nwait 0.5\ngaze off\nclick OKButton/OnClick\nwait 10\n";
+
+    static void SyncOn(AppRun run)
+    {
+        File.WriteAllText(Path.Combine(run.DataRoot, "prefs.json"), "{\"strings\":{\"SYNC\":\"1\"},\"ints\":{\"TermsDialogTimestamp\":1717200000}}");
+    }
+
     /// <summary>What the video player showed at each `tree MediaPlayerA`: state, position / duration, what is open.</summary>
     static string[] Player(string output)
     {
@@ -155,5 +163,47 @@ public class PlaybackTests
         var shared = output.IndexOf("Facebook share: https://content-host.example/share/s101");
         Assert.True(shown > 0 && shared > shown, output);
         Assert.Contains("FacebookManager [FacebookManager, Canvas(off)] ", output.Substring(shared));
+    }
+
+    [Fact]
+    public void OnAViewerTheEndOfPlaybackShowsTheScenarioLinkAsAQRCode()
+    {
+        using var run = Downloaded();
+        SyncOn(run);
+
+        var output = run.Play(ToViewer + "click s101/ShowDetail\nwait 2\nclick Play\nwait 4.5\nclick LowerUI/Home\nwait 5\ntree QRCodeControllerPrefab(Clone)");
+
+        Assert.Contains("  m_Panel\n", output.Substring(output.IndexOf("QRCodeControllerPrefab(Clone) [QRCodeController]")));
+        // the texture CreateQRCode draws for the scenario's link reads back as that link
+        var texture = new UnityEngine.Texture2D(256, 256, UnityEngine.TextureFormat.ARGB32, false);
+        new PQRCodeManager().create("https://content-host.example/share/s101", texture);
+        var rgba = texture.GetPixels32().SelectMany(c => new[] { c.r, c.g, c.b, c.a }).ToArray();
+        var read = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(rgba, 256, 256, ZXing.RGBLuminanceSource.BitmapFormat.RGBA32));
+        Assert.Equal("https://content-host.example/share/s101", read.Text);
+    }
+
+    [Fact]
+    public void AViewersScreensaverPlaysItsFileAfterTheIdleTimeUntilStopped()
+    {
+        const string Saver = "click MyNetManager/DOScreenSaver true\nwait 63\ntree ScreenSaverPlayer\nclick MyNetManager/DOScreenSaver false\nwait 1\ntree ScreenSaverPlayer";
+        using (var run = Downloaded())     // a viewer lists downloaded scenarios only
+        {
+            SyncOn(run);
+            var persistent = Directory.CreateDirectory(Path.Combine(run.DataRoot, "persistent")).FullName;
+            File.Copy(Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data", "files", "videos", "lighthouse_top.mp4"), Path.Combine(persistent, "screensaver.mp4"));
+
+            var output = run.Play(ToViewer + Saver);
+
+            var shown = Regex.Matches(output, @"ScreenSaverPlayer \[MediaPlayer\] ""(\w+)").Select(m => m.Groups[1].Value);
+            Assert.Equal(new[] { "playing", "paused" }, shown);
+        }
+        using (var run = Downloaded())
+        {
+            SyncOn(run);
+
+            var output = run.Play(ToViewer + Saver);
+
+            Assert.DoesNotContain("ScreenSaverPlayer [MediaPlayer] \"playing", output);
+        }
     }
 }

@@ -174,8 +174,8 @@ namespace RenderHeads.Media.AVProVideo
                 yield break;
             }
 
-            LocalFilePaths paths = new LocalFilePaths();
-            string dataFilePath = paths.DataPath + ScreenSaverFile;
+            // Checked where it is opened from: RelativeToPeristentDataFolder.
+            string dataFilePath = Application.persistentDataPath + "/" + ScreenSaverFile;
 
             //キャッシュファイル存在しない場合は作成しに行く
             if (!VideoManager.Instance.IsVideoManagerActive && File.Exists(dataFilePath))
