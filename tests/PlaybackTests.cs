@@ -89,6 +89,13 @@ public class PlaybackTests
         Assert.Matches("^playing 00:0[01] / 00:03 http://content-host.example/videos/market_lanterns.mp4$", played[0]);
         Assert.StartsWith("closed", played[1]);
         Assert.Contains("TitleText [CanvasRenderer, Text] \"Night Market\"", output);
+
+        // Lighthouse Top (8 s): "loop"; Harbor Entrance (4 s): "stop"
+        output = run.Play(Viewer + "click s102/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 12\ntree MediaPlayerA");
+        Assert.Matches("^playing 00:0[1-3] / 00:08 http://content-host.example/videos/lighthouse_top.mp4$", Player(output).Single());
+        using var downloaded = Downloaded();
+        output = downloaded.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 9\ntree MediaPlayerA");
+        Assert.StartsWith("finished 00:04 / 00:04 file:///", Player(output).Single());
     }
 
     [Fact]
