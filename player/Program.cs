@@ -90,7 +90,14 @@ public static class Program
                     { "ButtonParent/Streaming", new[] { typeof(ScenarioDetailButton) } },
                     { "CloseButton", new[] { typeof(ScenarioDetailButton) } },
                 },
-                Fields = { { "ScenarioDetailPanel.ButtonGOs", new[] { "ButtonParent/Play", "ButtonParent/Delete", "ButtonParent/Download", "ButtonParent/Streaming", "CloseButton" } } },
+                Fields =
+                {
+                    { "ScenarioDetailPanel.ButtonGOs", new[] { "ButtonParent/Play", "ButtonParent/Delete", "ButtonParent/Download", "ButtonParent/Streaming", "CloseButton" } },
+                    { "ScenarioDetailPanel.m_controller", new string[0] },    // these four are set in Awake
+                    { "ScenarioDetailPanel.DetailCanvas", new string[0] },
+                    { "ScenarioDetailPanel.DetailTwoCanvas", new string[0] },
+                    { "ScenarioDetailPanel.FadeSphere", new string[0] },
+                },
                 Values =
                 {
                     { "ButtonParent/Play:ScenarioDetailButton.Type", "Play" },

@@ -350,9 +350,9 @@ namespace UnityEngine
             if (depth < 4 && ft.IsClass && !ft.IsAbstract && !IsStub(ft) && HasSerializable(ft) && !typeof(Object).IsAssignableFrom(ft)
                 && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly)
             {
-                // like Unity's serializer, a class without a parameterless constructor is made without one
-                object inst;
-                try { inst = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); } catch { return null; }
+                object inst;   // the serializer makes one without a parameterless constructor too, running none
+                try { inst = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft); }
+                catch { return null; }
                 foreach (var f in SerializedFields(ft))
                     if (!typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(inst) == null)
                     {
