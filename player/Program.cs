@@ -46,6 +46,19 @@ public static class Program
                 Objects = { { "CodeDialog/ErrorText", new Type[0] } },
                 Fields = { { "InsertCardboard.Texts", new[] { "CardboardText", "InsertText", "Button_NoText", "Button_YesText", "Placeholder", "InfoText", "CancelButtonText" } } },
             } },
+        { "SelectChannel", new SceneContent
+            {
+                Objects =
+                {
+                    { "SelectChannelScene", new[] { typeof(SelectChannelScene) } },
+                    { "SelectChannelScene/ChannelPanel/Panel/Send1", new[] { typeof(ChannelButtonController), typeof(UnityEngine.UI.Button) } },
+                    { "SelectChannelScene/ChannelPanel/Panel/Recv1", new[] { typeof(ChannelButtonController), typeof(UnityEngine.UI.Button) } },
+                    { "SelectChannelScene/ChannelPanel/OKButton", new[] { typeof(ChannelDialogButton) } },
+                    { "SelectChannelScene/ChannelPanel/ClearButton", new[] { typeof(ChannelDialogButton) } },
+                    { "SelectChannelScene/MainCamera", new[] { typeof(Camera), typeof(SelectChannelRaycaster) } },
+                },
+                Fields = { { "ChannelDialogButton.selectedGO", new string[0] } },
+            } },
         { "3DMenu", new SceneContent
             {
                 Objects =
@@ -56,17 +69,26 @@ public static class Program
                     { "TrackingFSM", new[] { typeof(TrackingUploadFsm) } },          // player/SceneMachines.cs
                     { "ADButton", new[] { typeof(ADButton) } },
                     { "ADButton/Text", new[] { typeof(MeshRenderer) } },
+                    { "Bookmark/Item1", new[] { typeof(BookMarkItem) } },
+                    { "Bookmark/Item2", new[] { typeof(BookMarkItem) } },
+                    { "Bookmark/Item3", new[] { typeof(BookMarkItem) } },
+                    { "Bookmark2/Item1", new Type[0] },
+                    { "Bookmark2/Item2", new Type[0] },
                 },
                 Fields =
                 {
                     { "MyNetManager.discovery", new[] { "/NetworkDiscovery" } },
+                    { "ThreeDMenuScene.jsonManager", new string[0] },       // unused; the scene's copy would end the boot's singleton
+                    { "CategoryManager.jsonManager", new string[0] },
                     { "MainCameraCollision.buttonSync", new string[0] },     // ButtonSync registers itself when it starts
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
                     { "DialogManager.DialogButtons", new[] { "OKButton", "CancelButton", "CenterOKButton" } },   // in ButtonEnabledDictionary's order
                     { "DialogManager.Description", new[] { "Description" } },
-                    { "FacebookManager.FacebookButtons", new[] { "ShareButton" } },
+                    { "FacebookManager.FacebookButtons", new[] { "ShareButton", "CancelButton" } },
+                    { "FacebookButton.m_Button", new[] { "" } },
+                    { "MenuContext.VRButtonPrefab", new[] { "VRButton" } },
                     { "ThreeDMenuScene.VRDebugInfo", new string[0] },
                     { "MenuContext.m_ScenarioDetailController", new[] { "ScenarioDetailCanvas/DetailParent" } },
                     { "ThreeDMenuScene.DetailController", new string[0] },
@@ -86,6 +108,7 @@ public static class Program
                 {
                     { "ADButton:ADButton.url", "https://ad.example/sample" },
                     { "ADButton:ADButton.hitType", "SampleButton" },
+                    { "FacebookManager/CancelButton:FacebookButton.Type", "Cancel" },
                 },
             } },
         { "ScenarioDetailPanel", new SceneContent
@@ -131,7 +154,8 @@ public static class Program
             } },
         { "RightArrowPrefab", ArrowPrefab },
         { "LeftArrowPrefab", ArrowPrefab },
-        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
+        { "VRButton", new SceneContent { Objects = { { "", new[] { typeof(VRButton) } } }, Values = { { ":tag", "VRButton" } } } },
+        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere/ProgressCircleCtrl", new[] { typeof(ProgressCircle) } } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {
                 Objects = { { "", new[] { typeof(MenuObject) } } },
