@@ -100,6 +100,21 @@ public class TrackingTests
         Assert.Empty(Sql.Run(Db(run), "SELECT id FROM PositionsTrackingTable"));
     }
 
+    [Fact]
+    public void AStreamedScenarioWritesAViewRowAtItsNextItemAndAtTheMenuAndItsGazeEveryHalfSecond()
+    {
+        using var run = new AppRun();
+        run.SeedPrefs("TermsDialogTimestamp", "1717200000");
+
+        // Market Stalls (5 s) goes on to Lanterns (3 s), which goes back to the menu
+        run.Play(Restart + "click s201/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 15");
+
+        var views = Sql.Run(Db(run), "SELECT content_id, scenario_id, play_time, next_content_id, tracked_type FROM LogVer2 ORDER BY id");
+        Assert.Equal(new[] { "c2011 s201 5.0 c2012 videoview", "c2012 s201 3.0 0 videoview" }, views.Select(r => string.Join(" ", r)));
+        var gaze = Regex.Matches(string.Concat(Log(run, "positions.log")), "\"content_id\":\"c2011\",[^}]*\"positions\":\"([0-9.]+):");
+        Assert.Equal(new[] { "3.5", "4", "4.5", "5" }, gaze.Select(m => m.Groups[1].Value));
+    }
+
     /// <summary>The tracking database read and written through the native SQLite, values bound as parameters.</summary>
     static class Sql
     {
