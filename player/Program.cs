@@ -154,7 +154,18 @@ public static class Program
             } },
         { "RightArrowPrefab", ArrowPrefab },
         { "LeftArrowPrefab", ArrowPrefab },
-        { "VRButton", new SceneContent { Objects = { { "", new[] { typeof(VRButton) } } }, Values = { { ":tag", "VRButton" } } } },
+        { "VRButton", new SceneContent
+            {
+                Objects =
+                {
+                    { "", new[] { typeof(VRButton) } },
+                    { "Cart", new[] { typeof(ShoppingButton) } },
+                    { "Heart", new[] { typeof(ShoppingButton) } },
+                    { "Facebook", new[] { typeof(ShoppingButton) } },
+                },
+                Fields = { { "VRButton.CartButton", new[] { "Cart" } }, { "VRButton.HeartButton", new[] { "Heart" } }, { "VRButton.FaceBookButton", new[] { "Facebook" } } },
+                Values = { { ":tag", "VRButton" } },
+            } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere/ProgressCircleCtrl", new[] { typeof(ProgressCircle) } } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {

@@ -109,6 +109,19 @@ public class PlaybackTests
     }
 
     [Fact]
+    public void AShoppingButtonOpensTheShoppingMenu()
+    {
+        using var run = Downloaded();
+
+        // the shopping button has no item to take its title from: the second untitled button
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 2\ntree Guru360SphereVideo/Sphere/#2/Cart\n"
+            + "gaze Guru360SphereVideo/Sphere/#2\nwait 2.5\ngaze off\ntree Guru360SphereVideo/Sphere/#2/Cart");
+
+        Assert.Equal(new[] { "BoxCollider(off)", "BoxCollider" }, Regex.Matches(output, @"Cart \[ShoppingButton, Renderer, (\w+(\(off\))?)\]").Select(m => m.Groups[1].Value));
+        Assert.Contains("Text [OutlineTextMesh, TextMesh] \"Add to Cart\"", output);
+    }
+
+    [Fact]
     public void ASiteButtonOpensTheSiteAfterTheConfirmDialog()
     {
         using var run = Downloaded();

@@ -44,7 +44,8 @@ namespace UnityEngine
             foreach (var c in go.m_Components)
             {
                 if (c is Transform || c.m_Destroyed) continue;
-                names.Add(c.GetType().Name + (c is Behaviour b && !b.m_Enabled ? "(off)" : ""));
+                bool off = c is Behaviour b ? !b.m_Enabled : c is Renderer r ? !r.enabled : c is Collider k && !k.enabled;
+                names.Add(c.GetType().Name + (off ? "(off)" : ""));
                 if (text == null) text = TextOf(c);
             }
             if (names.Count > 0) sb.Append(" [").Append(string.Join(", ", names)).Append(']');
