@@ -9,12 +9,6 @@ public class BundleAndMenuTests
     const string ToDownload = ToTerms + "click TermsOfServicePanel/OnAgree\n";
     static readonly string[] Bundles = { "menu_main", "cat_coast", "cat_city" };
 
-    static string Requests(AppRun run)
-    {
-        var log = Path.Combine(run.Server.LogDir, "requests.log");
-        return File.Exists(log) ? File.ReadAllText(log) : "";
-    }
-
     static string[] Texts(string output, string name)
     {
         return Regex.Matches(output, name + @" \[CanvasRenderer, Text\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
@@ -35,7 +29,7 @@ public class BundleAndMenuTests
         Assert.Equal(Bundles.Select(b => File.ReadAllText(Path.Combine(served, b + ".unity3d"))).OrderBy(s => s), cached);
         foreach (var b in Bundles)
         {
-            Assert.Contains($"GET /bundles/{b}.unity3d 200", Requests(run));
+            Assert.Contains($"GET /bundles/{b}.unity3d 200", run.Requests());
         }
     }
 
@@ -45,14 +39,14 @@ public class BundleAndMenuTests
         using (var run = new AppRun())
         {
             run.Play(ToDownload + "wait 6");
-            var before = Requests(run);
+            var before = run.Requests();
 
             var output = run.Play("wait 8\nnetwork off\nclick InsertCardboard/HaveCardboard\nwait 10");
 
             Assert.DoesNotContain("scene: AssetBundleDownload", output);
             Assert.Contains("scene: 3DMenu", output);
             Assert.Contains("scene: BG_Menu", output);
-            Assert.Equal(before, Requests(run));
+            Assert.Equal(before, run.Requests());
         }
         using (var run = new AppRun())
         {
@@ -67,7 +61,7 @@ public class BundleAndMenuTests
             Assert.True(download > 0 && output.IndexOf("scene: 3DMenu") > download, output);
             Assert.DoesNotContain("scene: BG_Menu", output);
             Assert.False(Directory.Exists(Path.Combine(run.DataRoot, "cache", "bundles")));
-            Assert.Equal("", Requests(run));
+            Assert.Equal("", run.Requests());
         }
     }
 

@@ -9,22 +9,16 @@ public class CatalogueTests
     public const string ToDownload = "wait 8\nclick InsertCardboard/NoCardboard\nwait 3\nclick TermsOfServicePanel/OnAgree\nwait 3";
 
     /// <summary>The server's requests.log ("METHOD target status" a line), empty when nothing was asked.</summary>
-    public static string Requests(AppRun run)
-    {
-        var log = Path.Combine(run.Server.LogDir, "requests.log");
-        return File.Exists(log) ? File.ReadAllText(log) : string.Empty;
-    }
-
     [Fact]
     public void HealthCheckGoesOnToTheCatalogueAndOfflineAsksNothing()
     {
         using var online = new AppRun();
         online.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 3");
-        Assert.Matches(@"^GET /api/v4/health_check/\?from=app\S* 200\nGET /api/v4/apps/\?uuid=" + Uuid, Requests(online));
+        Assert.Matches(@"^GET /api/v4/health_check/\?from=app\S* 200\nGET /api/v4/apps/\?uuid=" + Uuid, online.Requests());
 
         using var offline = new AppRun();
         var output = offline.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 3", "--network", "off");
-        Assert.Equal(string.Empty, Requests(offline));
+        Assert.Equal(string.Empty, offline.Requests());
         Assert.Contains("scene: 3DMenu", output);
     }
 
@@ -38,7 +32,7 @@ public class CatalogueTests
         var categories = json.RootElement.GetProperty("categories").EnumerateArray().ToList();
         Assert.Equal(new[] { "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden", "Desert" }, categories.Select(c => c.GetProperty("category_name").GetString()));
         Assert.Equal(30, categories.Sum(c => c.GetProperty("scenarios").GetArrayLength()));
-        Assert.Contains("GET /bundles/cat_coast.unity3d 200\nGET /bundles/cat_city.unity3d 200", Requests(run));
+        Assert.Contains("GET /bundles/cat_coast.unity3d 200\nGET /bundles/cat_city.unity3d 200", run.Requests());
     }
 
     [Fact]
@@ -48,7 +42,7 @@ public class CatalogueTests
         var output = run.Play(ToDownload);
 
         Assert.Contains("scene: AssetBundleDownload", output);
-        var bundles = Requests(run).Split('\n').Where(l => l.Contains("/bundles/"));
+        var bundles = run.Requests().Split('\n').Where(l => l.Contains("/bundles/"));
         Assert.Equal(new[] { "menu_main", "cat_coast", "cat_city" }.Select(b => $"GET /bundles/{b}.unity3d 200"), bundles);
     }
 

@@ -15,12 +15,6 @@ public class DownloadTests
     const string Download = Detail + "click ButtonParent/Download/OnDetailButtonClick\n";
     static readonly string[] Videos = { "harbor_intro.mp4", "harbor_pier.mp4", "harbor_boats.mp4" };
 
-    static string Requests(AppRun run)
-    {
-        var log = Path.Combine(run.Server.LogDir, "requests.log");
-        return File.Exists(log) ? File.ReadAllText(log) : "";
-    }
-
     static string[] Cached(AppRun run, string pattern)
     {
         var dir = Path.Combine(run.DataRoot, "cache");
@@ -55,7 +49,7 @@ public class DownloadTests
         var percents = Percents(output);
         Assert.True(percents.Count(p => p > 0 && p < 100) >= 3 && percents.SequenceEqual(percents.OrderBy(p => p)), output);
         Assert.Contains("Progress [CanvasRenderer, Text(off)]", output.Substring(output.LastIndexOf('%')));
-        var requests = Requests(run);
+        var requests = run.Requests();
         Assert.True(requests.IndexOf("HEAD /videos/harbor_boats.mp4 200") < requests.IndexOf("GET /videos/harbor_intro.mp4 200"), requests);
         var served = Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data", "files", "videos");
         foreach (var v in Videos)
@@ -82,8 +76,8 @@ public class DownloadTests
         Assert.Contains("ErrorText [CanvasRenderer, Text] \"There is not enough available storage to download contents.", output);
         Assert.Contains("CenterOKButton [", output);
         Assert.Contains("Progress [CanvasRenderer, Text(off)]", output);
-        Assert.Contains("HEAD /videos/harbor_boats.mp4 200", Requests(run));
-        Assert.DoesNotContain("GET /videos/", Requests(run));
+        Assert.Contains("HEAD /videos/harbor_boats.mp4 200", run.Requests());
+        Assert.DoesNotContain("GET /videos/", run.Requests());
         Assert.Empty(Cached(run, "*.mp4*"));
     }
 
@@ -101,7 +95,7 @@ public class DownloadTests
         Assert.DoesNotContain("CircleIndicator", output.Substring(cancel));
         // the file being fetched stays partial, and no later file is asked for
         Assert.Single(Cached(run, "*.!wf"));
-        Assert.Equal(Cached(run, "*.mp4").Length + 1, Regex.Matches(Requests(run), "GET /videos/").Count);
+        Assert.Equal(Cached(run, "*.mp4").Length + 1, Regex.Matches(run.Requests(), "GET /videos/").Count);
 
         run.Play(Restart);
 
@@ -135,7 +129,7 @@ public class DownloadTests
         var no = run.Play(ToMenu + Ask + "gaze NoButton\nwait 3");
 
         Assert.Contains("MessageLabel [CanvasRenderer, Text] \"Turn on Wi-Fi to download the video file quickly and to avoid data charges.", no);
-        Assert.DoesNotContain("GET /videos/", Requests(run));
+        Assert.DoesNotContain("GET /videos/", run.Requests());
 
         run.Play(Restart + Ask + "gaze YesButton\nwait 5");
 

@@ -17,7 +17,7 @@ public class InsertCardboardTests
             var output = run.Play($"wait 8\nclick InsertCardboard/{button}\nwait 6\nprefs");
 
             Assert.Contains($"isCardboard={isCardboard}\n", output);
-            Assert.Contains("GET /api/v4/apps/?uuid=" + CatalogueTests.Uuid, CatalogueTests.Requests(run));
+            Assert.Contains("GET /api/v4/apps/?uuid=" + CatalogueTests.Uuid, run.Requests());
         }
     }
 

@@ -21,12 +21,6 @@ public class MenuPanelTests
         return Regex.Matches(output, name + @" \[CanvasRenderer, Text\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
     }
 
-    static string Requests(AppRun run)
-    {
-        var log = Path.Combine(run.Server.LogDir, "requests.log");
-        return File.Exists(log) ? File.ReadAllText(log) : "";
-    }
-
     static string Cache(AppRun run, string file = "")
     {
         return Path.Combine(run.DataRoot, "cache", file);
@@ -106,7 +100,7 @@ public class MenuPanelTests
         var offline = output.Split("OkDialog(Clone) [OkDialog")[1].Split("clicked OkDialog")[0];
         Assert.Equal(new[] { "\\nCannot connect to network." }, Texts(offline, "MessageLabel"));
         Assert.StartsWith("Sample VR Tours records which videos", Texts(output.Split("OKScrollViewDialog(Clone) [")[1], "MessageLabel").Single());
-        Assert.Single(Regex.Matches(Requests(run), "GET /api/v4/apps/terms"));
+        Assert.Single(Regex.Matches(run.Requests(), "GET /api/v4/apps/terms"));
     }
 
     [Fact]
@@ -173,6 +167,6 @@ public class MenuPanelTests
         Assert.False(File.Exists(Cache(run, "withdrawn.mp4")));
         Assert.False(File.Exists(Cache(run, "trail_end.mp4.!wf")));
         Assert.True(File.Exists(Cache(run, "harbor_intro.mp4")));
-        Assert.Contains("POST /api/v4/apps/file_exist 200", Requests(run));
+        Assert.Contains("POST /api/v4/apps/file_exist 200", run.Requests());
     }
 }

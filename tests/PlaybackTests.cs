@@ -35,11 +35,6 @@ public class PlaybackTests
         return Regex.Matches(output, @"MediaPlayerA \[MediaPlayer\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
     }
 
-    static string Requests(AppRun run)
-    {
-        return File.ReadAllText(Path.Combine(run.Server.LogDir, "requests.log"));
-    }
-
     [Fact]
     public void PlayOpensTheDownloadedFileAndTheTimeRises()
     {
@@ -49,7 +44,7 @@ public class PlaybackTests
 
         var file = "file:///" + Path.Combine(run.DataRoot, "cache", "harbor_intro.mp4");
         Assert.Equal(new[] { "playing 00:01 / 00:04 " + file, "playing 00:02 / 00:04 " + file }, Player(output));
-        Assert.DoesNotContain("GET /videos/", Requests(run));
+        Assert.DoesNotContain("GET /videos/", run.Requests());
     }
 
     [Fact]
@@ -61,7 +56,7 @@ public class PlaybackTests
         var output = run.Play(Viewer + "click s201/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 3\ntree MediaPlayerA");
 
         Assert.Equal(new[] { "playing 00:02 / 00:05 http://content-host.example/videos/market_stalls.mp4" }, Player(output));
-        var log = Requests(run);
+        var log = run.Requests();
         Assert.True(log.IndexOf("HEAD /videos/market_stalls.mp4 200") < log.IndexOf("GET /videos/market_stalls.mp4 200"), log);
     }
 
@@ -168,7 +163,7 @@ public class PlaybackTests
 
         Assert.StartsWith("closed", Player(output).Single());
         Assert.Contains("TitleText [CanvasRenderer, Text] \"Harbor Walk\"", output);
-        Assert.Contains("POST /api/v4/trackings/positions 200", Requests(run));
+        Assert.Contains("POST /api/v4/trackings/positions 200", run.Requests());
         Assert.Contains("\"content_id\":\"c1011\"", File.ReadAllText(Path.Combine(run.Server.LogDir, "positions.log")));
     }
 
