@@ -45,13 +45,34 @@ public static class Program
                 Fields =
                 {
                     { "MyNetManager.discovery", new[] { "/NetworkDiscovery" } },
+                    { "NetworkManager.playerPrefab", new[] { "SyncPlayer" } },
+                    { "ThreeDMenuScene.jsonManager", new string[0] },       // unused; the scene's copy would end the boot's singleton
+                    { "CategoryManager.jsonManager", new string[0] },
                     { "MainCameraCollision.buttonSync", new string[0] },     // ButtonSync registers itself when it starts
                     { "ProgressCircleforMenu.buttonSync", new string[0] },
                     { "VideoManager.MediaPlayerPrefab", new[] { "Guru360SphereVideo" } },
                     { "MenuContext.m_BGThumbnails", new[] { "BGThumbnail1", "BGThumbnail2" } },
                 },
             } },
-        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere", new Type[0] } } } },
+        { "SelectChannel", new SceneContent
+            {
+                Objects =
+                {
+                    { "SelectChannelScene", new[] { typeof(SelectChannelScene) } },
+                    { "SelectChannelScene/ChannelPanel/Panel/Send1", new[] { typeof(ChannelButtonController), typeof(UnityEngine.UI.Button) } },
+                    { "SelectChannelScene/ChannelPanel/Panel/Recv1", new[] { typeof(ChannelButtonController), typeof(UnityEngine.UI.Button) } },
+                    { "SelectChannelScene/ChannelPanel/OKButton", new[] { typeof(ChannelDialogButton) } },
+                    { "SelectChannelScene/ChannelPanel/ClearButton", new[] { typeof(ChannelDialogButton) } },
+                    { "SelectChannelScene/MainCamera", new[] { typeof(Camera), typeof(SelectChannelRaycaster) } },
+                },
+                Fields = { { "ChannelDialogButton.selectedGO", new string[0] } },
+            } },
+        { "SyncPlayer", new SceneContent
+            {
+                Objects = { { "", new[] { typeof(UnityEngine.Networking.NetworkIdentity), typeof(ObjectSync), typeof(MotionSync) } } },
+                Fields = { { "MotionSync.turningRate", new[] { "10" } } },
+            } },
+        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere/ProgressCircleCtrl", new[] { typeof(ProgressCircle) } } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {
                 Objects = { { "", new[] { typeof(MenuObject) } } },

@@ -26,7 +26,7 @@ public partial class MotionSync : NetworkBehaviour
 		{
 			Vector3 vec3SyncRotation = Vector3.zero;
 			// Lens type Two uses the GVR head rotation plus the touch yaw; any other lens uses the
-			// gyro orientation plus the touch pitch.
+			// gyro orientation plus the touch yaw.
 			if(MenuContext.Instance.GetLensType == Constants.LensType.Two){
 				var head = GvrVRHelpers.GetHeadRotation();
 				vec3SyncRotation = head.eulerAngles;
@@ -34,7 +34,7 @@ public partial class MotionSync : NetworkBehaviour
 			}else{
 				Quaternion originalRot = camera.GetComponent<GyroCameraController>().GyroOrientaiton;												
 				vec3SyncRotation = originalRot.eulerAngles;						
-				vec3SyncRotation.x += TouchToRotate.transform.rotation.eulerAngles.x ;
+				vec3SyncRotation.y += TouchToRotate.transform.rotation.eulerAngles.y ;
 			}
 			// Marks every sync var dirty on each physics step, so both rotation and scroll go out
 			// every send interval even when unchanged.

@@ -33,7 +33,7 @@ namespace UnityEngine
         public Dictionary<string, Type[]> Objects = new Dictionary<string, Type[]>();
         /// <summary>"Script.field" -> the objects (paths under the script's object, or from the roots with a leading "/"), blank
         /// assets (names) or prefabs (names in EngineOptions.Content) that the reference, array or list holds; none for a
-        /// reference the scene leaves empty.</summary>
+        /// reference the scene leaves empty; a number for a number field.</summary>
         public Dictionary<string, string[]> Fields = new Dictionary<string, string[]>();
     }
 

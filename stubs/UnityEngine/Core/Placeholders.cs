@@ -132,7 +132,7 @@ namespace UnityEngine
                 object cur;
                 try { cur = f.GetValue(owner); } catch { continue; }
                 if (!stub && scope.Content != null && scope.Content.Fields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out var items)
-                    && (cur == null || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0)))
+                    && (cur == null || ft.IsPrimitive || (cur is Object co && !Object.IsAlive(co)) || (cur is ICollection col && col.Count == 0)))
                 {
                     f.SetValue(owner, Bound(ft, items, owner, scope, depth));
                     continue;
@@ -268,6 +268,7 @@ namespace UnityEngine
 
         static object Item(Type et, string item, Component owner, PlaceholderScope scope, int depth)
         {
+            if (et.IsPrimitive) return Convert.ChangeType(item, et, System.Globalization.CultureInfo.InvariantCulture);
             if (IsPrefabName(item))
             {
                 var prefab = MakePrefab(item, Engine.Options.Content[item]);

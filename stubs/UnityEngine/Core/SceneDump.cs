@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class SceneDump
     {
         /// <summary>The active hierarchy (or the subtree at path): one line per active object, indented by depth:
-        /// <c>Name [Comp1, Comp2] "text"</c>; a subtree's first line ends with the object's world position.</summary>
+        /// <c>Name [Comp1, Comp2] "text"</c>; a subtree's first line ends with the object's world position (and its world rotation in Euler angles if it is turned).</summary>
         public static string Tree(string path = null)
         {
             var sb = new StringBuilder();
@@ -20,7 +20,9 @@ namespace UnityEngine
                 Dump(go, 0, sb);
                 var at = sb.ToString().IndexOf('\n');
                 var p = go.transform.position;
-                if (at >= 0) sb.Insert(at, FormattableString.Invariant($" at ({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
+                var r = go.transform.eulerAngles;
+                var turned = go.transform.rotation == Quaternion.identity ? "" : FormattableString.Invariant($" rotation ({r.x:0.#}, {r.y:0.#}, {r.z:0.#})");
+                if (at >= 0) sb.Insert(at, FormattableString.Invariant($" at ({p.x:0.##}, {p.y:0.##}, {p.z:0.##})") + turned);
                 return sb.ToString();
             }
             foreach (var s in World.Scenes())

@@ -166,6 +166,7 @@ namespace UnityEngine.Networking
             s_Listener = listener;
             s_Manager = manager;
             active = true;
+            Engine.WriteOut("UNET server: listening on 127.0.0.1:" + port);
             var t = new Thread(() =>
             {
                 while (true)
@@ -190,6 +191,7 @@ namespace UnityEngine.Networking
             string addr = tcp.Client.RemoteEndPoint is IPEndPoint ep ? ep.Address.ToString() : "?";
             var conn = new NetworkConnection(tcp, s_NextConnectionId++, addr);
             s_Connections.Add(conn);
+            Engine.WriteOut("UNET server: client " + conn.connectionId + " connected from " + addr);
             conn.StartReceiving(OnMessage, OnLost);
             s_Manager.OnServerConnect(conn);
         }
@@ -197,6 +199,7 @@ namespace UnityEngine.Networking
         static void OnLost(NetworkConnection conn)
         {
             s_Connections.Remove(conn);
+            Engine.WriteOut("UNET server: client " + conn.connectionId + " disconnected");
             if (s_Manager) s_Manager.OnServerDisconnect(conn);
         }
 
@@ -378,13 +381,13 @@ namespace UnityEngine.Networking
                 {
                     var t = tcp;
                     var err = error;
-                    Engine.Post(() => Connected(t, host, err));
+                    Engine.Post(() => Connected(t, host, port, err));
                     Engine.EndWork();
                 }
             });
         }
 
-        void Connected(TcpClient tcp, string host, string error)
+        void Connected(TcpClient tcp, string host, int port, string error)
         {
             if (m_Stopped || !m_Manager)
             {
@@ -399,7 +402,12 @@ namespace UnityEngine.Networking
                 m_Manager.OnClientDisconnect(connection);
                 return;
             }
-            connection.StartReceiving(OnMessage, c => { if (!m_Stopped && m_Manager) m_Manager.OnClientDisconnect(c); });
+            Engine.WriteOut("UNET client: connected to " + host + ":" + port);
+            connection.StartReceiving(OnMessage, c =>
+            {
+                Engine.WriteOut("UNET client: disconnected from " + host);
+                if (!m_Stopped && m_Manager) m_Manager.OnClientDisconnect(c);
+            });
             m_Manager.OnClientConnect(connection);
         }
 

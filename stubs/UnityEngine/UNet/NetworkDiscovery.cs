@@ -72,6 +72,7 @@ namespace UnityEngine.Networking
             isClient = false;
             hostId = 0;
             m_NextSend = Time.unscaledTime;
+            Engine.WriteOut("UNET discovery: broadcasting on port " + broadcastPort + " with key " + broadcastKey);
             Send();
             return true;
         }
@@ -102,6 +103,7 @@ namespace UnityEngine.Networking
             int key = broadcastKey, version = broadcastVersion, subVersion = broadcastSubVersion;
             var t = new Thread(() => Receive(socket, key, version, subVersion)) { IsBackground = true, Name = "UNET discovery" };
             t.Start();
+            Engine.WriteOut("UNET discovery: listening on port " + broadcastPort + " for key " + broadcastKey);
             return true;
         }
 

@@ -6,7 +6,7 @@ namespace UnityEngine.Networking
         public static NetworkManager singleton;
 
         public string networkAddress = "localhost";
-        public int networkPort = 7777;
+        public int networkPort = 47778;      // UNET's default is 7777; kept clear of the ports other runs on this machine take
         /// <summary>Instantiated for each client that joins, on the server and (as a copy) on every client.</summary>
         public GameObject playerPrefab;
         /// <summary>The running client, or null.</summary>
