@@ -78,6 +78,7 @@ public static class Program
                 Objects = { { "", new[] { typeof(MenuObject) } } },
                 Fields =
                 {
+                    { "ObjectHandler.parentGameObject", new[] { "/" } },    // the tile: the viewer finds a handler by the tile's name
                     { "MenuObject.balloon", new[] { "Balloon" } },
                     { "MenuObject.balloonText", new[] { "Balloon/Canvas/BalloonText" } },
                     { "MenuObject.m_MenuObjectHandlers", new[] { "Thumbnail", "MenuObjectDownloadProgressIndicator/CancelButton", "DetailButton" } },

@@ -56,15 +56,15 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     }
 
     /// <summary>The host starts first; the viewer follows a few seconds later.</summary>
-    static (string host, string viewer) Pair(AppRun host, string hostCommands, AppRun viewer, string viewerCommands)
+    static (string host, string viewer) Pair(AppRun host, string hostCommands, AppRun viewer, string viewerCommands, int delay = 5000)
     {
         var h = Start(host, Join("Send1") + hostCommands);
-        Thread.Sleep(5000);
+        Thread.Sleep(delay);
         var v = Start(viewer, Join("Recv1") + viewerCommands);
         return (h.Result, v.Result);
     }
 
-    /// <summary>One session: the viewer joins, the host drags the view, then quits through its quit dialog.</summary>
+    /// <summary>One session: the viewer joins, the host drags the view and looks at a tile, then quits through its quit dialog.</summary>
     public sealed class Session : System.IDisposable
     {
         readonly AppRun hostRun = Device(), viewerRun = Device();
@@ -72,8 +72,8 @@ public class SyncTests : IClassFixture<SyncTests.Session>
 
         public Session()
         {
-            (Host, Viewer) = Pair(hostRun, "wait 25\ntree SyncPlayer(Clone)\nwait 5\ndrag 400 0\nwait 15\nkey Escape\nwait 2\nclick YesButton\nwait 5\n",
-                viewerRun, "wait 20\ntree SyncPlayer(Clone)\nwait 15\ntree TouchToRotate/MainCamera\nwait 30\ntree MenuController\n");
+            (Host, Viewer) = Pair(hostRun, "wait 25\ntree SyncPlayer(Clone)\nwait 5\ndrag 400 0\ngaze s102/Thumbnail\nwait 15\nkey Escape\nwait 2\nclick YesButton\nwait 5\n",
+                viewerRun, "wait 20\ntree SyncPlayer(Clone)\ntree s102/Balloon\nwait 15\ntree TouchToRotate/MainCamera\ntree s102/Balloon\nwait 30\ntree MenuController\n");
         }
 
         public void Dispose()
@@ -109,9 +109,76 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     }
 
     [Fact]
+    public void TheTileTheHostLooksAtIsFocusedOnTheViewer()
+    {
+        var balloon = "Balloon [SpriteRenderer] at (-0, 1.22, 2.2) rotation (344.8, 0, 0)\n  Canvas [Canvas";
+        Assert.Contains(balloon + "(off)]", session.Viewer);
+        Assert.Contains(balloon + "]", session.Viewer);
+    }
+
+    [Fact]
     public void WhenTheHostQuitsTheViewerQuitsToo()
     {
         Assert.Contains("clicked YesButton", session.Host);
         Assert.DoesNotContain("MenuController [", session.Viewer);
+    }
+
+    [Fact]
+    public void AChannelAndOkSaveTheChannelAndClearEmptiesIt()
+    {
+        using var run = Device();
+
+        var output = run.Play(Join("Send1") + "wait 8\nprefs\nclick SmartSyncButton\nwait 5\n" +
+            "gaze Recv1\ndrag 0 0\nwait 1\nclick ClearButton/OnClick\nclick OKButton/OnClick\nwait 8\nprefs");
+
+        var second = output.IndexOf("clicked ClearButton/OnClick");
+        Assert.Contains("Select_Sync_Channel=Send1", output.Substring(0, second));
+        Assert.DoesNotContain("Select_Sync_Channel", output.Substring(second));
+        Assert.Equal(3, output.Split("scene: 3DMenu").Length - 1);
+    }
+
+    [Fact]
+    public void TheViewerOpensThePanelOpenOnTheHostWhenItJoins()
+    {
+        using AppRun host = Device(), viewer = Device();
+
+        var (_, v) = Pair(host, "wait 3\nclick CategoryListTranstionButton\nwait 30\n", viewer, "wait 15\ntree CategoryListPanel\n", 10000);
+
+        Assert.Contains("UNET client: connected", v);
+        Assert.Contains("Title [CanvasRenderer, Text] \"Categories\"", v);
+    }
+
+    [Fact]
+    public void AViewerThatLosesTheHostCleansUpAndRejoinsWhenTheHostIsBack()
+    {
+        using AppRun host = Device(), viewer = Device();
+
+        var v = Start(viewer, Join("Recv1") + "wait 28\ntree TouchToRotate/MainCamera\nwait 25\ntree TouchToRotate/MainCamera\ntree SyncPlayer(Clone)\nwait 50\ntree SyncPlayer(Clone)\n");
+        Start(host, Join("Send1") + "wait 20\ndrag 400 0\nwait 20\n").Wait();
+        var again = Start(host, Join("Send1") + "wait 40\n");
+        var output = v.Result;
+        again.Wait();
+
+        var lost = output.IndexOf("UNET client: disconnected");
+        Assert.True(lost > output.IndexOf("MainCamera at (0, 0, 0) rotation (0, 37.5, 0)"), output);
+        Assert.DoesNotContain("rotation (0, 37.5, 0)", output.Substring(lost));
+        Assert.Contains("not found: SyncPlayer(Clone)", output.Substring(lost));
+        Assert.True(output.LastIndexOf("UNET client: connected") > lost, output);
+        Assert.Contains("SyncPlayer(Clone) [", output.Substring(output.LastIndexOf("UNET client: connected")));
+    }
+
+    [Fact]
+    public void AViewerWithoutTheHostsContentGetsTheSyncWarningAndAStandaloneMenu()
+    {
+        using AppRun host = Device(), viewer = Device(false);
+
+        var (_, v) = Pair(host, "wait 30\n", viewer, "wait 8\ntree OkDialog(Clone)\nclick OKButton\nwait 10\ntree MenuItemsGO\nprefs\n");
+
+        Assert.Contains("To use the smart sync function, you need to download all the content.", v);
+        Assert.Contains("Select_Sync_Channel=\n", v);
+        foreach (var tile in new[] { "s101", "s102", "s201", "s202", "s301" })
+        {
+            Assert.Contains(tile + " [MenuObject", v);
+        }
     }
 }
