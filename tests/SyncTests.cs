@@ -1,5 +1,7 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -111,9 +113,8 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     [Fact]
     public void TheTileTheHostLooksAtIsFocusedOnTheViewer()
     {
-        var balloon = "Balloon [SpriteRenderer] at (-0, 1.22, 2.2) rotation (344.8, 0, 0)\n  Canvas [Canvas";
-        Assert.Contains(balloon + "(off)]", session.Viewer);
-        Assert.Contains(balloon + "]", session.Viewer);
+        var canvases = Regex.Matches(session.Viewer, @"Balloon \[SpriteRenderer\][^\n]*\n  Canvas \[Canvas(\(off\))?\]").Select(m => m.Groups[1].Value);
+        Assert.Equal(new[] { "(off)", "" }, canvases);
     }
 
     [Fact]
