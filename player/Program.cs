@@ -78,6 +78,7 @@ public static class Program
                 Fields =
                 {
                     { "MyNetManager.discovery", new[] { "/NetworkDiscovery" } },
+                    { "NetworkManager.playerPrefab", new[] { "SyncPlayer" } },
                     { "ThreeDMenuScene.jsonManager", new string[0] },       // unused; the scene's copy would end the boot's singleton
                     { "CategoryManager.jsonManager", new string[0] },
                     { "MainCameraCollision.buttonSync", new string[0] },     // ButtonSync registers itself when it starts
@@ -166,12 +167,18 @@ public static class Program
                 Fields = { { "VRButton.CartButton", new[] { "Cart" } }, { "VRButton.HeartButton", new[] { "Heart" } }, { "VRButton.FaceBookButton", new[] { "Facebook" } } },
                 Values = { { ":tag", "VRButton" } },
             } },
+        { "SyncPlayer", new SceneContent
+            {
+                Objects = { { "", new[] { typeof(UnityEngine.Networking.NetworkIdentity), typeof(ObjectSync), typeof(MotionSync) } } },
+                Values = { { ":MotionSync.turningRate", "10" } },
+            } },
         { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere/ProgressCircleCtrl", new[] { typeof(ProgressCircle) } } } } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {
                 Objects = { { "", new[] { typeof(MenuObject) } } },
                 Fields =
                 {
+                    { "ObjectHandler.parentGameObject", new[] { "/" } },    // the tile: the viewer finds a handler by the tile's name
                     { "MenuObject.balloon", new[] { "Balloon" } },
                     { "MenuObject.balloonText", new[] { "Balloon/Canvas/BalloonText" } },
                     { "MenuObject.m_MenuObjectHandlers", new[] { "Thumbnail", "MenuObjectDownloadProgressIndicator/CancelButton", "DetailButton" } },
