@@ -42,6 +42,8 @@ public class DialogTests
         using (var run = new AppRun())
         {
             var output = run.Play(Menu(run, "HaveCardboard") +
+                "click FacebookManager/ShowFacebookShareButtons\nwait 1\nclick ShareButton/OnClick\nwait 1\ntree YesNoDialog(Clone)/MessageLabel\n" +
+                "gaze YesNoDialog(Clone)/YesButton\nwait 4\ngaze off\nwait 1\n" +
                 "click SettingMenuPanel/Show\nclick PrivacyPolicyButton/OnPrivacyPolicy\nwait 2\ntree YesNoDialog(Clone)\ngaze YesNoDialog(Clone)/NoButton\nwait 4\ngaze off\ntree YesNoDialog(Clone)\n" +
                 "click SettingMenuPanel/Show\nclick PrivacyPolicyButton/OnPrivacyPolicy\nwait 2\ngaze YesNoDialog(Clone)/YesButton\nwait 4\ngaze off\ntree m_MainCamera\n" +
                 "click OKScrollViewDialog(Clone)/OKButton\nwait 1\ntree m_MainCamera");
@@ -51,6 +53,7 @@ public class DialogTests
             Assert.Equal(1, Count(output, "OKScrollViewDialog(Clone) [OkScrollViewDialog, Canvas]"));
             Assert.Contains("TitleLabel [CanvasRenderer, Text] \"Privacy Policy\"", output);
             Assert.Contains("ButtonText [CanvasRenderer, Text] \"Close\"", output);
+            Assert.Contains("MessageLabel [CanvasRenderer, Text] \"Would you like to\\nswitch to web browser?\"", output);
             Assert.EndsWith("m_MainCamera [Camera] at (0, 0, 0)", output.Trim());
             Assert.Equal(1, Count(File.ReadAllText(Path.Combine(run.Server.LogDir, "requests.log")), "GET /api/v4/apps/terms"));
         }
