@@ -99,6 +99,7 @@ public static class Program
                     { "SettingMenuPanel.CloseButton", new[] { "Background/Close" } },
                     { "MakeCategoryButton.CategoryButtonPrefab", new[] { "CategoryButtonPrefab" } },
                     { "CategoryListPanel.CategoryButtonPrefab2", new[] { "CategoryListButtonPrefab" } },
+                    { "CategoryListPanel.ButtonParent", new[] { "Buttons" } },      // not "ButtonParent": the viewer finds a detail button by its parent's name
                     { "CategoryListPanel.CloseButton", new[] { "CloseButton" } },
                     { "CategoryListPanel.RightButton", new[] { "RightButton" } },
                     { "CategoryListPanel.LeftButton", new[] { "LeftButton" } },

@@ -43,7 +43,7 @@ public class MenuTests
         using var run = new AppRun();
 
         var steps = Steps(run.Play(SingleLensMenu + "click CategoryListTranstionButton\nwait 2\ntree CategoryListPanel\n" +
-            "click CategoryListPanel/RightButton/OnRight\nwait 1\ntree CategoryListPanel/ButtonParent\nclick CategoryListPanel/LeftButton/OnLeft\nwait 1\n" +
+            "click CategoryListPanel/RightButton/OnRight\nwait 1\ntree CategoryListPanel/Buttons\nclick CategoryListPanel/LeftButton/OnLeft\nwait 1\n" +
             "click Citylist/Thumbnail\nwait 6\ntree CategoryListPanel/Background\ntree MenuItemsGO\n" +
             "click CategoryListTranstionButton\nwait 2\ntree CategoryListPanel/Background\nclick CategoryListPanel/CloseButton/OnClose\nwait 1\ntree CategoryListPanel/Background"));
 

@@ -150,6 +150,19 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     }
 
     [Fact]
+    public void TheViewerPlaysPausesAndSeeksWithTheHost()
+    {
+        using AppRun host = Device(), viewer = Device();
+
+        var (_, v) = Pair(host, "wait 25\ngaze s102/Thumbnail\nwait 2\ngaze s102/DetailButton\nwait 4\ngaze off\nwait 1\nclick ScenarioDetailPanel(Clone)/ButtonParent/Play\n" +
+            "wait 4\nclick LowerUI/Pause\nwait 4\nclick LowerUI/Play\nwait 0.2\nclick LowerUI/Bwd\nwait 6\n", viewer, "wait 29\ntree MediaPlayerA\nwait 4\ntree MediaPlayerA\nwait 4\ntree MediaPlayerA\n");
+
+        var states = Regex.Matches(v, @"MediaPlayerA \[MediaPlayer\] ""(\w+) 00:(\d\d) / 00:08 file:").Select(m => (m.Groups[1].Value, int.Parse(m.Groups[2].Value))).ToArray();
+        Assert.Equal(new[] { "playing", "paused", "playing" }, states.Select(s => s.Item1));
+        Assert.True(states[2].Item2 < states[1].Item2, v);
+    }
+
+    [Fact]
     public void AViewerThatLosesTheHostCleansUpAndRejoinsWhenTheHostIsBack()
     {
         using AppRun host = Device(), viewer = Device();
