@@ -113,7 +113,7 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     [Fact]
     public void TheTileTheHostLooksAtIsFocusedOnTheViewer()
     {
-        var canvases = Regex.Matches(session.Viewer, @"Balloon \[SpriteRenderer\][^\n]*\n  Canvas \[Canvas(\(off\))?\]").Select(m => m.Groups[1].Value);
+        var canvases = Regex.Matches(session.Viewer, @"Balloon \[SpriteRenderer(?:\(off\))?\][^\n]*\n  Canvas \[Canvas(\(off\))?\]").Select(m => m.Groups[1].Value);
         Assert.Equal(new[] { "(off)", "" }, canvases);
     }
 
@@ -186,7 +186,7 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     {
         using AppRun host = Device(), viewer = Device(false);
 
-        var (_, v) = Pair(host, "wait 30\n", viewer, "wait 8\ntree OkDialog(Clone)\nclick OKButton\nwait 10\ntree MenuItemsGO\nprefs\n");
+        var (_, v) = Pair(host, "wait 30\n", viewer, "wait 8\ntree OkDialog(Clone)\nclick OkDialog(Clone)/OKButton\nwait 10\ntree MenuItemsGO\nprefs\n");
 
         Assert.Contains("To use the smart sync function, you need to download all the content.", v);
         Assert.Contains("Select_Sync_Channel=\n", v);
