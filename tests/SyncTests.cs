@@ -10,6 +10,7 @@ using Xunit;
 /// Smart sync between two players on this machine: a host (a Send channel) and a viewer (a Recv channel), each
 /// with its own data root, paced to real time so that their messages meet.
 /// </summary>
+[Collection("Sync")]
 public class SyncTests : IClassFixture<SyncTests.Session>
 {
     const string ToChannels = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 16\nclick SmartSyncButton\nwait 3\ngaze YesButton\nwait 5\ngaze off\nwait 2\n";
@@ -195,4 +196,10 @@ public class SyncTests : IClassFixture<SyncTests.Session>
             Assert.Contains(tile + " [MenuObject", v);
         }
     }
+}
+
+/// <summary>Paced players keep to real time: the sync tests run alone, after the others.</summary>
+[CollectionDefinition("Sync", DisableParallelization = true)]
+public class SyncCollection
+{
 }
