@@ -9,11 +9,6 @@ public class BundleAndMenuTests
     const string ToDownload = ToTerms + "click TermsOfServicePanel/OnAgree\n";
     static readonly string[] Bundles = { "menu_main", "cat_coast", "cat_city" };
 
-    static string[] Texts(string output, string name)
-    {
-        return Regex.Matches(output, name + @" \[CanvasRenderer, Text\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
-    }
-
     [Fact]
     public void BundleDownloadReaches100PercentCachesTheBundlesAndOpensTheMenu()
     {
@@ -72,9 +67,9 @@ public class BundleAndMenuTests
 
         var output = run.Play(ToDownload + "wait 0.5\ntree AssetBundleDownloadManager\nclick AssetBundleDownload/GoCancelButton\nwait 8\ntree CategoryManager");
 
-        Assert.Equal(new[] { "Downloading 0%" }, Texts(output, "progressText"));
+        Assert.Equal(new[] { "Downloading 0%" }, AppRun.Texts(output, "progressText"));
         Assert.Single(Regex.Matches(output, "scene: 3DMenu"));
-        Assert.Contains("Coast", Texts(output, "CategoryTitle"));
+        Assert.Contains("Coast", AppRun.Texts(output, "CategoryTitle"));
     }
 
     [Fact]
@@ -85,8 +80,8 @@ public class BundleAndMenuTests
         var output = run.Play(ToDownload + "wait 10\ntree CategoryManager\ntree MenuController");
 
         Assert.DoesNotContain("Exception", output);
-        Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden", "Desert" }, Texts(output, "CategoryTitle"));
-        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText").Take(5));
-        Assert.Equal(16, Texts(output, "TitleText").Length);
+        Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden", "Desert" }, AppRun.Texts(output, "CategoryTitle"));
+        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, AppRun.Texts(output, "TitleText").Take(5));
+        Assert.Equal(16, AppRun.Texts(output, "TitleText").Length);
     }
 }

@@ -16,11 +16,6 @@ public class MenuPanelTests
         return $"gaze {tile}/Thumbnail\nwait 2\ngaze {tile}/DetailButton\nwait 4\n";
     }
 
-    static string[] Texts(string output, string name)
-    {
-        return Regex.Matches(output, name + @" \[CanvasRenderer, Text\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
-    }
-
     static string Cache(AppRun run, string file = "")
     {
         return Path.Combine(run.DataRoot, "cache", file);
@@ -38,16 +33,16 @@ public class MenuPanelTests
 
         var panels = output.Split("DetailTwoLensParent at (").Skip(1).Select(p => p.Split($"clicked {Panel}")[0]).ToArray();
         // downloaded, download and streaming: play and delete
-        Assert.Equal(new[] { "Lighthouse" }, Texts(panels[0], "Title"));
-        Assert.Equal(new[] { "00:08" }, Texts(panels[0], "Scenario_Duration"));
-        Assert.Equal(new[] { "（244.0 B）" }, Texts(panels[0], "DownloadSizeText"));
-        Assert.Equal(new[] { "Play", "Delete" }, Texts(panels[0], "ButtonName"));
+        Assert.Equal(new[] { "Lighthouse" }, AppRun.Texts(panels[0], "Title"));
+        Assert.Equal(new[] { "00:08" }, AppRun.Texts(panels[0], "Scenario_Duration"));
+        Assert.Equal(new[] { "（244.0 B）" }, AppRun.Texts(panels[0], "DownloadSizeText"));
+        Assert.Equal(new[] { "Play", "Delete" }, AppRun.Texts(panels[0], "ButtonName"));
         Assert.Contains("Thumbnail2 [CanvasRenderer, Image(off)]", panels[0]);   // one thumbnail, no cross-fade
         Assert.Contains("ScenarioDetailTwoLensCanvas [Canvas] at", output);
         // streaming only, no file size
-        Assert.Equal(new[] { "Night Market" }, Texts(panels[1], "Title"));
-        Assert.Empty(Texts(panels[1], "DownloadSizeText"));
-        Assert.Equal(new[] { "Streaming" }, Texts(panels[1], "ButtonName"));
+        Assert.Equal(new[] { "Night Market" }, AppRun.Texts(panels[1], "Title"));
+        Assert.Empty(AppRun.Texts(panels[1], "DownloadSizeText"));
+        Assert.Equal(new[] { "Streaming" }, AppRun.Texts(panels[1], "ButtonName"));
     }
 
     [Fact]
@@ -77,11 +72,11 @@ public class MenuPanelTests
             "--version", "2.3");
 
         var trees = output.Split("SettingMenuPanel [SettingMenuPanel");
-        Assert.Equal(new[] { "Version 2.3", "Privacy Policy" }, Texts(trees[1], "Title"));
+        Assert.Equal(new[] { "Version 2.3", "Privacy Policy" }, AppRun.Texts(trees[1], "Title"));
         Assert.DoesNotContain("Background", trees[2]);
         Assert.DoesNotContain("Background", trees[3].Split("OKScrollViewDialog(Clone) [")[0]);
-        Assert.Equal(new[] { "Privacy Policy" }, Texts(output, "TitleLabel"));
-        Assert.StartsWith("Sample VR Tours records which videos", Texts(output, "MessageLabel").Single());
+        Assert.Equal(new[] { "Privacy Policy" }, AppRun.Texts(output, "TitleLabel"));
+        Assert.StartsWith("Sample VR Tours records which videos", AppRun.Texts(output, "MessageLabel").Single());
     }
 
     [Fact]
@@ -98,8 +93,8 @@ public class MenuPanelTests
             + "click OkDialog(Clone)/OKButton\nwait 1\nnetwork wifi\n" + privacy + "tree OKScrollViewDialog(Clone)", "--network", "off");
 
         var offline = output.Split("OkDialog(Clone) [OkDialog")[1].Split("clicked OkDialog")[0];
-        Assert.Equal(new[] { "\\nCannot connect to network." }, Texts(offline, "MessageLabel"));
-        Assert.StartsWith("Sample VR Tours records which videos", Texts(output.Split("OKScrollViewDialog(Clone) [")[1], "MessageLabel").Single());
+        Assert.Equal(new[] { "\\nCannot connect to network." }, AppRun.Texts(offline, "MessageLabel"));
+        Assert.StartsWith("Sample VR Tours records which videos", AppRun.Texts(output.Split("OKScrollViewDialog(Clone) [")[1], "MessageLabel").Single());
         Assert.Single(Regex.Matches(run.Requests(), "GET /api/v4/apps/terms"));
     }
 
@@ -111,9 +106,9 @@ public class MenuPanelTests
         var output = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 16\ntree OkDialog(Clone)\n"
             + "network wifi\ngaze OkDialog(Clone)/OKButton\nwait 4\ngaze off\nwait 10\ntree OkDialog(Clone)\ntree MenuItemsGO", "--network", "off");
 
-        Assert.Equal(new[] { "\\nCannot connect to network.\\nPlease check internet connection." }, Texts(output, "MessageLabel"));
+        Assert.Equal(new[] { "\\nCannot connect to network.\\nPlease check internet connection." }, AppRun.Texts(output, "MessageLabel"));
         Assert.Contains("not found: OkDialog(Clone)", output);
-        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, Texts(output, "TitleText").Take(5));
+        Assert.Equal(new[] { "Night Market", "Harbor Walk", "Lighthouse", "Rooftop View", "Forest Trail" }, AppRun.Texts(output, "TitleText").Take(5));
     }
 
     [Fact]
@@ -126,7 +121,7 @@ public class MenuPanelTests
             + "click YesNoDialog(Clone)/YesButton\nwait 1\ntree MenuItemsGO");
 
         Assert.Contains("not found: OKScrollViewDialog(Clone)", output);
-        Assert.Equal(new[] { "\\nDo you want to exit \\nthe application?" }, Texts(output, "MessageLabel"));
+        Assert.Equal(new[] { "\\nDo you want to exit \\nthe application?" }, AppRun.Texts(output, "MessageLabel"));
         Assert.EndsWith("clicked YesNoDialog(Clone)/YesButton\n", output);
     }
 
@@ -148,7 +143,7 @@ public class MenuPanelTests
 
         var output = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 15\ntree MenuItemsGO", "--content-host", host);
 
-        Assert.Contains("Harbor Walk at Dusk", Texts(output, "TitleText"));
+        Assert.Contains("Harbor Walk at Dusk", AppRun.Texts(output, "TitleText"));
         Assert.Equal(changed, File.ReadAllText(Cache(run, "EvgM_nSpB17sCR7lN72t6g_apps.json")));
     }
 

@@ -238,7 +238,7 @@ namespace UnityEngine
                 if (scope.Content.Values.TryGetValue(kv.Key + ":tag", out var tag)) go.tag = tag;
                 foreach (var t in kv.Value)
                 {
-                    var c = Existing(go, t) ?? go.AddComponentInternal(ConcreteFor(t));
+                    var c = go.GetComponentNoAdd(t) ?? go.AddComponentInternal(ConcreteFor(t));
                     if (c == null) continue;
                     if (!IsStub(c.GetType())) scope.Shared[c.GetType()] = c;
                     made.Add(c);
@@ -293,19 +293,13 @@ namespace UnityEngine
 
         static Component ComponentOn(GameObject go, Type ct, PlaceholderScope scope, int depth)
         {
-            var c = Existing(go, ct);
+            var c = go.GetComponentNoAdd(ct);
             if (c != null || ct == null) return c;
             c = go.AddComponentInternal(ct);
             if (c == null || typeof(Transform).IsAssignableFrom(ct)) return c;
             if (!IsStub(ct) && !scope.Shared.ContainsKey(ct)) scope.Shared[ct] = c;
             Fill(c, scope, depth + 1, false);
             return c;
-        }
-
-        static Component Existing(GameObject go, Type t)
-        {
-            foreach (var c in go.m_Components) if (t.IsInstanceOfType(c) && !c.m_Destroyed) return c;
-            return null;
         }
 
         /// <summary>An object's path from its prefab's root ("" for the root), or from the scene's roots.</summary>
