@@ -63,7 +63,8 @@ public static class Program
             {
                 Objects =
                 {
-                    { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu) } },
+                    { "MenuController", new[] { typeof(MenuController), typeof(DownloadContents), typeof(MainCameraCollision), typeof(ProgressCircleforMenu), typeof(BGAnimation) } },
+                    { "CategoryManager", new[] { typeof(CategoryManager), typeof(MakeCategoryButton) } },
                     { "NetworkDiscovery", new[] { typeof(MyNetDiscovery) } },
                     { "Dialog", new[] { typeof(VELDAZA.Dialog.DialogManager) } },
                     { "TrackingFSM", new[] { typeof(TrackingUploadFsm) } },          // player/SceneMachines.cs
@@ -79,6 +80,7 @@ public static class Program
                 {
                     { "MyNetManager.discovery", new[] { "/NetworkDiscovery" } },
                     { "NetworkManager.playerPrefab", new[] { "SyncPlayer" } },
+                    { "MenuContext.m_MainCamera", new[] { "/TouchToRotate/MainCamera" } },
                     { "ThreeDMenuScene.jsonManager", new string[0] },       // unused; the scene's copy would end the boot's singleton
                     { "CategoryManager.jsonManager", new string[0] },
                     { "MainCameraCollision.buttonSync", new string[0] },     // ButtonSync registers itself when it starts
@@ -94,9 +96,9 @@ public static class Program
                     { "MenuContext.m_ScenarioDetailController", new[] { "ScenarioDetailCanvas/DetailParent" } },
                     { "ThreeDMenuScene.DetailController", new string[0] },
                     { "ScenarioDetailController.DetailPanelPrefab", new[] { "ScenarioDetailPanel" } },
-                    { "SettingMenuPanel.BackgroundGO", new[] { "Background" } },
-                    { "SettingMenuPanel.Items", new[] { "Background/Version", "Background/PrivacyPolicy" } },
-                    { "SettingMenuPanel.CloseButton", new[] { "Background/Close" } },
+                    { "SettingMenuPanel.BackgroundGO", new[] { "SettingBackground" } },     // not "Background": the viewer finds an item by its parent's name
+                    { "SettingMenuPanel.Items", new[] { "SettingBackground/Version", "SettingBackground/PrivacyPolicy" } },
+                    { "SettingMenuPanel.CloseButton", new[] { "SettingBackground/Close" } },
                     { "MakeCategoryButton.CategoryButtonPrefab", new[] { "CategoryButtonPrefab" } },
                     { "CategoryListPanel.CategoryButtonPrefab2", new[] { "CategoryListButtonPrefab" } },
                     { "CategoryListPanel.ButtonParent", new[] { "Buttons" } },      // not "ButtonParent": the viewer finds a detail button by its parent's name
@@ -111,6 +113,8 @@ public static class Program
                     { "ADButton:ADButton.url", "https://ad.example/sample" },
                     { "ADButton:ADButton.hitType", "SampleButton" },
                     { "FacebookManager/CancelButton:FacebookButton.Type", "Cancel" },
+                    { "CategoryManager/CategoryListPanel/LeftButton:CategoryListUIButton.m_ButtonType", "Left" },
+                    { "CategoryManager/CategoryListPanel/CloseButton:CategoryListUIButton.m_ButtonType", "Close" },
                 },
             } },
         { "ScenarioDetailPanel", new SceneContent
@@ -173,10 +177,14 @@ public static class Program
                 Objects = { { "", new[] { typeof(UnityEngine.Networking.NetworkIdentity), typeof(ObjectSync), typeof(MotionSync) } } },
                 Values = { { ":MotionSync.turningRate", "10" } },
             } },
-        { "Guru360SphereVideo", new SceneContent { Objects = { { "Sphere/ProgressCircleCtrl", new[] { typeof(ProgressCircle) } } } } },
+        { "Guru360SphereVideo", new SceneContent
+            {
+                Objects = { { "Sphere", new[] { typeof(GetGazeInput), typeof(MakeVRButton) } }, { "Sphere/ProgressCircleCtrl", new[] { typeof(ProgressCircle) } } },
+                Fields = { { "MainCameraCollision.buttonSync", new string[0] }, { "MakeVRButton.videoManager", new string[0] } },     // set when they start
+            } },
         { "Prefabs/ScenarioThumbnail", new SceneContent
             {
-                Objects = { { "", new[] { typeof(MenuObject) } } },
+                Objects = { { "", new[] { typeof(MenuObject) } }, { "Thumbnail", new[] { typeof(MenuObjectHandler), typeof(FadeMaterials) } } },
                 Fields =
                 {
                     { "ObjectHandler.parentGameObject", new[] { "/" } },    // the tile: the viewer finds a handler by the tile's name
@@ -349,6 +357,10 @@ public static class Program
                 case "network":
                     Application.SetReachability(ParseNetwork(arg));
                     Console.WriteLine("network " + arg);
+                    break;
+                case "pause":
+                    Application.CallPause(arg == "on" ? true : arg == "off" ? false : throw new ArgumentException("pause on|off"));
+                    Console.WriteLine("pause " + arg);
                     break;
                 default:
                     Console.WriteLine("unknown command: " + parts[0]);

@@ -88,14 +88,11 @@ public class CardboardController : BaseVRCotroller
     }
 
     /// <summary>
-    /// 二眼の時だけ動画の視線入力を切り替える（一眼はタップで操作する）
+    /// 動画の視線入力を二眼の時だけ使う（true）か、一眼でも使う（false）。二眼ではどちらでも有効
     /// </summary>
     public void SetGazeInputVRModeOnly(bool enabled)
     {
-        if (m_LensType == Constants.LensType.Two)
-        {
-            MenuContext.Instance.ValidGetGazeInput(enabled);
-        }
+        MenuContext.Instance.ValidGetGazeInput(!enabled || m_LensType == Constants.LensType.Two);
     }
 
     /// <summary>

@@ -175,6 +175,10 @@ public class ContentsDownloader
                 completeAllCallback = null;
             }
         }
+        if (isCancel)
+        {
+            CancelAndCompleteScenario(scenario.size);
+        }
     }
 
     //サムネイルをダウンロード

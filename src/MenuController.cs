@@ -170,6 +170,7 @@ public class MenuController : MonoBehaviour {
         m_ScenarioImageLoader.m_SerialSprites = new Dictionary<string, ScenarioImageLoader.TextureInfo>();
         m_ScenarioImageLoader.m_ContentInfos = new List<ScenarioImageLoader.TextureInfo>();
         animationController = new MenuItemsAnimationController();
+        animationController.AddFinishCallback( () => StartCoroutine( ShowContentsWithAnimation() ) );
         m_contentDownloader = new ContentsDownloader(this, GetComponent<DownloadContents>());
     }
 
@@ -964,6 +965,7 @@ public class MenuController : MonoBehaviour {
 
         // ローディングを非表示
         LoadingView.Instance.HideLoading();
+        animationController.ExecFinishAction();
 
         if( this.downloadQueue == null || this.downloadQueue.Count == 0 ) {
             yield return StartCoroutine( DeleteUnUsedFiles() );

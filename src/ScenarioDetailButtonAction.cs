@@ -87,7 +87,8 @@ public class ScenarioDetailButtonAction
             yield break;
         }
 		IsButtonClick = true;
-        if (m_CloseType == Constants.PanelCloseType.FadeClose) {
+        // A tap ends as a finished gaze does: the panel's callback runs for every button.
+        if (m_CloseType == Constants.PanelCloseType.FadeClose || m_DetailButton.PointerType == ScenarioDetailButton.ButtonPointerType.Pointer) {
             if (ClickCallback != null) {
                 ClickCallback();   
             }

@@ -65,7 +65,7 @@ public class BundleAndMenuTests
     {
         using var run = new AppRun();
 
-        var output = run.Play(ToDownload + "wait 0.5\ntree AssetBundleDownloadManager\nclick AssetBundleDownload/GoCancelButton\nwait 8\ntree CategoryManager");
+        var output = run.Play(ToDownload + "wait 0.5\ntree AssetBundleDownloadManager\nclick AssetBundleDownload/GoCancelButton\nwait 18\ntree CategoryManager");
 
         Assert.Equal(new[] { "Downloading 0%" }, AppRun.Texts(output, "progressText"));
         Assert.Single(Regex.Matches(output, "scene: 3DMenu"));
@@ -77,7 +77,7 @@ public class BundleAndMenuTests
     {
         using var run = new AppRun();
 
-        var output = run.Play(ToDownload + "wait 10\ntree CategoryManager\ntree MenuController");
+        var output = run.Play(ToDownload + "wait 20\ntree CategoryManager\ntree MenuController");
 
         Assert.DoesNotContain("Exception", output);
         Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden", "Desert" }, AppRun.Texts(output, "CategoryTitle"));

@@ -7,7 +7,7 @@ public class DialogTests
     static string Menu(AppRun run, string choice)
     {
         run.SeedPrefs("TermsDialogTimestamp", "1717200000");
-        return "wait 8\nclick InsertCardboard/" + choice + "\nwait 20\n";
+        return "wait 8\nclick InsertCardboard/" + choice + "\nwait 30\n";
     }
 
     static int Count(string text, string part)
@@ -21,9 +21,9 @@ public class DialogTests
         using (var run = new AppRun())
         {
             var output = run.Play(Menu(run, "NoCardboard") +
-                "key Escape\nwait 1\ntree m_MainCamera\nclick YesNoDialog(Clone)/NoButton\nwait 1\ntree m_MainCamera\n" +
-                "network off\nclick MenuController/ShowErrorDialog\nwait 2\ntree m_MainCamera\nclick OkDialog(Clone)/OKButton\nwait 3\ntree m_MainCamera\n" +
-                "network wifi\nclick OkDialog(Clone)/OKButton\nwait 3\ntree m_MainCamera\n" +
+                "key Escape\nwait 1\ntree TouchToRotate/MainCamera\nclick YesNoDialog(Clone)/NoButton\nwait 1\ntree TouchToRotate/MainCamera\n" +
+                "network off\nclick MenuController/ShowErrorDialog\nwait 2\ntree TouchToRotate/MainCamera\nclick OkDialog(Clone)/OKButton\nwait 3\ntree TouchToRotate/MainCamera\n" +
+                "network wifi\nclick OkDialog(Clone)/OKButton\nwait 3\ntree TouchToRotate/MainCamera\n" +
                 "click Dialog/ShowTermsDialog\nwait 2\ntree OKScrollViewDialog(Clone)\nclick OKScrollViewDialog(Clone)/OKButton\nwait 1\n" +
                 "key Escape\nwait 1\nclick YesNoDialog(Clone)/YesButton\nwait 1\ntree Dialog");
 
@@ -32,10 +32,10 @@ public class DialogTests
             Assert.Contains("MessageLabel [CanvasRenderer, Text] \"\\nCannot connect to network.\\nPlease check internet connection.\"", output);
             // OK retries: offline once more, it comes back once; online, the menu stays
             Assert.Equal(2, Count(output, "OkDialog(Clone) [OkDialog, Canvas]"));
-            Assert.Contains("m_MainCamera [Camera] at (0, 0, 0)\nclicked Dialog/ShowTermsDialog", output.Replace("\r", ""));
+            Assert.Contains("MainCamera [Camera] at (0, 0, 0)\nclicked Dialog/ShowTermsDialog", output.Replace("\r", ""));
             Assert.Contains("TitleLabel [CanvasRenderer, Text] \"Terms of Service\"", output);
             Assert.Contains("ButtonText [CanvasRenderer, Text] \"AGREE\"", output);
-            Assert.Contains("m_MainCamera [Camera] at (0, 0, 0)\nnetwork off", output.Replace("\r", ""));
+            Assert.Contains("MainCamera [Camera] at (0, 0, 0)\nnetwork off", output.Replace("\r", ""));
             // Yes quits: nothing after it runs
             Assert.EndsWith("clicked YesNoDialog(Clone)/YesButton", output.Trim());
         }
@@ -45,8 +45,8 @@ public class DialogTests
                 "click FacebookManager/ShowFacebookShareButtons\nwait 1\nclick ShareButton/OnClick\nwait 1\ntree YesNoDialog(Clone)/MessageLabel\n" +
                 "gaze YesNoDialog(Clone)/YesButton\nwait 4\ngaze off\nwait 1\n" +
                 "click SettingMenuPanel/Show\nclick PrivacyPolicyButton/OnPrivacyPolicy\nwait 2\ntree YesNoDialog(Clone)\ngaze YesNoDialog(Clone)/NoButton\nwait 4\ngaze off\ntree YesNoDialog(Clone)\n" +
-                "click SettingMenuPanel/Show\nclick PrivacyPolicyButton/OnPrivacyPolicy\nwait 2\ngaze YesNoDialog(Clone)/YesButton\nwait 4\ngaze off\ntree m_MainCamera\n" +
-                "click OKScrollViewDialog(Clone)/OKButton\nwait 1\ntree m_MainCamera");
+                "click SettingMenuPanel/Show\nclick PrivacyPolicyButton/OnPrivacyPolicy\nwait 2\ngaze YesNoDialog(Clone)/YesButton\nwait 4\ngaze off\ntree TouchToRotate/MainCamera\n" +
+                "click OKScrollViewDialog(Clone)/OKButton\nwait 1\ntree TouchToRotate/MainCamera");
 
             Assert.Contains("MessageLabel [CanvasRenderer, Text] \"Do you wish to switch to non-VR Viewer mode?\"", output);
             Assert.Contains("not found: YesNoDialog(Clone)", output);
@@ -54,7 +54,7 @@ public class DialogTests
             Assert.Contains("TitleLabel [CanvasRenderer, Text] \"Privacy Policy\"", output);
             Assert.Contains("ButtonText [CanvasRenderer, Text] \"Close\"", output);
             Assert.Contains("MessageLabel [CanvasRenderer, Text] \"Would you like to\\nswitch to web browser?\"", output);
-            Assert.EndsWith("m_MainCamera [Camera] at (0, 0, 0)", output.Trim());
+            Assert.EndsWith("MainCamera [Camera] at (0, 0, 0)", output.Trim());
             Assert.Equal(1, Count(File.ReadAllText(Path.Combine(run.Server.LogDir, "requests.log")), "GET /api/v4/apps/terms"));
         }
     }
@@ -65,10 +65,10 @@ public class DialogTests
         using var run = new AppRun();
 
         var output = run.Play(Menu(run, "NoCardboard") +
-            "key Escape\nwait 1\nnetwork off\nclick MenuController/ShowErrorDialog\nwait 2\ntree m_MainCamera\n" +
-            "network wifi\nclick OkDialog(Clone)/OKButton\nwait 1\ntree m_MainCamera\nclick YesNoDialog(Clone)/NoButton\nwait 1\ntree m_MainCamera").Replace("\r", "");
+            "key Escape\nwait 1\nnetwork off\nclick MenuController/ShowErrorDialog\nwait 2\ntree TouchToRotate/MainCamera\n" +
+            "network wifi\nclick OkDialog(Clone)/OKButton\nwait 1\ntree TouchToRotate/MainCamera\nclick YesNoDialog(Clone)/NoButton\nwait 1\ntree TouchToRotate/MainCamera").Replace("\r", "");
 
-        var trees = Regex.Matches(output, @"m_MainCamera \[Camera\] at \(0, 0, 0\)\n((?:  .*\n?)*)");
+        var trees = Regex.Matches(output, @"MainCamera \[Camera\] at \(0, 0, 0\)\n((?:  .*\n?)*)");
         Assert.Equal(3, trees.Count);
         Assert.Matches(@"^  YesNoDialog\(Clone\).*(\n    .*)*\n  OkDialog\(Clone\)", trees[0].Groups[1].Value);
         Assert.StartsWith("  YesNoDialog(Clone)", trees[1].Groups[1].Value);

@@ -8,11 +8,11 @@ using Xunit;
 
 public class DownloadTests
 {
-    const string ToMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 15\n";
-    const string Restart = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 12\n";
+    const string ToMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 25\n";
+    const string Restart = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 22\n";
     // the detail panel of the harbor scenario (three videos, 732 bytes), then a press of one of its buttons
     const string Detail = "gaze s101/Thumbnail\nwait 1\ngaze s101/DetailButton\nwait 4\n";
-    const string Download = Detail + "click ButtonParent/Download/OnDetailButtonClick\n";
+    const string Download = Detail + "gaze off\nclick ScenarioDetailPanel(Clone)/ButtonParent/Download\nwait 2\n";
     static readonly string[] Videos = { "harbor_intro.mp4", "harbor_pier.mp4", "harbor_boats.mp4" };
 
     static string[] Cached(AppRun run, string pattern)
@@ -71,10 +71,12 @@ public class DownloadTests
     {
         using var run = new AppRun();
 
-        var output = run.Play(ToMenu + Download + "wait 3\ntree Dialog\ntree s101/MenuObjectDownloadProgressIndicator", "--free-space", "1400");
+        var output = run.Play(ToMenu + Download + "wait 3\ntree Dialog\ntree s101/MenuObjectDownloadProgressIndicator\n"
+            + "gaze Dialog/CenterOKButton\nwait 4\ngaze off\nwait 1\ntree Dialog", "--free-space", "1400");
 
         Assert.Contains("ErrorText [CanvasRenderer, Text] \"There is not enough available storage to download contents.", output);
         Assert.Contains("CenterOKButton [", output);
+        Assert.Contains("Dialog [DialogManager, Canvas(off)]", output.Substring(output.IndexOf("gaze Dialog/CenterOKButton")));
         Assert.Contains("Progress [CanvasRenderer, Text(off)]", output);
         Assert.Contains("HEAD /videos/harbor_boats.mp4 200", run.Requests());
         Assert.DoesNotContain("GET /videos/", run.Requests());
@@ -87,9 +89,11 @@ public class DownloadTests
         using var run = new AppRun();
         run.Server.VideoRate = 100;
 
-        var output = run.Play(ToMenu + Download + "wait 0.5\ntree s101/MenuObjectDownloadProgressIndicator\nclick s101/OnCancelDownload\nwait 6\ntree s101/MenuObjectDownloadProgressIndicator");
+        var output = run.Play(ToMenu + Download + "wait 0.5\ngaze s101/Thumbnail\nwait 0.5\ntree s101/MenuObjectDownloadProgressIndicator\n"
+            + "gaze s101/MenuObjectDownloadProgressIndicator/CancelButton\nwait 4\ngaze off\nwait 2\ntree s101/MenuObjectDownloadProgressIndicator");
 
-        var cancel = output.IndexOf("clicked s101/OnCancelDownload");
+        var cancel = output.IndexOf("gaze s101/MenuObjectDownloadProgressIndicator/CancelButton");
+        Assert.Contains("CancelButton [SpriteRenderer, MenuObjectHandler, BoxCollider", output.Substring(0, cancel));
         Assert.True(Percents(output.Substring(0, cancel)).Single() < 100, output);
         Assert.Contains("Progress [CanvasRenderer, Text(off)]", output.Substring(cancel));
         Assert.DoesNotContain("CircleIndicator", output.Substring(cancel));
@@ -100,6 +104,20 @@ public class DownloadTests
         run.Play(Restart);
 
         Assert.Empty(Cached(run, "*.mp4*"));
+    }
+
+    [Fact]
+    public void CancelledDownloadsLeaveTheSpaceTheyAskedForSoADownloadThatFitsGoesOn()
+    {
+        using var run = new AppRun();
+        run.Server.VideoRate = 100;
+        const string Cancel = Download + "wait 1\nclick s101/OnCancelDownload\nwait 2\n";
+
+        // two free blocks hold one scenario twice over (732 x 2), not six scenarios' worth
+        var output = run.Play(ToMenu + Cancel + Cancel + Cancel + Cancel + Cancel + Download + "wait 15\ntree Dialog", "--free-space", "8192");
+
+        Assert.Contains("Dialog [DialogManager] ", output);
+        Assert.Equal(Videos.OrderBy(v => v), Cached(run, "*.mp4"));
     }
 
     [Fact]

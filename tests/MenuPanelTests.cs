@@ -5,8 +5,8 @@ using Xunit;
 
 public class MenuPanelTests
 {
-    const string ToMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 15\n";
-    const string ToSingleLensMenu = "wait 8\nclick InsertCardboard/NoCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 15\n";
+    const string ToMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 25\n";
+    const string ToSingleLensMenu = "wait 8\nclick InsertCardboard/NoCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 25\n";
     const string Panel = "ScenarioDetailPanel(Clone)";
     static readonly string Served = Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data");
     static readonly string Catalogue = Path.Combine("apps", "EvgM_nSpB17sCR7lN72t6g.json");
@@ -59,6 +59,11 @@ public class MenuPanelTests
         Assert.Equal(3, Regex.Matches(output, @"DetailTwoLensParent at \(.*\)\nScenarioDetailTwoLensCanvas \[Canvas\(off\)\]").Count);
         Assert.DoesNotContain("Exception", output);
         Assert.Contains("Canvas [Canvas]\n    BalloonText", output.Split("tree s301/Balloon").Last());
+
+        // one lens: a tap on Close closes the panel, a second time too
+        var tapped = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 25\n" + OpenDetails("s102") + $"gaze off\nclick {Panel}/CloseButton\nwait 3\ntree ScenarioDetailCanvas\n"
+            + OpenDetails("s201") + $"gaze off\nclick {Panel}/CloseButton\nwait 3\ntree ScenarioDetailCanvas\n");
+        Assert.Equal(2, Regex.Matches(tapped, @"ScenarioDetailCanvas \[Canvas\(off\)\]").Count);
     }
 
     [Fact]
@@ -66,9 +71,9 @@ public class MenuPanelTests
     {
         using var run = new AppRun();
 
-        var output = run.Play(ToSingleLensMenu + "click SettingMenuPanel/Show\ntree SettingMenuPanel\n"
-            + "click SettingMenuPanel/Background/CloseButton\ntree SettingMenuPanel\n"
-            + "click SettingMenuPanel/Show\nclick PrivacyPolicyButton\nwait 2\ntree SettingMenuPanel\ntree OKScrollViewDialog(Clone)",
+        var output = run.Play(ToSingleLensMenu + "click SettingMenuPanel\ntree SettingMenuPanel\n"
+            + "click SettingMenuPanel/SettingBackground/CloseButton\ntree SettingMenuPanel\n"
+            + "click SettingMenuPanel\nclick PrivacyPolicyButton\nwait 2\ntree SettingMenuPanel\ntree OKScrollViewDialog(Clone)",
             "--version", "2.3");
 
         var trees = output.Split("SettingMenuPanel [SettingMenuPanel");
@@ -89,7 +94,7 @@ public class MenuPanelTests
         File.Copy(Path.Combine(Served, "files", "videos", "lighthouse_top.mp4"), Cache(run, "lighthouse_top.mp4"));
         const string privacy = "click SettingMenuPanel/Show\nclick PrivacyPolicyButton\nwait 2\n";
 
-        var output = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 15\n" + privacy + "tree OkDialog(Clone)\n"
+        var output = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 25\n" + privacy + "tree OkDialog(Clone)\n"
             + "click OkDialog(Clone)/OKButton\nwait 1\nnetwork wifi\n" + privacy + "tree OKScrollViewDialog(Clone)", "--network", "off");
 
         var offline = output.Split("OkDialog(Clone) [OkDialog")[1].Split("clicked OkDialog")[0];
@@ -103,7 +108,7 @@ public class MenuPanelTests
     {
         using var run = new AppRun();
 
-        var output = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 16\ntree OkDialog(Clone)\n"
+        var output = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 26\ntree OkDialog(Clone)\n"
             + "network wifi\ngaze OkDialog(Clone)/OKButton\nwait 4\ngaze off\nwait 10\ntree OkDialog(Clone)\ntree MenuItemsGO", "--network", "off");
 
         Assert.Equal(new[] { "\\nCannot connect to network.\\nPlease check internet connection." }, AppRun.Texts(output, "MessageLabel"));
@@ -141,7 +146,7 @@ public class MenuPanelTests
         var changed = File.ReadAllText(Path.Combine(data, Catalogue)).Replace("\"Harbor Walk\"", "\"Harbor Walk at Dusk\"");
         File.WriteAllText(Path.Combine(data, Catalogue), changed);
 
-        var output = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 15\ntree MenuItemsGO", "--content-host", host);
+        var output = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 25\ntree MenuItemsGO", "--content-host", host);
 
         Assert.Contains("Harbor Walk at Dusk", AppRun.Texts(output, "TitleText"));
         Assert.Equal(changed, File.ReadAllText(Cache(run, "EvgM_nSpB17sCR7lN72t6g_apps.json")));

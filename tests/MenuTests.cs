@@ -4,8 +4,8 @@ using Xunit;
 
 public class MenuTests
 {
-    const string TwoLensMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 10\n";
-    const string SingleLensMenu = "wait 8\nclick InsertCardboard/NoCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 10\n";
+    const string TwoLensMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 20\n";
+    const string SingleLensMenu = "wait 8\nclick InsertCardboard/NoCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 20\n";
     // The 3D category buttons: New content, Downloaded, Coast, City, ...
     const string Downloaded = "CategoryButtonPrefab(Clone)#2/Thumbnail", Coast = "CategoryButtonPrefab(Clone)#3/Thumbnail", City = "CategoryButtonPrefab(Clone)#4/Thumbnail";
 
@@ -43,13 +43,14 @@ public class MenuTests
         using var run = new AppRun();
 
         var steps = Steps(run.Play(SingleLensMenu + "click CategoryListTranstionButton\nwait 2\ntree CategoryListPanel\n" +
-            "click CategoryListPanel/RightButton/OnRight\nwait 1\ntree CategoryListPanel/Buttons\nclick CategoryListPanel/LeftButton/OnLeft\nwait 1\n" +
+            "click CategoryListPanel/RightButton\nwait 1\ntree CategoryListPanel/Buttons\nclick CategoryListPanel/LeftButton\nwait 1\ntree CategoryListPanel/Buttons\n" +
             "click Citylist/Thumbnail\nwait 6\ntree CategoryListPanel/Background\ntree MenuItemsGO\n" +
-            "click CategoryListTranstionButton\nwait 2\ntree CategoryListPanel/Background\nclick CategoryListPanel/CloseButton/OnClose\nwait 1\ntree CategoryListPanel/Background"));
+            "click CategoryListTranstionButton\nwait 2\ntree CategoryListPanel/Background\nclick CategoryListPanel/CloseButton\nwait 1\ntree CategoryListPanel/Background"));
 
         Assert.Equal(new[] { "New content", "Downloaded", "Coast", "City", "Forest", "Lake", "Valley", "Island", "Bridge", "Garden" }, Texts(steps[1], "CategoryTitle"));
         Assert.Equal(2, Regex.Matches(steps[1], @"DotPrefab\(Clone\) \[").Count);
         Assert.Equal(new[] { "Desert" }, Texts(steps[2], "CategoryTitle"));
+        Assert.Equal(Texts(steps[1], "CategoryTitle"), Texts(steps[3], "CategoryTitle"));
         Assert.Contains("Background [CanvasRenderer, Image(off)]", steps[4]);
         Assert.Equal(new[] { "s201", "s202" }, Tiles(steps[4]));
         Assert.Contains("Background [CanvasRenderer, Image]", steps[5]);
@@ -79,11 +80,12 @@ public class MenuTests
     {
         using var run = new AppRun();
 
-        var steps = Steps(run.Play(TwoLensMenu + "tree s201\ngaze s201/Thumbnail\nwait 1\ntree s201\ngaze off\nwait 1\ntree s201"));
+        var steps = Steps(run.Play(TwoLensMenu + "tree s201\ngaze s201/Thumbnail\nwait 1\ntree s201\ngaze off\nwait 1\ntree s201\ngaze s201/Thumbnail\nwait 1\ntree s201"));
 
         var z = steps.Select(s => Regex.Match(s, @"^s201 \[.*, ([-\d.]+)\)$", RegexOptions.Multiline).Groups[1].Value).ToArray();
         Assert.True(float.Parse(z[1]) < float.Parse(z[0]) - 0.3f, string.Join(" ", z));
         Assert.Equal(z[0], z[2]);
+        Assert.Equal(z[1], z[3]);
         Assert.Contains("Canvas [Canvas(off)]", steps[0]);
         Assert.Contains("Canvas [Canvas]", steps[1]);
         Assert.Contains("Canvas [Canvas(off)]", steps[2]);
@@ -108,17 +110,23 @@ public class MenuTests
     {
         using var run = new AppRun();
 
-        // Back in two-lens view switches to one lens; the switch button switches back.
+        // Back in two-lens view switches to one lens; 30 s after the menu opened the spinner is gone and the switch
+        // button switches back.
         var steps = Steps(run.Play(TwoLensMenu + "key Escape\nwait 2\ntree " + City.Replace("/Thumbnail", "") + "\ntree UIButtonCanvas\nprefs\n" +
-            "click CategoryListTranstionButton\nwait 2\nclick Citylist/Thumbnail\nwait 6\nclick SwitchCardboardButton\nwait 2\ntree " +
-            City.Replace("/Thumbnail", "") + "\ntree UIButtonCanvas\nprefs"));
+            "wait 28\ntree LoadingView\nclick SwitchCardboardButton\nwait 2\ntree " + City.Replace("/Thumbnail", "") + "\ntree UIButtonCanvas\nprefs"));
+        // The Glasses button, shown once the gaze comes down to the plane from a tile, asks; back switches.
+        var glasses = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 22\ngaze s201/Thumbnail\nwait 0.5\ngaze FocusPlane\nwait 0.5\n" +
+            "gaze Glasses\nwait 3\ngaze off\ntree Dialog\nkey Escape\nwait 2\nprefs");
 
         Assert.Contains("CategoryTitle [CanvasRenderer, Text(off)] \"City\"", steps[1]);
         Assert.Contains("UIButtonCanvas [Canvas]", steps[1]);
         Assert.Contains("isCardboard=false", steps[1]);
-        Assert.Contains("CategoryTitle [CanvasRenderer, Text] \"City\"", steps[4]);
-        Assert.Contains("UIButtonCanvas [Canvas(off)]", steps[4]);
-        Assert.Contains("isCardboard=true", steps[4]);
+        Assert.DoesNotContain("LoadingGO", steps[1]);
+        Assert.Contains("CategoryTitle [CanvasRenderer, Text] \"City\"", steps[2]);
+        Assert.Contains("UIButtonCanvas [Canvas(off)]", steps[2]);
+        Assert.Contains("isCardboard=true", steps[2]);
+        Assert.Contains("Dialog [DialogManager, Canvas]", glasses);
+        Assert.Contains("isCardboard=false", glasses.Substring(glasses.IndexOf("key Escape")));
     }
 
     [Fact]

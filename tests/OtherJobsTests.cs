@@ -5,7 +5,7 @@ using Xunit;
 
 public class OtherJobsTests
 {
-    const string ToMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 10\n";
+    const string ToMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 20\n";
 
     [Fact]
     public void TheDraritroNoticeSavesItsToggleAndGoesOnToInsertCardboard()
@@ -91,7 +91,7 @@ public class OtherJobsTests
 
         // The id is the table's own key: the typed one is not inserted.
         Assert.Contains("GUI:  | 1 | Lantern | 3 |  | Update | Delete | Id: ", output);
-        Assert.Contains("GUI:  |  | Id Number   | | Item Name   | |       Stocks  ", listed);
+        Assert.Contains("GUI:  |  | Id Number   | | Item Name   | |       Stocks   | 1 | Lantern | 3 | 2 | Paper fan | 12 | 3 | Tea cup | 5", listed);
     }
 
     [Fact]

@@ -5,8 +5,8 @@ using Xunit;
 
 public class PlaybackTests
 {
-    const string Viewer = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 12\n";
-    const string NoViewer = "wait 8\nclick InsertCardboard/NoCardboard\nwait 12\n";
+    const string Viewer = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 22\n";
+    const string NoViewer = "wait 8\nclick InsertCardboard/NoCardboard\nwait 22\n";
 
     /// <summary>A run past the terms whose Harbor Walk (s101) is downloaded, as the downloader leaves it.</summary>
     static AppRun Downloaded()
@@ -22,7 +22,7 @@ public class PlaybackTests
     }
 
     /// <summary>A viewer: smart sync on (SYNC "1"), channel Recv1 picked in SelectChannel; no host is running.</summary>
-    const string ToViewer = NoViewer + "click SmartSyncButton/OnClick\nwait 5\ngaze Recv1\ndrag 0 0\nwait 0.5\ngaze off\nclick OKButton/OnClick\nwait 10\n";
+    const string ToViewer = NoViewer + "click SmartSyncButton/OnClick\nwait 5\ngaze Recv1\ndrag 0 0\nwait 0.5\ngaze OKButton\ndrag 0 0\nwait 0.5\ngaze off\nwait 10\n";
 
     static void SyncOn(AppRun run)
     {
@@ -65,8 +65,9 @@ public class PlaybackTests
     {
         using var run = Downloaded();
 
-        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 3.5\nclick LowerUI/Pause\nwait 2\ntree MediaPlayerA\n"
-            + "click LowerUI/Play\nwait 0.1\nclick LowerUI/Bwd\nwait 0.1\ntree MediaPlayerA\nclick LowerUI/Fwd\nwait 0.1\ntree MediaPlayerA");
+        // Pause and Play by gaze: the plane shows the bar, the button fills
+        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 1\ngaze LowerUI/FocusPlane\nwait 0.2\ngaze LowerUI/Pause\nwait 3\ntree MediaPlayerA\n"
+            + "gaze LowerUI/FocusPlane\nwait 0.2\ngaze LowerUI/Play\nwait 2.5\ngaze off\nclick LowerUI/Bwd\nwait 0.1\ntree MediaPlayerA\nclick LowerUI/Fwd\nwait 0.1\ntree MediaPlayerA");
 
         Assert.Equal(new[] { "paused 00:02", "playing 00:00", "playing 00:03" }, Player(output).Select(s => s.Substring(0, s.IndexOf(" /"))));
     }
@@ -83,7 +84,7 @@ public class PlaybackTests
         var played = Player(output);
         Assert.Matches("^playing 00:0[01] / 00:03 http://content-host.example/videos/market_lanterns.mp4$", played[0]);
         Assert.StartsWith("closed", played[1]);
-        Assert.Contains("TitleText [CanvasRenderer, Text] \"Night Market\"", output);
+        Assert.Contains("Night Market", AppRun.Texts(output, "TitleText"));
 
         // Lighthouse Top (8 s): "loop"; Harbor Entrance (4 s): "stop"
         output = run.Play(Viewer + "click s102/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 12\ntree MediaPlayerA");
@@ -121,12 +122,16 @@ public class PlaybackTests
     {
         using var run = Downloaded();
 
-        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 3\ngaze About the harbor\nwait 2\ngaze off\nwait 1\n"
-            + "tree MediaPlayerA\ntree YesNoDialog(Clone)/MessageLabel\nclick YesButton/Click");
+        const string Ask = "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 3\ngaze About the harbor\nwait 2\ngaze off\nwait 1\n";
+
+        var output = run.Play(Viewer + Ask + "tree MediaPlayerA\ntree YesNoDialog(Clone)/MessageLabel\ngaze YesNoDialog(Clone)/YesButton\nwait 3\ngaze off");
+        var declined = run.Play(Viewer + Ask + "gaze YesNoDialog(Clone)/NoButton\nwait 3\ngaze off\nwait 1\ntree YesNoDialog(Clone)");
 
         Assert.StartsWith("paused", Player(output).Single());
         var asked = output.IndexOf("MessageLabel [CanvasRenderer, Text] \"Would you like to\\nswitch to web browser?\"");
         Assert.True(asked > 0 && output.IndexOf("OpenURL: https://content-host.example/about/harbor") > asked, output);
+        Assert.Contains("not found: YesNoDialog(Clone)", declined);
+        Assert.DoesNotContain("OpenURL", declined);
     }
 
     [Fact]
@@ -135,7 +140,7 @@ public class PlaybackTests
         using var run = Downloaded();
 
         var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 2\n"
-            + "click VideoManager/OnApplicationPause true\nwait 1\nclick VideoManager/OnApplicationPause false\nwait 1\ntree MediaPlayerA\nclick LowerUI/Resume\nwait 1\ntree MediaPlayerA\n"
+            + "pause on\nwait 1\npause off\nwait 1\ntree MediaPlayerA\nclick LowerUI/Resume\nwait 1\ntree MediaPlayerA\n"
             + "click VideoManager/OnHMDUnMounted\nwait 1\nclick VideoManager/OnHMDMounted\nwait 1\ntree MediaPlayerA\nclick LowerUI/Resume\nwait 1\ntree MediaPlayerA");
 
         Assert.Equal(new[] { "paused 00:01", "playing 00:02", "paused 00:02", "playing 00:03" }, Player(output).Select(s => s.Substring(0, s.IndexOf(" /"))));
@@ -159,10 +164,12 @@ public class PlaybackTests
     {
         using var run = Downloaded();
 
-        var output = run.Play(Viewer + "click s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 4.5\nclick LowerUI/Home\nwait 4\ntree MediaPlayerA\ntree s101/Title");
+        // from the Coast category's page, and back to it
+        var output = run.Play(Viewer + "click CategoryButtonPrefab(Clone)#3/Thumbnail\nwait 6\nclick s101/ShowDetail\nwait 2\nclick Play/OnDetailButtonClick\nwait 4.5\nclick LowerUI/Home\nwait 4\ntree MediaPlayerA\ntree s101/Title\ntree s120/Title");
 
         Assert.StartsWith("closed", Player(output).Single());
-        Assert.Contains("TitleText [CanvasRenderer, Text] \"Harbor Walk\"", output);
+        Assert.Equal(new[] { "Harbor Walk", "Shore Walk 20" }, AppRun.Texts(output, "TitleText"));
+        Assert.DoesNotContain("Exception", output);
         Assert.Contains("POST /api/v4/trackings/positions 200", run.Requests());
         Assert.Contains("\"content_id\":\"c1011\"", File.ReadAllText(Path.Combine(run.Server.LogDir, "positions.log")));
     }

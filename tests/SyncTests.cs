@@ -13,12 +13,12 @@ using Xunit;
 [Collection("Sync")]
 public class SyncTests : IClassFixture<SyncTests.Session>
 {
-    const string ToChannels = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 16\nclick SmartSyncButton\nwait 3\ngaze YesButton\nwait 5\ngaze off\nwait 2\n";
+    const string ToChannels = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 26\nclick SmartSyncButton\nwait 3\ngaze YesButton\nwait 5\ngaze off\nwait 2\n";
 
     /// <summary>From the start to the menu with the channel chosen in SelectChannel.</summary>
     static string Join(string channel)
     {
-        return ToChannels + $"gaze {channel}\ndrag 0 0\nwait 1\nclick OKButton/OnClick\n";
+        return ToChannels + $"gaze {channel}\ndrag 0 0\nwait 1\ngaze OKButton\ndrag 0 0\nwait 1\ngaze off\n";
     }
 
     /// <summary>A device with smart sync on (code SYNC1), the terms agreed, and the Lighthouse video downloaded.</summary>
@@ -108,7 +108,7 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     [Fact]
     public void TheViewersCameraFollowsTheHostsDrag()
     {
-        Assert.Contains("MainCamera turned (0, 37.5, 0) at (0, 0, 0)", session.Viewer);
+        Assert.Contains("MainCamera [Camera] turned (0, 37.5, 0) at (0, 0, 0)", session.Viewer);
     }
 
     [Fact]
@@ -151,6 +151,22 @@ public class SyncTests : IClassFixture<SyncTests.Session>
     }
 
     [Fact]
+    public void TheViewerOpensAndClosesThePrivacyDialogWithTheHost()
+    {
+        using AppRun host = Device(), viewer = Device();
+
+        // the host, in one lens, taps Settings, Privacy Policy, then the dialog's OK
+        var h = Start(host, "wait 8\nclick InsertCardboard/NoCardboard\nwait 26\nclick SmartSyncButton\nwait 10\ngaze Send1\ndrag 0 0\nwait 1\ngaze OKButton\ndrag 0 0\nwait 1\ngaze off\n"
+            + "wait 25\nclick SettingMenuPanel\nwait 1\nclick PrivacyPolicyButton\nwait 15\nclick OKScrollViewDialog(Clone)/OKButton\nwait 15\n");
+        Thread.Sleep(5000);
+        var v = Start(viewer, Join("Recv1") + "wait 30\ntree OKScrollViewDialog(Clone)/TitleLabel\nwait 15\ntree OKScrollViewDialog(Clone)\n").Result;
+        h.Wait();
+
+        var opened = v.IndexOf("TitleLabel [CanvasRenderer, Text] \"Privacy Policy\"");
+        Assert.True(opened > 0 && v.IndexOf("not found: OKScrollViewDialog(Clone)", opened) > opened, v);
+    }
+
+    [Fact]
     public void TheViewerPlaysPausesAndSeeksWithTheHost()
     {
         using AppRun host = Device(), viewer = Device();
@@ -175,7 +191,7 @@ public class SyncTests : IClassFixture<SyncTests.Session>
         again.Wait();
 
         var lost = output.IndexOf("UNET client: disconnected");
-        Assert.True(lost > output.IndexOf("MainCamera turned (0, 37.5, 0) at (0, 0, 0)"), output);
+        Assert.True(lost > output.IndexOf("MainCamera [Camera] turned (0, 37.5, 0) at (0, 0, 0)"), output);
         Assert.DoesNotContain("turned (0, 37.5, 0)", output.Substring(lost));
         Assert.Contains("not found: SyncPlayer(Clone)", output.Substring(lost));
         Assert.True(output.LastIndexOf("UNET client: connected") > lost, output);

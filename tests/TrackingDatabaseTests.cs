@@ -3,7 +3,7 @@ using Xunit;
 
 public class TrackingDatabaseTests
 {
-    const string ToTheMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 12";
+    const string ToTheMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 22";
 
     [Fact]
     public void TheMenuCopiesTheTemplateDatabaseOnceAndKeepsItOnTheNextStart()
@@ -24,7 +24,7 @@ public class TrackingDatabaseTests
         marked[71] = 7;
         File.WriteAllBytes(db, marked);
 
-        var second = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 12");
+        var second = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 22");
 
         Assert.Contains("scene: 3DMenu", second);
         Assert.Equal(7, File.ReadAllBytes(db)[71]);

@@ -9,8 +9,8 @@ using Xunit;
 
 public class TrackingTests
 {
-    const string ToTheMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 12\n";
-    const string Restart = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 12\n";
+    const string ToTheMenu = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 6\nclick TermsOfServicePanel/OnAgree\nwait 22\n";
+    const string Restart = "wait 8\nclick InsertCardboard/HaveCardboard\nwait 22\n";
 
     static string Db(AppRun run) { return Path.Combine(run.DataRoot, "persistent", "Tracking2.sqlite"); }
 
@@ -106,13 +106,13 @@ public class TrackingTests
         using var run = new AppRun();
         run.SeedPrefs("TermsDialogTimestamp", "1717200000");
 
-        // Market Stalls (5 s) goes on to Lanterns (3 s), which goes back to the menu
-        run.Play(Restart + "click s201/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 15");
+        // Market Stalls (5 s) goes on to Lanterns (3 s), which goes back to the menu; one lens, the view dragged 45° round
+        run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 22\nclick s201/ShowDetail\nwait 2\nclick Streaming\nwait 1\ndrag 480 0\nwait 14");
 
         var views = Sql.Run(Db(run), "SELECT content_id, scenario_id, play_time, next_content_id, tracked_type FROM LogVer2 ORDER BY id");
         Assert.Equal(new[] { "c2011 s201 5.0 c2012 videoview", "c2012 s201 3.0 0 videoview" }, views.Select(r => string.Join(" ", r)));
-        var gaze = Regex.Matches(string.Concat(Log(run, "positions.log")), "\"content_id\":\"c2011\",[^}]*\"positions\":\"([0-9.]+):");
-        Assert.Equal(new[] { "3.5", "4", "4.5", "5" }, gaze.Select(m => m.Groups[1].Value));
+        var gaze = Regex.Matches(string.Concat(Log(run, "positions.log")), "\"content_id\":\"c2011\",[^}]*\"positions\":\"([0-9.]+:[-0-9.]+):");
+        Assert.Equal(new[] { "3.5:45", "4:45", "4.5:45", "5:45" }, gaze.Select(m => m.Groups[1].Value));
     }
 
     /// <summary>The tracking database read and written through the native SQLite, values bound as parameters.</summary>

@@ -12,6 +12,7 @@ namespace VELDAZA.AssetBundle
         public Material SphereMat;
 
         private string m_BackgroundScenePath = string.Empty;
+        private Coroutine m_SceneLoadedRoutine;
 
         public void Initialize(MenuInitSceneParameter param)
         {
@@ -118,6 +119,9 @@ namespace VELDAZA.AssetBundle
 			var sceneName = container.AssetBundle.GetAllScenePaths()[0];
 			if (!string.IsNullOrEmpty( sceneName  ) ){
 				var preloadObject = container.LoadStreamedScene(sceneName);
+				// The menu is set up after the scene's loading display is up (LoadAsync, then SetUp).
+				yield return preloadObject;
+				yield return m_SceneLoadedRoutine;
 			}
         }
 
@@ -127,7 +131,7 @@ namespace VELDAZA.AssetBundle
 		public void OnSceneLoadedWrapper(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
 		{
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneLoadedWrapper;
-			StartCoroutine(OnSceneLoaded(scene, mode));
+			m_SceneLoadedRoutine = StartCoroutine(OnSceneLoaded(scene, mode));
 		}
 
 		IEnumerator OnSceneLoaded(UnityEngine.SceneManagement.Scene i_loadedScene, UnityEngine.SceneManagement.LoadSceneMode i_mode) 

@@ -533,10 +533,14 @@ namespace VELDAZA.Dialog
 
             transform.GetComponent<Canvas>().enabled = true;
 
-            // Camera collision and gaze input stay off while this canvas is shown. ButtonClicked
-            // turns them back on.
-            MenuContext.Instance.ValidCameraCollision(false);
-            MenuContext.Instance.ValidGetGazeInput(false);
+            // In one-lens view camera collision and gaze input stay off while this canvas is shown,
+            // and ButtonClicked turns them back on. In two-lens view its buttons are gazed at, so
+            // they stay on, as ActiveCallback keeps them for the prefab dialogs.
+            if (MenuContext.Instance.GetLensType != LensType.Two)
+            {
+                MenuContext.Instance.ValidCameraCollision(false);
+                MenuContext.Instance.ValidGetGazeInput(false);
+            }
             progress.StopProgress();
         }
 

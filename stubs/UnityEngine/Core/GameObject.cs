@@ -80,6 +80,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType)
         {
+            if (componentType != null && !Placeholders.IsStub(componentType)) Placeholders.AddedByCode.Add(componentType);
             var c = AddComponentInternal(componentType);
             if (c != null && c is Behaviour b && activeInHierarchy) Engine.ActivateComponent(b);
             return c;

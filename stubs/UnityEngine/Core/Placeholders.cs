@@ -106,13 +106,18 @@ namespace UnityEngine
             Fill(c, scope, 0, false);
         }
 
-        /// <summary>GetComponent on a placeholder: add the missing component, fill it, then wake what is new.</summary>
+        /// <summary>Scripts the code adds itself (AddComponent): scene data never holds them.</summary>
+        internal static readonly HashSet<Type> AddedByCode = new HashSet<Type>();
+
+        /// <summary>GetComponent on a placeholder: add the missing component, fill it, then wake what is new. A script is
+        /// added only where the object holds no script yet or is named after it, and never one the code adds itself.</summary>
         internal static Component AddOnDemand(GameObject go, Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type)) return null;
             var ct = ConcreteFor(type);
             if (ct == null) return null;
             if (typeof(Transform).IsAssignableFrom(ct)) return go.AddComponentInternal(ct);
+            if (!IsStub(ct) && (AddedByCode.Contains(ct) || ct.Name != go.m_Name && HoldsProjectScript(go))) return null;     // a presence test answers as the engine does
             var scope = ScopeOf(go);
             var c = go.AddComponentInternal(ct);
             if (c == null) return null;
@@ -120,6 +125,12 @@ namespace UnityEngine
             Fill(c, scope, 1, false);
             if (go.activeInHierarchy) Engine.ActivateTree(go);
             return c;
+        }
+
+        static bool HoldsProjectScript(GameObject go)
+        {
+            foreach (var c in go.m_Components) if (!c.m_Destroyed && !IsStub(c.GetType())) return true;
+            return false;
         }
 
         static void Fill(Component owner, PlaceholderScope scope, int depth, bool madeForStub)
