@@ -208,7 +208,7 @@ public class ContentsDownloader
         GameObject Dialog = GameObject.Find("Dialog");
         if (totalSize *2 > diskAvailableSize)
         {
-            VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.MenuItemDownload,null,Constants.DialogState.DiskFullError, null);
+            VELDAZA.Dialog.DialogManager.Instance.showDialog(Constants.HitButtonType.MenuItemDownload,buttonGO,Constants.DialogState.DiskFullError, null);
             CancelAllcallback();
             ForceCancelAsync();
         }

@@ -1147,6 +1147,9 @@ public class MenuContext : MonoBehaviour
 			DialogManager.Instance.ForceCancelClick();
 		}else if(DialogManager.Instance.IsButtonEnabled("CenterOKButton")){
 			DialogManager.Instance.ForceCenterOKClick();
+		}else if(DialogManager.Instance.GetComponent<Canvas>().enabled){
+			// A dialog with no enabled button, such as Glasses, is closed through Click as well.
+			DialogManager.Instance.Click(DialogManager.Instance.transform);
 		}
 
 		SingletonMonoBehaviour<DialogController>.Instance.Close();

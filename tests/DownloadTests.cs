@@ -71,13 +71,19 @@ public class DownloadTests
     {
         using var run = new AppRun();
 
+        const string Focus = "gaze s101/Thumbnail\nwait 2\ntree s101/Balloon";
         var output = run.Play(ToMenu + Download + "wait 3\ntree Dialog\ntree s101/MenuObjectDownloadProgressIndicator\n"
-            + "gaze Dialog/CenterOKButton\nwait 4\ngaze off\nwait 1\ntree Dialog", "--free-space", "1400");
+            + "gaze Dialog/CenterOKButton\nwait 4\ngaze off\nwait 1\ntree Dialog\n" + Focus, "--free-space", "1400");
+        // in one lens the OK is tapped; either way the refused tile is focused again
+        var single = run.Play(Restart.Replace("HaveCardboard", "NoCardboard") + Download + "wait 3\nclick Dialog/CenterOKButton\nwait 2\ntree Dialog\n" + Focus, "--free-space", "1400");
 
         Assert.Contains("ErrorText [CanvasRenderer, Text] \"There is not enough available storage to download contents.", output);
         Assert.Contains("CenterOKButton [", output);
         Assert.Contains("Dialog [DialogManager, Canvas(off)]", output.Substring(output.IndexOf("gaze Dialog/CenterOKButton")));
         Assert.Contains("Progress [CanvasRenderer, Text(off)]", output);
+        Assert.Contains("Balloon [SpriteRenderer] ", output);
+        Assert.Contains("Dialog [DialogManager, Canvas(off)]", single);
+        Assert.Contains("Balloon [SpriteRenderer] ", single);
         Assert.Contains("HEAD /videos/harbor_boats.mp4 200", run.Requests());
         Assert.DoesNotContain("GET /videos/", run.Requests());
         Assert.Empty(Cached(run, "*.mp4*"));

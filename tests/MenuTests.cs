@@ -114,9 +114,13 @@ public class MenuTests
         // button switches back.
         var steps = Steps(run.Play(TwoLensMenu + "key Escape\nwait 2\ntree " + City.Replace("/Thumbnail", "") + "\ntree UIButtonCanvas\nprefs\n" +
             "wait 28\ntree LoadingView\nclick SwitchCardboardButton\nwait 2\ntree " + City.Replace("/Thumbnail", "") + "\ntree UIButtonCanvas\nprefs"));
-        // The Glasses button, shown once the gaze comes down to the plane from a tile, asks; back switches.
+        // The Glasses button, shown once the gaze comes down to the plane from a tile, asks; back closes it and
+        // switches, a tile focuses, a second back asks to quit, and after No the switch button gives two working lenses.
+        const string Focus = "gaze s202/Thumbnail\nwait 2\ntree s202/Balloon\ngaze off\nwait 1\n";
         var glasses = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 22\ngaze s201/Thumbnail\nwait 0.5\ngaze FocusPlane\nwait 0.5\n" +
-            "gaze Glasses\nwait 3\ngaze off\ntree Dialog\nkey Escape\nwait 2\nprefs");
+            "gaze Glasses\nwait 3\ngaze off\ntree Dialog\nkey Escape\nwait 2\nprefs\ntree Dialog\n" + Focus +
+            "key Escape\nwait 2\ntree YesNoDialog(Clone)\nclick YesNoDialog(Clone)/NoButton\nwait 2\nclick SwitchCardboardButton\nwait 3\nprefs\n" + Focus);
+        var afterBack = glasses.Substring(glasses.IndexOf("key Escape"));
 
         Assert.Contains("CategoryTitle [CanvasRenderer, Text(off)] \"City\"", steps[1]);
         Assert.Contains("UIButtonCanvas [Canvas]", steps[1]);
@@ -126,7 +130,11 @@ public class MenuTests
         Assert.Contains("UIButtonCanvas [Canvas(off)]", steps[2]);
         Assert.Contains("isCardboard=true", steps[2]);
         Assert.Contains("Dialog [DialogManager, Canvas]", glasses);
-        Assert.Contains("isCardboard=false", glasses.Substring(glasses.IndexOf("key Escape")));
+        Assert.Contains("isCardboard=false", afterBack);
+        Assert.Contains("Dialog [DialogManager, Canvas(off)]", afterBack);
+        Assert.Equal(2, Regex.Matches(afterBack, @"^Balloon \[SpriteRenderer\] ", RegexOptions.Multiline).Count);
+        Assert.Contains("MessageLabel [CanvasRenderer, Text] \"\\nDo you want to exit \\nthe application?\"", afterBack);
+        Assert.Contains("isCardboard=true", afterBack);
     }
 
     [Fact]

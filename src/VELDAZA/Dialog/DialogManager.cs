@@ -282,13 +282,6 @@ namespace VELDAZA.Dialog
             if (sender.name == "CenterOKButton")
             {
 
-                if (senderObject != null)
-                {
-                    // The center OK button also notifies the object that opened the dialog, by
-                    // sending it "HitCancel".
-                    senderObject.SendMessage("HitCancel");
-                }
-
                 // Only after a cancelled download is the content list fetched again.
                 if (HitType == Constants.HitButtonType.CancelDownloadButton)
                 {
@@ -325,6 +318,16 @@ namespace VELDAZA.Dialog
             // ButtonClicked restores input before the canvas is disabled. The OK or cancel
             // callbacks above run while the dialog is still visible.
             ButtonClicked();
+
+            if (sender.name == "CenterOKButton" && senderObject != null)
+            {
+                // The center OK button also notifies the object that opened the dialog, by
+                // sending it "HitCancel", once the dialog counts as closed.
+                senderObject.SendMessage("HitCancel");
+            }
+            // The hit type is this dialog's alone: a prefab dialog closed later runs ButtonClicked
+            // with none, so a Glasses hit does not keep camera collision off there.
+            HitType = Constants.HitButtonType.NONE;
 
             transform.GetComponent<Canvas>().enabled = false;
         }
