@@ -236,6 +236,7 @@ public class APIConnecter
             (ex) =>
             {
                 Debug.LogErrorFormat("DownloadJson exception : {0}", ex);
+                MenuContext.Instance.GetMenuController.EnabledHandlerMenus();
             });
     }
 
@@ -266,6 +267,10 @@ public class APIConnecter
         if (request.exception != null)
         {
             observer.OnError(request.exception);
+        }
+        else if (request.response.status != (int)Constants.StatusCode.OK)
+        {
+            status.statusCode = (Constants.StatusCode)request.response.status;
         }
         else
         {
@@ -308,7 +313,7 @@ public class APIConnecter
             Debug.LogError(request.exception.StackTrace);
             this.NetworkIsNotReachable = true;
         }
-        else
+        else if (request.response.status == (int)Constants.StatusCode.OK)
         {
             if (string.IsNullOrEmpty(JsonMD5Hash))
             {
@@ -799,9 +804,21 @@ public class APIConnecter
         {
             if (!string.IsNullOrEmpty(result))
             {
-                m_fileExistParameter.response.Decode(Json.Deserialize(result));
+                try
+                {
+                    m_fileExistParameter.response.Decode(Json.Deserialize(result));
+                }
+                catch (Exception ex)
+                {
+                    observer.OnError(ex);
+                }
                 responseParam.WWWText = result;
             }
+            isComplete = true;
+        },
+        (Exception ex) =>
+        {
+            observer.OnError(ex);
             isComplete = true;
         });
 
@@ -828,9 +845,9 @@ public class APIConnecter
         yield return request.Send();
         yield return CheckTimeOut(request, 5f);
 
-        if (request.exception != null || request.response.status != (int)Constants.StatusCode.OK)
+        if (request.exception != null || request.response == null || request.response.status != (int)Constants.StatusCode.OK)
         {
-            Debug.LogError("preloadStreamingVideo request status:" + (request.exception != null ? request.exception.Message : request.response.status.ToString()));
+            Debug.LogError("preloadStreamingVideo request status:" + (request.exception != null ? request.exception.Message : request.response == null ? "TimeOut" : request.response.status.ToString()));
             yield break;
         }
     }

@@ -71,7 +71,7 @@ public class APIParameter
                     {"vrniigata","tOvWVAIM1dlm-uva2Zxl3Q"},
                     {"draritro","oODlY4EGAC48M0hjNEZSDg"},
                     {"guruvrtogodemo","3-MurRt46LiLR4GDxhOx4Q"},
-                    {"guruvrstaging","VcgEP72fLBKGeyu9vQQ"},
+                    {"guruvrstaging","bDjVcgEP72fLBKGeyu9vQQ"},
                     {"vrsaga","uJfWiXr_GN-VDWmCNN8ujw"},
                     {"vrsagagearvr","uJfWiXr_GN-VDWmCNN8ujw"},
                     {"sunflowervr","9I51N0CJpf8A2j1tlfdfaA"},

@@ -38,6 +38,7 @@ public class LocalTextureLoader : ApiRequest<ApiTextureResponse>
 				m_TexCallback(response.Status, response.Texture);
 			} else {
 				Debug.LogError(response.Status.ToString());
+				m_TexCallback(response.Status, response.Texture);
 			}
 		} else {
 			Debug.LogError("nocallback");

@@ -41,7 +41,7 @@ public class AssetBundleDownloadManager : MonoBehaviour
 		SetProgress(progress);
 	}
 
-	void Destroy() {
+	void OnDestroy() {
 		if (instance != null) {
 			instance = null;
 		}

@@ -28,13 +28,13 @@ public class CMSUrlFormatter:APIURLFormatter
     public override string GetApiForUUIDLoginURL(string email,string password)
     {
         string uuid = MainPlayer.Instance.userData.m_DeviceGuid.GetUUID();
-        return string.Format(AppsAPIFormatByUUID, JSONManager.Instance.GetAppUUID)+string.Format(LoginColumnFormat, email, password, uuid) ;
+        return string.Format(AppsAPIFormatByUUID, JSONManager.Instance.GetAppUUID)+string.Format(LoginColumnFormat, System.Uri.EscapeDataString(email), System.Uri.EscapeDataString(password), uuid) ;
     }
 
     public override string GetApiForCodeLoginURL(string email, string password)
     {
         string uuid = MainPlayer.Instance.userData.m_DeviceGuid.GetUUID();
-        return string.Format(AppsAPIFormatByCode, JSONManager.Instance.GetCode)+string.Format(LoginColumnFormat, email, password, uuid);
+        return string.Format(AppsAPIFormatByCode, JSONManager.Instance.GetCode)+string.Format(LoginColumnFormat, System.Uri.EscapeDataString(email), System.Uri.EscapeDataString(password), uuid);
     }
 
     public override string GetApiForCodeURL(string code)

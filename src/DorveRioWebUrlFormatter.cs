@@ -10,7 +10,7 @@ public class DorveRioWebUrlFormatter:APIURLFormatter
 
     protected override string AppsAPIFormatByUUID
     {
-        get { return baseUrl + "{0}" + UnityEngine.Random.value; }
+        get { return baseUrl + "{0}_apps.json?_=" + UnityEngine.Random.value; }
     }
 
     protected override string AppsAPIFormatByCode

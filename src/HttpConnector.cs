@@ -114,7 +114,7 @@ public class HttpConnector : SingletonMonoBehaviour<HttpConnector>
                 else if (TimeKeeper.Now - progressTime > timeOutSpan)
                 {
                     status = Constants.HttpStatus.TimeOut;
-                    UnityEngine.Debug.LogError("タイムアウトしました second : " + timeOutSpan.Seconds);
+                    UnityEngine.Debug.LogError("タイムアウトしました second : " + timeOutSpan.TotalSeconds);
                     break;
                 }
                 if (www.isDone)
@@ -135,7 +135,7 @@ public class HttpConnector : SingletonMonoBehaviour<HttpConnector>
 
     IEnumerator connect(HttpRequest request)
     {
-        var www = new WWW(request.URL);
+        var www = request.PostData == null && request.Headers == null ? new WWW(request.URL) : new WWW(request.URL, request.PostData, request.Headers ?? new Dictionary<string, string>());
         var status = Constants.HttpStatus.OK;
         var progress = 0f;
         DateTime progressTime = TimeKeeper.Now;
@@ -157,7 +157,7 @@ public class HttpConnector : SingletonMonoBehaviour<HttpConnector>
             else if (TimeKeeper.Now - progressTime > timeOutSpan)
             {
                 status = Constants.HttpStatus.TimeOut;
-                UnityEngine.Debug.LogError("タイムアウトしました second : " + timeOutSpan.Seconds);
+                UnityEngine.Debug.LogError("タイムアウトしました second : " + timeOutSpan.TotalSeconds);
                 break;
             }
             if (www.isDone)

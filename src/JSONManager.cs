@@ -554,7 +554,7 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
 
     public string GetFormatLoginURL(string url, string email, string password)
     {
-        return string.Format("{0}&email={1}&password={2}", url, email, password);
+        return string.Format("{0}&email={1}&password={2}", url, System.Uri.EscapeDataString(email), System.Uri.EscapeDataString(password));
     }
 
     /// <summary>

@@ -132,7 +132,7 @@ public class MainPlayer
         // With zero or one category, every scenario is shown by scenario_position; with more, only
         // the newest releases are shown. This reads ScenarioList, so it must follow the category
         // parsing above.
-        if (CategoryList.Count <=1)
+        if (CategoryList == null || CategoryList.Count <=1)
         {
             this.AscendingOrderByScenarioPosition();
         }

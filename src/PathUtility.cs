@@ -186,7 +186,7 @@ public class PathUtility
 			}
 
 			string org = d.AbsoluteUri;
-			string replace = org.Replace(d.Scheme, string.Empty);
+			string replace = org.Substring(d.Scheme.Length);
 			string replaceHttp = replace.Insert(0, "http");
 					
 			return replaceHttp;

@@ -70,6 +70,10 @@ public class BundleAndMenuTests
         Assert.Equal(new[] { "Downloading 0%" }, AppRun.Texts(output, "progressText"));
         Assert.Single(Regex.Matches(output, "scene: 3DMenu"));
         Assert.Contains("Coast", AppRun.Texts(output, "CategoryTitle"));
+
+        // cancelled while the last bundle still comes in, the download reaching 100% changes no scene again
+        using var late = new AppRun();
+        Assert.Single(Regex.Matches(late.Play(ToDownload + "wait 1\nclick AssetBundleDownload/GoCancelButton\nwait 18"), "scene: 3DMenu"));
     }
 
     [Fact]

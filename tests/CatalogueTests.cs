@@ -47,6 +47,49 @@ public class CatalogueTests
     }
 
     [Fact]
+    public void LoggedInTheCredentialsAreEscapedAndAFailedUpdateCheckGivesTheTilesBack()
+    {
+        using var run = new AppRun();
+        run.SeedPrefs("LoginEmail", "kim+vr@mail.example", "LoginPassword", "pa+ss#1", "TermsDialogTimestamp", "1717200000");
+
+        var output = run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 22\npause on\nnetwork off\npause off\nwait 2\nnetwork wifi\ngaze s201/Thumbnail\nwait 1\ntree s201");
+
+        Assert.Contains("&email=kim%2Bvr%40mail.example&password=pa%2Bss%231&device_id=", run.Requests());
+        Assert.Contains("Canvas [Canvas]", output.Split("tree s201").Last());
+    }
+
+    [Fact]
+    public void AnAppTheServerDoesNotKnowIsAskedForByItsWholeUuidAndItsErrorIsNotCached()
+    {
+        using var run = new AppRun();
+        run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 8", "--package", "com.example.guruvrstaging");
+
+        Assert.Contains("GET /api/v4/apps/?uuid=bDjVcgEP72fLBKGeyu9vQQ&format=json", run.Requests());
+        Assert.Empty(Directory.GetFiles(Path.Combine(run.DataRoot, "cache"), "*.json"));
+    }
+
+    [Fact]
+    public void AStreamingUrlKeepsTheSchemeWordAfterItsScheme()
+    {
+        using var run = new AppRun();
+        run.SeedPrefs("TermsDialogTimestamp", "1717200000");
+        var served = run.Server.DataDir;
+        var data = Path.Combine(run.DataRoot, "served");
+        foreach (var file in Directory.GetFiles(served, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(served, data)));
+            File.Copy(file, file.Replace(served, data));
+        }
+        var apps = Path.Combine(data, "apps", Uuid + ".json");
+        File.WriteAllText(apps, File.ReadAllText(apps).Replace("videos/market_stalls.mp4", "videos/market_stalls.mp4?from=https"));
+        using var server = ContentServer.Server.Start(0, data, run.Server.LogDir);
+
+        run.Play("wait 8\nclick InsertCardboard/HaveCardboard\nwait 22\nclick s201/ShowDetail\nwait 2\nclick Streaming/OnDetailButtonClick\nwait 3", "--content-host", "127.0.0.1:" + server.Port);
+
+        Assert.Contains("HEAD /videos/market_stalls.mp4?from=https 200", run.Requests());
+    }
+
+    [Fact]
     public void TermsFromTheServerShowOnceAndAgreeSavesTheirTimestamp()
     {
         using var run = new AppRun();

@@ -282,7 +282,10 @@ namespace VELDAZA.AssetBundle
 				isdownloaded = true;
 			}
 
-            SceneChange(isdownloaded);
+			if (!isSceneChanging) {
+				isSceneChanging = true;
+				SceneChange(isdownloaded);
+			}
 		}
 	}
 }

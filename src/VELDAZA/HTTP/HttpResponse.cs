@@ -20,13 +20,12 @@ namespace VELDAZA.HTTP
             Status = status;
         }
 
-        /// <summary>
-        /// This form fills only Bytes and Texture; Text and TextureNonReadable stay null.
-        /// </summary>
         public HttpResponse(UnityWebRequest www, Constants.HttpResponseType responseType, Constants.HttpStatus status)
         {
             ResponseType = responseType;
+            Text = responseType == Constants.HttpResponseType.text ? www.downloadHandler.text : null;
             Texture = responseType == Constants.HttpResponseType.Texture ? DownloadHandlerTexture.GetContent(www) : null;
+            TextureNonReadable = responseType == Constants.HttpResponseType.TextureNonReadable ? DownloadHandlerTexture.GetContent(www) : null;
             Error = www.error;
             Status = status;
             Bytes = www.downloadHandler.data;
