@@ -45,7 +45,7 @@ public class ADButton : ObjectHandler
                 // degrees and turned 180 degrees.
                 ADItem.transform.LookAt (target.transform);
                 var rot = Quaternion.LookRotation (MenuContext.Instance.MainCamera.transform.position - ADItem.transform.position).eulerAngles;
-                ADItem.transform.Rotate (-ADItem.transform.rotation.x + rot.x + 90, 180, 0);
+                ADItem.transform.Rotate (-ADItem.transform.eulerAngles.x + rot.x + 90, 180, 0);
 
             }
         }
@@ -89,8 +89,8 @@ public class ADButton : ObjectHandler
         transform.GetComponent<SpriteRenderer> ().enabled = true;
         transform.Find ("Text").GetComponent<MeshRenderer> ().enabled = true;
 
-        // The collider is re-enabled only when isVisible is set, so a shown button can stay
-        // unclickable.
+        // Shown again, so the collider is re-enabled.
+        isVisible = true;
         if (isVisible) {
             transform.GetComponent<BoxCollider> ().enabled = true;
         }
@@ -101,6 +101,7 @@ public class ADButton : ObjectHandler
         transform.GetComponent<SpriteRenderer> ().enabled = false;
         transform.Find ("Text").GetComponent<MeshRenderer> ().enabled = false;
         transform.GetComponent<BoxCollider> ().enabled = false;
+        isVisible = false;
     }
 
     private void changeAlpha (float alpha)

@@ -35,11 +35,16 @@ public class DemoEasySQLiteDynamicController : MonoBehaviour {
     void InsertRecord()
     {
         DynamicItem item = new DynamicItem();
-        // Expects id and count to hold whole-number text; int.Parse throws on empty text or text
-        // with a dot.
-        item.id = int.Parse(id);
+        // Inserts only when id and count hold whole-number text; empty text or text with a dot
+        // inserts nothing.
+        int newId, newCount;
+        if (!int.TryParse(id, out newId) || !int.TryParse(count, out newCount))
+        {
+            return;
+        }
+        item.id = newId;
         item.name = itemName;
-        item.count = (int.Parse(count));
+        item.count = newCount;
         dynamicDB.Insert<DynamicItem>(item);
     }
     // Delete Records in Table 
@@ -87,7 +92,9 @@ public class DemoEasySQLiteDynamicController : MonoBehaviour {
             countList[i] = Regex.Replace(GUI.TextArea(new Rect(300, i * 25, 60, 20), countList[i]), "[^.0-9]", string.Empty);
             if (GUI.Button(new Rect(230, i * 25, 60, 20), "Update"))
             {
-                list[i].count = int.Parse(countList[i]);
+                // Empty text or text with a dot keeps the stored stock.
+                int stock;
+                list[i].count = int.TryParse(countList[i], out stock) ? stock : list[i].count;
                 UpdateRecord(list[i]);
                 Clear();
             }

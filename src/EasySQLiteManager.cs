@@ -289,7 +289,7 @@ public class EasySQLiteManager : MonoBehaviour
 
 						switch (t) {
 						case TypeCode.String:
-								string val = fields [i].GetValue (model).ToString ().Replace ("'", "''");
+								string val = Convert.ToString (fields [i].GetValue (model)).Replace ("'", "''");
 								builder.Append (fields [i].Name.Substring (1, fields [i].Name.IndexOf (">") - 1) + " = '" + (val) + "',");
 								if (primaryAttribute != null) {
 					
@@ -479,9 +479,9 @@ public class EasySQLiteManager : MonoBehaviour
 				bool hasFlag = true;
 				for (int i = 0; i < fields.Length; i++) {
 						
-						string val = fields [i].Name;
+						string val = fields [i].Name.Substring (1, fields [i].Name.IndexOf (">") - 1);
 						
-						if (!HasColumn<T> (name)) {
+						if (!HasColumn<T> (val)) {
 								hasFlag = false;
 						}
 						
@@ -504,8 +504,11 @@ public class EasySQLiteManager : MonoBehaviour
 
 		private int CopyColumnCount (string query)
 		{
+				OpenCopy ();
 				IntPtr ptr = Prepare (query);
 				int count = sqlite3_column_count (ptr);
+				Finalize (ptr);
+				Close ();
 
 				return count;
 		}
@@ -754,7 +757,7 @@ public class EasySQLiteManager : MonoBehaviour
 										break;						
 								case TypeCode.Int64:
 										string fs = Marshal.PtrToStringAnsi (sqlite3_column_text (select, i));
-										long fl = long.Parse (fs);
+										long fl = fs != null ? long.Parse (fs) : 0;
 										keyOfFieldInfo [names [i]].SetValue (val, fl);
 										break;					
 								case TypeCode.Boolean:
@@ -889,6 +892,7 @@ public class EasySQLiteManager : MonoBehaviour
 						Debug.LogError ("Could not open database file:" + newDataBasePath);
 						return;
 				}		
+				this.isOpen = true;
 		}
 
 		private void Open ()
@@ -919,7 +923,6 @@ public class EasySQLiteManager : MonoBehaviour
 		private void Close ()
 		{
 				if (this.isOpen) {
-						sqlite3_close (this.connection);//２回close
 						sqlite3_close (this.connection);
 				}
 				this.isOpen = false;

@@ -495,8 +495,8 @@ public class TrackingManager : MonoBehaviour
 
         yield return request.Send();
 
-        // On a network error the rows stay in the database and go out with the next call.
-        if (request.isNetworkError)
+        // On a network or HTTP error the rows stay in the database and go out with the next call.
+        if (request.isNetworkError || request.isHttpError)
         {
             Debug.LogError("status : " + request.error);
             Debug.LogError("status code :" + request.responseCode.ToString());

@@ -37,11 +37,13 @@ public class OtherJobsTests
         using var run = new AppRun();
 
         // HitRay and OpenURL stand for the listeners the scene wires to the button.
-        var output = run.Play(ToMenu + "click ADButton/HitRay\nwait 1\ntree Dialog/WifiText\nwait 1\ntree Dialog/WifiText\nclick ADButton/OpenURL");
+        var output = run.Play(ToMenu + "click ADButton/HitRay\nwait 1\ntree Dialog/WifiText\nwait 1\ntree Dialog/WifiText\nclick ADButton/OpenURL\nclick ADButton/SetDisable\nclick ADButton/SetEnable\ntree ADButton");
 
         var filling = output.IndexOf("WifiText [CanvasRenderer, Text] ");
         Assert.True(filling > 0 && output.IndexOf("WifiText [CanvasRenderer, Text(off)]") > filling, output);
         Assert.Contains("OpenURL: https://ad.example/sample", output);
+        // Hidden and shown again, it can be hit again.
+        Assert.Contains("ADButton [ADButton, SpriteRenderer, BoxCollider] ", output);
     }
 
     [Fact]
@@ -86,11 +88,14 @@ public class OtherJobsTests
     {
         using var run = new AppRun();
 
-        var output = run.Play("wait 0.2\ntype Id: 7\ntype ItemName: Lantern\ntype Stock 3\nwait 0.1\ngui Insert\nwait 0.1\ntree", "--scene", "DemoEasySQLiteDynamic");
+        var output = run.Play("wait 0.2\ntype Id: 7\ntype ItemName: Lantern\ntype Stock 3\nwait 0.1\ngui Insert\nwait 0.1\ntree\ntype 3 2.5\ngui Update\nwait 0.1\ntype 3\ngui Update\nwait 0.1\ntype Id: 8\ntype ItemName: Fan\ntype Stock 1.5\nwait 0.1\ngui Insert\nwait 0.1\ntree", "--scene", "DemoEasySQLiteDynamic");
         var listed = run.Play("wait 0.2\ntree", "--scene", "DemoEasySQLiteStatic");
 
         // The id is the table's own key: the typed one is not inserted.
         Assert.Contains("GUI:  | 1 | Lantern | 3 |  | Update | Delete | Id: ", output);
+        // A stock with a dot or none neither updates nor inserts.
+        Assert.StartsWith("GUI:  | 1 | Lantern | 3 | ", output.Substring(output.LastIndexOf("GUI:")));
+        Assert.DoesNotContain("Exception", output);
         Assert.Contains("GUI:  |  | Id Number   | | Item Name   | |       Stocks   | 1 | Lantern | 3 | 2 | Paper fan | 12 | 3 | Tea cup | 5", listed);
     }
 

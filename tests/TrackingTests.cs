@@ -59,7 +59,8 @@ public class TrackingTests
     {
         using var run = new AppRun();
         run.Play(ToTheMenu);
-        foreach (var (content, time) in new[] { ("c1", "1760000000"), ("c2", "1760000005") })
+        // c0 has no timestamp: it is read and sent as 0, sent first, and deleted once.
+        foreach (var (content, time) in new[] { ("c1", "1760000000"), ("c2", "1760000005"), ("c0", null) })
         {
             Sql.Run(Db(run), "INSERT INTO LogVer2 (user_id, session_id, content_id, tracked_timestamp, tracked_type, format) VALUES (?, ?, ?, ?, ?, ?)",
                 "u1", "s1", content, time, "videoview", "json");
@@ -67,14 +68,15 @@ public class TrackingTests
 
         run.Play(Restart, "--network", "off");
         Assert.Empty(Log(run, "trackings.log"));
-        Assert.Equal(2, Sql.Run(Db(run), "SELECT id FROM LogVer2").Count);
+        Assert.Equal(3, Sql.Run(Db(run), "SELECT id FROM LogVer2").Count);
 
         run.Play(Restart);
         var sent = Log(run, "trackings.log");
-        Assert.Equal(2, sent.Length);
-        Assert.Contains("user_id=u1&session_id=s1&tracked_timestamp=1760000000&tracked_type=videoview&", sent[0]);
-        Assert.Contains("&content_id=c1&", sent[0]);
-        Assert.Contains("&content_id=c2&", sent[1]);
+        Assert.Equal(3, sent.Length);
+        Assert.Contains("&tracked_timestamp=0&tracked_type=videoview&", sent[0]);
+        Assert.Contains("user_id=u1&session_id=s1&tracked_timestamp=1760000000&tracked_type=videoview&", sent[1]);
+        Assert.Contains("&content_id=c1&", sent[1]);
+        Assert.Contains("&content_id=c2&", sent[2]);
         Assert.Empty(Sql.Run(Db(run), "SELECT id FROM LogVer2"));
     }
 

@@ -37,9 +37,9 @@ namespace HutongGames.PlayMaker.Actions {
 
 			string keyName = modelName;
 
-			// Removes every row whose tracked_timestamp equals the value set by SendTrackingData,
-			// so rows sharing a timestamp are deleted together.
-			string sqlQuery = string.Format ("DELETE FROM {0} WHERE tracked_timestamp = {1}", keyName, trackingTimestamp);
+			// Removes every row whose tracked_timestamp (an empty one read as 0, as the send reads it)
+			// equals the value set by SendTrackingData, so rows sharing a timestamp are deleted together.
+			string sqlQuery = string.Format ("DELETE FROM {0} WHERE IFNULL(tracked_timestamp, 0) = {1}", keyName, trackingTimestamp);
 
 			// A false result fires failureEvent and leaves the rows in place.
 			bool transaction = dynamicDB.ExecuteNonQuery (sqlQuery);

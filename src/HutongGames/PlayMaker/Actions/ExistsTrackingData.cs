@@ -27,7 +27,8 @@ namespace HutongGames.PlayMaker.Actions {
             // dbファイルがあるかを確認する
             if (!dynamicDB.HasDatabaseFile())
             {
-                // With no database file, no event fires and the state machine stays in this state.
+                // With no database file there is no data to send.
+                Fsm.Event (noDataExistsEvent);
                 return;
             }
 

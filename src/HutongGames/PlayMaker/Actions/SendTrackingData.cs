@@ -101,8 +101,9 @@ namespace HutongGames.PlayMaker.Actions {
 						FsmVariables.GlobalVariables.GetFsmInt ("tracked_timestamp").Value = (int)log.tracked_timestamp;
 						Fsm.Event(successEvent);
 						yield break;
-					// Any other status fires no event, so the state machine stays in this state.
+					// Any other status keeps the row for a later attempt, like 403, 404 and 500.
 					default:
+						Fsm.Event (failureEvent);
 						yield break;
 				}
 			}
