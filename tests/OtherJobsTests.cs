@@ -90,6 +90,9 @@ public class OtherJobsTests
 
         var output = run.Play("wait 0.2\ntype Id: 7\ntype ItemName: Lantern\ntype Stock 3\nwait 0.1\ngui Insert\nwait 0.1\ntree\ntype 3 2.5\ngui Update\nwait 0.1\ntype 3\ngui Update\nwait 0.1\ntype Id: 8\ntype ItemName: Fan\ntype Stock 1.5\nwait 0.1\ngui Insert\nwait 0.1\ntree", "--scene", "DemoEasySQLiteDynamic");
         var listed = run.Play("wait 0.2\ntree", "--scene", "DemoEasySQLiteStatic");
+        // A row without a name can be updated.
+        TrackingTests.Sql.Run(Path.Combine(run.DataRoot, "persistent", "Tracking2.sqlite"), "INSERT INTO DynamicItem (id, count) VALUES (0, 4)");
+        var updated = run.Play("wait 0.2\ntype 4 6\ngui Update\nwait 0.1\ntree", "--scene", "DemoEasySQLiteDynamic");
 
         // The id is the table's own key: the typed one is not inserted.
         Assert.Contains("GUI:  | 1 | Lantern | 3 |  | Update | Delete | Id: ", output);
@@ -97,6 +100,7 @@ public class OtherJobsTests
         Assert.StartsWith("GUI:  | 1 | Lantern | 3 | ", output.Substring(output.LastIndexOf("GUI:")));
         Assert.DoesNotContain("Exception", output);
         Assert.Contains("GUI:  |  | Id Number   | | Item Name   | |       Stocks   | 1 | Lantern | 3 | 2 | Paper fan | 12 | 3 | Tea cup | 5", listed);
+        Assert.Contains("GUI:  | 0 |  | 6 | 6 | Update | Delete | 1 | Lantern | 3 | ", updated);
     }
 
     [Fact]

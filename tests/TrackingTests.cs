@@ -59,8 +59,8 @@ public class TrackingTests
     {
         using var run = new AppRun();
         run.Play(ToTheMenu);
-        // c0 has no timestamp: it is read and sent as 0, sent first, and deleted once.
-        foreach (var (content, time) in new[] { ("c1", "1760000000"), ("c2", "1760000005"), ("c0", null) })
+        // c0 has no timestamp: it is read and sent as 0, sent first, and deleted once; c3 shares c2's.
+        foreach (var (content, time) in new[] { ("c1", "1760000000"), ("c2", "1760000005"), ("c0", null), ("c3", "1760000005") })
         {
             Sql.Run(Db(run), "INSERT INTO LogVer2 (user_id, session_id, content_id, tracked_timestamp, tracked_type, format) VALUES (?, ?, ?, ?, ?, ?)",
                 "u1", "s1", content, time, "videoview", "json");
@@ -68,15 +68,16 @@ public class TrackingTests
 
         run.Play(Restart, "--network", "off");
         Assert.Empty(Log(run, "trackings.log"));
-        Assert.Equal(3, Sql.Run(Db(run), "SELECT id FROM LogVer2").Count);
+        Assert.Equal(4, Sql.Run(Db(run), "SELECT id FROM LogVer2").Count);
 
         run.Play(Restart);
         var sent = Log(run, "trackings.log");
-        Assert.Equal(3, sent.Length);
+        Assert.Equal(4, sent.Length);
         Assert.Contains("&tracked_timestamp=0&tracked_type=videoview&", sent[0]);
         Assert.Contains("user_id=u1&session_id=s1&tracked_timestamp=1760000000&tracked_type=videoview&", sent[1]);
         Assert.Contains("&content_id=c1&", sent[1]);
         Assert.Contains("&content_id=c2&", sent[2]);
+        Assert.Contains("&content_id=c3&", sent[3]);
         Assert.Empty(Sql.Run(Db(run), "SELECT id FROM LogVer2"));
     }
 
@@ -118,7 +119,7 @@ public class TrackingTests
     }
 
     /// <summary>The tracking database read and written through the native SQLite, values bound as parameters.</summary>
-    static class Sql
+    internal static class Sql
     {
         [DllImport("sqlite3")] static extern int sqlite3_open(string file, out IntPtr db);
         [DllImport("sqlite3")] static extern int sqlite3_close(IntPtr db);

@@ -37,9 +37,10 @@ namespace HutongGames.PlayMaker.Actions {
 
 			string keyName = modelName;
 
-			// Removes every row whose tracked_timestamp (an empty one read as 0, as the send reads it)
-			// equals the value set by SendTrackingData, so rows sharing a timestamp are deleted together.
-			string sqlQuery = string.Format ("DELETE FROM {0} WHERE IFNULL(tracked_timestamp, 0) = {1}", keyName, trackingTimestamp);
+			// Removes the first row by id whose tracked_timestamp (an empty one read as 0, as the send
+			// reads it) equals the value set by SendTrackingData: the row it sent, so a row sharing
+			// that timestamp is kept for its own send.
+			string sqlQuery = string.Format ("DELETE FROM {0} WHERE id = (SELECT id FROM {0} WHERE IFNULL(tracked_timestamp, 0) = {1} ORDER BY id LIMIT 1)", keyName, trackingTimestamp);
 
 			// A false result fires failureEvent and leaves the rows in place.
 			bool transaction = dynamicDB.ExecuteNonQuery (sqlQuery);

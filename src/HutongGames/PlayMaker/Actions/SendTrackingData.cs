@@ -37,8 +37,8 @@ namespace HutongGames.PlayMaker.Actions {
 
 		private IEnumerator SendLog ()
 		{
-			// Sends one row per run, the oldest by tracked_timestamp first.
-			List<LogVer2> logs = dynamicDB.Select<LogVer2>(@"SELECT * from LogVer2 ORDER BY tracked_timestamp LIMIT 1");
+			// Sends one row per run, the oldest by tracked_timestamp first, the first by id among equal ones.
+			List<LogVer2> logs = dynamicDB.Select<LogVer2>(@"SELECT * from LogVer2 ORDER BY tracked_timestamp, id LIMIT 1");
 
 			var log = (logs != null && logs.Count > 0) ? logs [0] : null;
 			// An empty table is reported as failure.
