@@ -49,7 +49,7 @@ public class CategoryImageLoader : MonoBehaviour {
         IObservable<bool> LoadKickObserver=null;
 
         // Only a file in the temporary cache starts a load; a file found only under DataPath, or
-        // in neither place, leaves the observer without OnNext or OnCompleted.
+        // in neither place, loads nothing. The observer is told either way.
         if (File.Exists(paths.TemporaryCachePath + filename))
         {
             LoadKickObserver = Observable.FromCoroutine<bool>(o => ExecuterLocalTextureLoad(o, filename, paths.TemporaryCacheWWWPath, string.Empty, CompleteContentsCallback));
@@ -64,6 +64,8 @@ public class CategoryImageLoader : MonoBehaviour {
             // does not start until then.
             LoadKickObserver.Subscribe();
         }
+        observer.OnNext(true);
+        observer.OnCompleted();
     }
 
     /// <summary>

@@ -351,9 +351,8 @@ public class CategoryManager : MonoBehaviour
                 // has loaded.
                 State &= ~CategoryFlags.SceneLoadedComplete;
                 StartCoroutine(LoadAssetBundle(categoryButton.assetBundleUrl));
-                // Waits until OnSceneLoaded sets SceneLoadedComplete. LoadAssetBundle exits early
-                // on a bundle error or when the bundle holds no scene path, so in that case the
-                // flag is never set and this loop spins forever.
+                // Waits until OnSceneLoaded sets SceneLoadedComplete. On a bundle error or when
+                // the bundle holds no scene path, LoadAssetBundle sets the flag itself.
                 while (State == 0)
                 {
                     yield return null;
@@ -454,12 +453,12 @@ public class CategoryManager : MonoBehaviour
         if(container.IsError)
         {
             Debug.LogError(container.ErrorMsg);
+            this.State |= CategoryFlags.SceneLoadedComplete;
             yield break;
         }
 
-        // Only the first scene path in the bundle is used. A bundle with no scenes makes this
-        // index throw, not return an empty string.
-        string ChangeSceneName = container.AssetBundle.GetAllScenePaths()[0];
+        // Only the first scene path in the bundle is used. A bundle with no scenes gives null.
+        string ChangeSceneName = container.AssetBundle.GetAllScenePaths().FirstOrDefault();
 
         // The previous bundle scene is unloaded before the new one is streamed in, so two
         // background scenes are never loaded at once.
@@ -472,6 +471,10 @@ public class CategoryManager : MonoBehaviour
         {
             container.LoadStreamedScene(ChangeSceneName);
             MenuContext.Instance.CurrentAssetBundleURL = assetBundleUrl;
+        }
+        else
+        {
+            this.State |= CategoryFlags.SceneLoadedComplete;
         }
     }
 
@@ -566,8 +569,8 @@ public class CategoryManager : MonoBehaviour
             SceneManager.GetActiveScene().name, i_loadedScene.name, i_mode
         );
 
-        // This is the only place that sets the flag. changeCategoryWithAnimation waits for it
-        // before the fade back.
+        // This sets the flag for a loaded scene (LoadAssetBundle sets it when none loads).
+        // changeCategoryWithAnimation waits for it before the fade back.
         this.State |= CategoryFlags.SceneLoadedComplete;
 
         yield return null;

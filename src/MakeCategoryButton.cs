@@ -98,8 +98,7 @@ public class MakeCategoryButton : MonoBehaviour
 			yield return new WaitForSeconds (1);
 		}
 		yield return  StartCoroutine (LoadCategoryThumbnail(url,uuid));
-		// Waits for LoadCategoryThumbnail to set IsComplate; it returns early on an empty url
-		// without setting the flag.
+		// Waits for LoadCategoryThumbnail to set IsComplate; an empty url sets it without a load.
 		while (!IsComplate) {
 			yield return null;
 		}
@@ -294,6 +293,7 @@ public class MakeCategoryButton : MonoBehaviour
 	private IEnumerator LoadCategoryThumbnail(string url , string uuid){
 		if (IsRetry == true) {
 			HttpConnector.Instance.RetryStart ();
+			IsRetry = false;
 		}
 
 		bool networkwait = true;
@@ -303,7 +303,7 @@ public class MakeCategoryButton : MonoBehaviour
 
 		string filename = Path.GetFileName (url);
 
-		if (url.StartsWith ("http")) {
+		if (url != null && url.StartsWith ("http")) {
 			if(string.IsNullOrEmpty(url))
 			{
 				Debug.LogError ("url not Emplty Error");
@@ -357,6 +357,7 @@ public class MakeCategoryButton : MonoBehaviour
 			if(string.IsNullOrEmpty(url))
 			{
 				Debug.LogError ("url not Emplty Error");
+				IsComplate = true;
 				yield break;
 			}
 

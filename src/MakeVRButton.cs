@@ -192,14 +192,14 @@ public class MakeVRButton : MonoBehaviour
 
 				this.MakeButton(info.button_id, info.button_angle, info.button_height, info.button_start_time, info.button_finish_time, info.next_content_index, false, progressSpeed, info.button_show_content_indexes, buttontitle, siteInfo);
             }
-
-			// The callback runs only when a list was given; with null input it never fires.
-			if(callback != null)
-			{
-				callback();
-				callback = null;
-			}
         }
+
+		// The callback runs also with null input, where no button is made.
+		if(callback != null)
+		{
+			callback();
+			callback = null;
+		}
     }
 
     private void MakeButton(int button_id, float angle, float height, float start_time, float finish_time, int nextContentId, bool isHidden, int progressSpeed, List<int> showMenuIds, string description, ButtonSiteInfo info)
@@ -364,8 +364,9 @@ public class MakeVRButton : MonoBehaviour
 					yield return null;
 				}
 
-				www.texture.filterMode = FilterMode.Trilinear;
-				yield return www.texture;
+				Texture2D texture = www.texture;
+				texture.filterMode = FilterMode.Trilinear;
+				yield return texture;
 			}
             else if (File.Exists(dataPath + filename))
             {
@@ -378,8 +379,9 @@ public class MakeVRButton : MonoBehaviour
                     yield return null;
                 }
 
-                www.texture.filterMode = FilterMode.Trilinear;
-                yield return www.texture;
+                Texture2D texture = www.texture;
+                texture.filterMode = FilterMode.Trilinear;
+                yield return texture;
             }
 			else if (!File.Exists(Path + filename))
 			{
@@ -402,11 +404,12 @@ public class MakeVRButton : MonoBehaviour
 				// load finds it locally.
 				File.WriteAllBytes(Application.temporaryCachePath + "/" +  filename, www.bytes);
 
-				www.texture.filterMode = FilterMode.Trilinear;
-				yield return www.texture;
+				Texture2D texture = www.texture;
+				texture.filterMode = FilterMode.Trilinear;
+				yield return texture;
 			}
 		}
-        else if (url != null)
+        else if (!string.IsNullOrEmpty(url))
         {
             // A URL without "http" is read from the APK's assets folder through the jar path,
             // which only fits the Android build.
@@ -419,8 +422,9 @@ public class MakeVRButton : MonoBehaviour
                 yield return null;
             }
             Debug.Log("find StreamingAssets file");
-            www.texture.filterMode = FilterMode.Trilinear;
-            yield return www.texture;
+            Texture2D texture = www.texture;
+            texture.filterMode = FilterMode.Trilinear;
+            yield return texture;
         }
     }
 }

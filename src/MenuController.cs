@@ -783,13 +783,14 @@ public class MenuController : MonoBehaviour {
         //ローディング出力前にちょっとだけ時間が欲しいので
         Observable.FromCoroutine<bool>(observer => RetryStartWait(observer, 1.0f)).Subscribe( x => result = x );
         
-        // The loop waits for RetryStartWait to push true after one second before reloading with
-        // STAY, which keeps the current thumbnails.
+        // The loop waits for RetryStartWait to push true after one second before reloading the
+        // page with STAY, which appends, so the interrupted load's thumbnails go first.
         while (result == false)
         {
             yield return null;
         }
 
+        DisposeMenuObjects();
         Observable.FromCoroutine(_ => ContentsLoadCoroutine(Constants.MenuPageType.STAY)).Subscribe();
     }
 

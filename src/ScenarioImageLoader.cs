@@ -157,7 +157,7 @@ public class ScenarioImageLoader : MonoBehaviour
 
     /// <summary>
     /// Same flow as the overload above, but it reports a bool and gives no texture to the caller. A
-    /// null texture raises OnError, yet the OnNext and OnCompleted calls after the loops still run.
+    /// null texture is only logged, and OnNext and OnCompleted still run after the loops.
     /// </summary>
     IEnumerator ExecuterApiTextureLoad(IObserver<bool> observer, 
                                        string imageUrl, string uuid , ScenarioImageLoader.LoadSpriteType type, Action<Texture2D,string> CompleteCallback,string errorLog) 
@@ -197,7 +197,7 @@ public class ScenarioImageLoader : MonoBehaviour
                 }
                 else
                 {
-                    observer.OnError(new NullReferenceException("テクスチャの生成に失敗"));
+                    Debug.LogError(errorLog);
                 }
 
                 networkwait = false;

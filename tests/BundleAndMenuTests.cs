@@ -73,6 +73,30 @@ public class BundleAndMenuTests
     }
 
     [Fact]
+    public void ACategoryWithoutALogoGetsItsButtonAndOneWhoseBundleHoldsNoSceneShowsItsTiles()
+    {
+        using var run = new AppRun();
+        var served = Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data");
+        var data = Path.Combine(run.DataRoot, "server-data");
+        foreach (var file in Directory.GetFiles(served, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(data, Path.GetRelativePath(served, file))));
+            File.Copy(file, Path.Combine(data, Path.GetRelativePath(served, file)));
+        }
+        var catalogue = Path.Combine(data, "apps", "EvgM_nSpB17sCR7lN72t6g.json");
+        File.WriteAllText(catalogue, File.ReadAllText(catalogue).Replace("https://content-host.example/thumbs/cat_city.png", ""));
+        File.WriteAllText(Path.Combine(data, "files", "bundles", "cat_coast.unity3d"), "");
+        using var server = ContentServer.Server.Start(0, data, Path.Combine(run.DataRoot, "server-log2"));
+
+        var output = run.Play(ToDownload + "wait 20\ntree CategoryManager\nclick CategoryButtonPrefab(Clone)#3/Thumbnail\nwait 8\ntree MenuItemsGO",
+            "--content-host", "127.0.0.1:" + server.Port);
+
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(11, Regex.Matches(output, "CategoryTitle ").Count);
+        Assert.Contains("\n  s103 [MenuObject", output);   // Coast's, not in New content
+    }
+
+    [Fact]
     public void MenuShowsTheCatalogueCategoriesAndTheNewestScenarioTiles()
     {
         using var run = new AppRun();

@@ -138,6 +138,23 @@ public class MenuTests
     }
 
     [Fact]
+    public void RetryAfterTheNetworkDropsWhileTheMenuLoadsBuildsEachCategoryButtonAndTileOnce()
+    {
+        const string Drop = "network off\nwait 3\nnetwork wifi\ngaze OkDialog(Clone)/OKButton\nwait 4\ngaze off\nwait 10\ntree CategoryManager\ntree MenuItemsGO\ntree OkDialog(Clone)";
+        using var logos = new AppRun();
+        using var tiles = new AppRun();
+
+        // while the category logos load, then while the tiles' thumbnails load
+        var first = logos.Play(TwoLensMenu.Replace("wait 20\n", "wait 9\n") + Drop);
+        var second = tiles.Play(TwoLensMenu.Replace("wait 20\n", "wait 11\n") + Drop);
+
+        Assert.Equal(11, Texts(first, "CategoryTitle").Length);
+        Assert.Contains("not found: OkDialog(Clone)", first);
+        Assert.Equal(new[] { "s201", "s101", "s102", "s202", "s301" }, Tiles(second).Take(5));
+        Assert.Equal(16, Tiles(second).Length);
+    }
+
+    [Fact]
     public void DownloadedCategoryWithNothingDownloadedSaysSo()
     {
         using var run = new AppRun();
