@@ -358,8 +358,10 @@ public class CategoryListPanel : MonoBehaviour
 
             var categoryButton = buttoObj.GetComponent<CategoryListButton>();
             categoryButton.SetCategoryInfo(categoryData.category_id, categoryData.asset_bundle_url, Constants.CategoryButtonKind.Default);
-            //カテゴリーのIDにあったSprite取得
-            categoryButton.SetUI(categoryData.category_name, manager.CategorySprites[categoryData.category_id.ToString()], HidePanel, true);
+            //カテゴリーのIDにあったSprite取得 (none when its sprite is missing)
+            Sprite sprite;
+            manager.CategorySprites.TryGetValue(categoryData.category_id.ToString(), out sprite);
+            categoryButton.SetUI(categoryData.category_name, sprite, HidePanel, true);
 
             CategoryManager.Instance.CategoryListButtons.Add(categoryButton);
         }

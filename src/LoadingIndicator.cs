@@ -178,8 +178,7 @@ public class LoadingIndicator : MonoBehaviour
             SetSpriteEnabled(true);
         }
         OnStart();
-        // Both the synchronous and async paths start LoadingAnimation, so with StartAsync set, two
-        // spin loops run and OnEnd can run twice.
+        // With StartAsync set, OnStart leaves the spin to OnStartAsync, so one spin loop runs.
         if (StartAsyncCallback != null)
             StartCoroutine(OnStartAsync());
     }
@@ -189,7 +188,8 @@ public class LoadingIndicator : MonoBehaviour
         if (StartCallback != null)
     	    StartCallback();
         
-        StartCoroutine(LoadingAnimation());
+        if (StartAsyncCallback == null)
+            StartCoroutine(LoadingAnimation());
     }
     
     IEnumerator OnStartAsync()
@@ -208,9 +208,8 @@ public class LoadingIndicator : MonoBehaviour
 
     public void ForceStop()
     {
-        // StopCoroutine with a fresh enumerator does not match the running one, so the spin
-        // coroutine keeps going after this call.
-        StopCoroutine(LoadingAnimation());
+        // Stops the running spin (and any start-async) coroutine, so it cannot end a later open.
+        StopAllCoroutines();
         Prepare();
     }
 

@@ -966,15 +966,20 @@ public class MenuContext : MonoBehaviour
 		m_netWorkManager.ApplicationPause();
 	}
 
+	private IDisposable m_UpdateSubscription;
+
 	/// <summary>
 	/// 全ての同期さを行っているクラスの更新処理
 	/// </summary>
 	private void ExecuterUpdate()
 	{
 		// The subscription lives as long as this component. InitVRController and
-		// ReSetupVRController each add another one, so calling them more than once runs OnUpdate
-		// several times per frame.
-		ObservableExtensions.Subscribe (this.UpdateAsObservable (),_=> {
+		// ReSetupVRController both call this; only the first call subscribes, so OnUpdate runs
+		// once per frame.
+		if (m_UpdateSubscription != null) {
+			return;
+		}
+		m_UpdateSubscription = ObservableExtensions.Subscribe (this.UpdateAsObservable (),_=> {
 			OnUpdate();
 		});
 	}

@@ -66,6 +66,10 @@ public class ProgressCircle : ProgressCircleBase {
 				// 6 gives 0.012, the same as the default set in Setup.
 				ProgressSpeed = button.GetComponent<VRButton>().progressSpeed * 0.002f;
 			}
+			else
+			{
+				ProgressSpeed = 0.012f;
+			}
 		}
 
 		ProgressCircleReticle reticle = ProgressCircleGO.GetComponent<ProgressCircleReticle>();

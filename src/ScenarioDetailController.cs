@@ -166,9 +166,8 @@ public partial class ScenarioDetailController : MonoBehaviour
     {
 		this.m_Panel = null;
         this.IsCreate = false;
-		// The sender is looked up again by name because it may have been destroyed while the panel
-		// was open.
-		if(this.Args != null && GameObject.Find(Args.Sender.name))
+		// The sender may have been destroyed while the panel was open; its name is then not read.
+		if(this.Args != null && Args.Sender != null && GameObject.Find(Args.Sender.name))
 		{
 			GameObject.Find(Args.Sender.name).GetComponent<MenuObject>().IsDetailOpen = false;
 		}

@@ -541,6 +541,7 @@ public class ScenarioDetailPanel : MonoBehaviour
 			var debugColor = cacheTexture.GetPixels();
 
 			RenderTexture.active = oldActiveTexture;
+			GameObject.Destroy(tempRenderTexture);
 			if( cacheTexture != null )
 			{
 				sprite    = Sprite.Create(cacheTexture, new Rect(0, 0, cacheTexture.width, cacheTexture.height), Vector2.zero);
@@ -586,13 +587,12 @@ public class ScenarioDetailPanel : MonoBehaviour
 
 		DetailCanvasEnabled(false);
 		// While a dialog is open, camera collision and the progress dot stay off so the dialog
-		// keeps input.
+		// keeps input. The dot comes back in both lens modes (ShowPanel hid it in single-lens mode).
 		if( DialogManager.Instance.IsShow == false )
 		{
 			menuContext.ValidCameraCollision( true );
 
-			if( menuContext.GetLensType == Constants.LensType.Two )
-				menuContext.GetProgressCircle<ProgressCircleforMenu>().ShowDot();
+			menuContext.GetProgressCircle<ProgressCircleforMenu>().ShowDot();
 		}
 
 		this.m_State &= ~StateFlags.FadeOut;

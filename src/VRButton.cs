@@ -492,9 +492,9 @@ public class VRButton : ObjectHandler
         {
             System.Action BufferAllClear = null;
 
-            if (MenuContext.Instance.GetLensType == MenuContext.LensType.SingleLens)
+            if (IsClick)
             {
-                // Only single lens mode releases the click lock through playContentById.
+                // A click lock taken by PointerClick is released through playContentById.
                 BufferAllClear = ClickReleaseTrigger;
             }
 
@@ -509,7 +509,8 @@ public class VRButton : ObjectHandler
                 if(child.GetComponent<VRButton>() != null)
                 {
                     // Buttons whose ids are listed in showMenuIds are shown, this exit button is
-                    // disabled, other exit buttons are re-enabled and the rest are hidden.
+                    // disabled, other exit buttons are re-enabled (click lock released) and the rest
+                    // are hidden.
                     if (showMenuIds.Contains(child.GetComponent<VRButton>().nextContentId))
                     {
                         foreach (Transform sub in child)
@@ -528,6 +529,7 @@ public class VRButton : ObjectHandler
                     {
                         child.GetComponent<VRButton>().isSelectable = true;
                         child.GetComponent<VRButton>().isDisabled = false;
+                        child.GetComponent<VRButton>().ClickReleaseTrigger();
                     }
                     else
                     {

@@ -60,10 +60,12 @@ public class MenuPanelTests
         Assert.DoesNotContain("Exception", output);
         Assert.Contains("Canvas [Canvas]\n    BalloonText", output.Split("tree s301/Balloon").Last());
 
-        // one lens: a tap on Close closes the panel, a second time too
-        var tapped = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 25\n" + OpenDetails("s102") + $"gaze off\nclick {Panel}/CloseButton\nwait 3\ntree ScenarioDetailCanvas\n"
-            + OpenDetails("s201") + $"gaze off\nclick {Panel}/CloseButton\nwait 3\ntree ScenarioDetailCanvas\n");
+        // one lens: a tap on Close closes the panel, a second time too, and the gaze dot the panel hid comes back
+        const string tappedClosed = "tree ScenarioDetailCanvas\ntree MenuController/ProgressCircleGO\n";
+        var tapped = run.Play("wait 8\nclick InsertCardboard/NoCardboard\nwait 25\n" + OpenDetails("s102") + $"gaze off\nclick {Panel}/CloseButton\nwait 3\n" + tappedClosed
+            + OpenDetails("s201") + $"gaze off\nclick {Panel}/CloseButton\nwait 3\n" + tappedClosed);
         Assert.Equal(2, Regex.Matches(tapped, @"ScenarioDetailCanvas \[Canvas\(off\)\]").Count);
+        Assert.Equal(2, Regex.Matches(tapped, @"^ProgressCircleGO at", RegexOptions.Multiline).Count);
     }
 
     [Fact]

@@ -75,6 +75,10 @@ namespace VELDAZA.Dialog
             {
                 GameObject dialogCanvas = (GameObject)Instantiate(ope.Asset);
                 d = dialogCanvas.GetComponent<DialogBase>();
+                if (d == null)
+                {
+                    Destroy(dialogCanvas);
+                }
             }
 
             if (d != null)
