@@ -945,7 +945,9 @@ public class APIConnecter
         else
         {
             var res = request.response;
-            callback(long.Parse(res.headers.Get("Content-Length")));
+            long length;
+            long.TryParse(res.headers.Get("Content-Length"), out length);
+            callback(length);
         }
     }
 

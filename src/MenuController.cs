@@ -1520,6 +1520,11 @@ public class MenuController : MonoBehaviour {
         // Iterating backwards matters because CancelDownloadQueue removes entries from the list
         // during the loop. The final Clear catches anything left.
         for ( int i = ( this.downloadQueue.Count - 1 ); i >= 0; i-- ) {
+            // One call removes every entry with the same button (e.g. several off-screen entries
+            // with null), so i may already lie past the end.
+            if( i >= this.downloadQueue.Count ) {
+                continue;
+            }
             this.CancelDownload( (GameObject)this.downloadQueue[i]["button"] );
             this.CancelDownloadQueue( (GameObject)this.downloadQueue[i]["button"] );
         }
@@ -1546,6 +1551,10 @@ public class MenuController : MonoBehaviour {
     /// </summary>
     public void CancelDownload( GameObject button )
     {
+        // A queued scenario that is not on the current page has no button to reset
+        if( button == null ) {
+            return;
+        }
         //ダウンロード表示をキャンセル
         button.transform.GetComponent<MenuObject>().CancelDownload();
         button.GetComponent<MenuObject>().HitCancel();

@@ -73,7 +73,7 @@ public class MenuObjectDownloadProgressIndicator : MonoBehaviour
 
 	public void CancelProgress()
 	{
-		float pi = 3.1515927f;
+		float pi = 3.1415927f;
 		Progress.text = string.Empty;
 		this.Progress.enabled = false;
 		Material material = this.CircleIndicator.material;
@@ -88,7 +88,7 @@ public class MenuObjectDownloadProgressIndicator : MonoBehaviour
 
 	public void ProgressUpdate( float amount )
 	{
-		float pi = 3.1515927f;
+		float pi = 3.1415927f;
 		// amount is a percentage from 0 to 100; 50 shows "50%" and lerps halfway, giving an angle
 		// near 0.
 		Progress.text = string.Format("{0}%", amount);

@@ -89,11 +89,11 @@ public class VideoDownLoader : MonoBehaviour
         }
         else if (CurrentWWW.responseCode == 200)
         {
+            m_DownloadParam.FileMove();
             if (arg.CompleteCallback != null)
             {
                 arg.CompleteCallback();
             }
-            m_DownloadParam.FileMove();
             DownloadedByte = TotalByte;
             DownloadedProgress += 100;
         }
@@ -139,7 +139,6 @@ public class VideoDownLoader : MonoBehaviour
                         Debug.LogError("cancel");
                         isCancel = true;
                         CurrentWWW.Abort();
-                        CurrentWWW.Dispose();
                     }
                 }
             );
@@ -287,7 +286,8 @@ public class DownloadContents : MonoBehaviour
                 currentClient = client;
                 using(System.IO.Stream stream = client.OpenRead(u))
                 { 
-                    contentLength = long.Parse(client.ResponseHeaders["Content-Length"]); 
+                    if (!long.TryParse(client.ResponseHeaders["Content-Length"], out contentLength))
+                        throw new System.Net.WebException("No Content-Length");
                 }
                 client.Credentials = System.Net.CredentialCache.DefaultCredentials;
                 client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadComplete);
@@ -364,14 +364,16 @@ public class DownloadContents : MonoBehaviour
 
         if (theRequest.exception != null || theRequest.response.status != 200)
         {
-            Debug.LogError(theRequest.response.status);
+            Debug.LogError(theRequest.exception != null ? (object)theRequest.exception.Message : theRequest.response.status);
             callback(0);
             yield break;
         }
         else
         {
             HTTP.Response response = theRequest.response;
-            callback(long.Parse(response.headers.Get("Content-Length")));
+            long length;
+            long.TryParse(response.headers.Get("Content-Length"), out length);
+            callback(length);
         }
 
     }

@@ -113,6 +113,20 @@ public class DownloadTests
     }
 
     [Fact]
+    public void LosingTheNetworkCancelsTheQueuedDownloadsOfTilesOffThePageAndALaterDownloadRuns()
+    {
+        using var run = new AppRun();
+        run.Server.VideoRate = 100;
+        const string Tiles = "click CategoryButtonPrefab(Clone)#{0}/Thumbnail\nwait 4\n";
+
+        // s101 downloading and s102 queued, neither on the City page when the network drops
+        run.Play(ToMenu + Download + Download.Replace("s101", "s102") + string.Format(Tiles, 4) + "network off\nwait 2\nnetwork wifi\n"
+            + string.Format(Tiles, 1) + Download.Replace("s101", "s301") + "wait 3");
+
+        Assert.Contains("GET /videos/trail_start.mp4 200", run.Requests());
+    }
+
+    [Fact]
     public void CancelledDownloadsLeaveTheSpaceTheyAskedForSoADownloadThatFitsGoesOn()
     {
         using var run = new AppRun();
