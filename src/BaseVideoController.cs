@@ -519,6 +519,10 @@ public abstract class BaseVideoController
         }
         
         Flags |= Constants.MediaUIFlags.UpdateTrigger;
+        if (this.UpdateDisposable != null)
+        {
+            this.UpdateDisposable.Dispose();
+        }
         this.UpdateDisposable = this.m_MonoBehaviour.UpdateAsObservable()
             .Subscribe(_ => {
                 // Removing UpdateTrigger stops OnUpdate. The subscription disposes itself on the

@@ -40,8 +40,10 @@ public class ButtonSync : NetworkBehaviour
 		var parent = GameObject.Find( parentObjName );
 		if( parent == null ) return;
 
-		// Throws when the parent has no child with that name.
-		obj = parent.transform.Find( objName ).gameObject;
+		// A parent without a child of that name ignores the message.
+		var child = parent.transform.Find( objName );
+		if( child == null ) return;
+		obj = child.gameObject;
 
 		// A null message clears obj instead of sending.
 		if( ReferenceEquals( message, null ) )
@@ -69,9 +71,10 @@ public class ButtonSync : NetworkBehaviour
 	{
 		if( ReferenceEquals( objName, null ) ) return;
 
-		// GameObject.Find returns null when the name is missing, and calling GetComponent on it
-		// then throws before the tap check.
-		var tap = GameObject.Find( objName ).GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
+		// GameObject.Find returns null when the name is missing or inactive, and the tap is ignored.
+		var target = GameObject.Find( objName );
+		if( target == null ) return;
+		var tap = target.GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
 		// An empty hit is passed because the tap comes over the network, not from a local raycast.
 		RaycastHit hit = new RaycastHit();
 
@@ -83,7 +86,9 @@ public class ButtonSync : NetworkBehaviour
 	{
 		if( ReferenceEquals( objName, null ) ) return;
 
-		var tap = GameObject.Find( objName ).GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
+		var target = GameObject.Find( objName );
+		if( target == null ) return;
+		var tap = target.GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
 		RaycastHit hit = new RaycastHit();
 
 		if( tap != null ) tap.TapUp( ref hit );
@@ -94,7 +99,9 @@ public class ButtonSync : NetworkBehaviour
 	{
 		if( ReferenceEquals( objName, null ) ) return;
 
-		var tap = GameObject.Find( objName ).GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
+		var target = GameObject.Find( objName );
+		if( target == null ) return;
+		var tap = target.GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
 
 		if( tap != null ) tap.Click();
 	}

@@ -144,8 +144,7 @@ public class CardboardInputController
             videoMgr.OnAndroidBackButton();
             MenuContext.Instance.m_ObjectSync.CallRpcAndroidBackButton();
         }
-
-        if (!MenuContext.Instance.IsSyncClientValid)
+        else if (!MenuContext.Instance.IsSyncClientValid)
         {
             videoMgr.OnAndroidBackButton();
         }

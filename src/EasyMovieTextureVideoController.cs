@@ -286,6 +286,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 			if((duration - m_SeekInfo.SeekPosition) < 100)
 			{
 				m_MediaPlayerCtrl.SeekTo(0);
+				m_SeekInfo.SeekPosition = 0;
 			}
 
 			// Play comes first and the stored position is applied after it.

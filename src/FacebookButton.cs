@@ -90,6 +90,7 @@ public class FacebookButton : ObjectHandler
         // Two-lens mode selects by gaze dwell, so tap listeners are removed so a tap cannot fire
         // as well.
         m_Button.onClick.RemoveAllListeners();
+        IsClick = false;
     }
 
     public override void SingleLensHandler()
@@ -107,6 +108,7 @@ public class FacebookButton : ObjectHandler
         m_Button.onClick.AddListener(() => {
             OnClick();
         });
+        IsClick = false;
     }
 
     private void OnClick()
@@ -117,7 +119,7 @@ public class FacebookButton : ObjectHandler
         {
             return;
         }
-        IsClick = false;
+        IsClick = true;
         if (Type == ButtonType.Share)
         {
             // In two-lens mode the share panel is hidden and a browser confirm dialog asked first,

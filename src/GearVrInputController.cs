@@ -29,6 +29,7 @@ public class GearVrInputController
     {
         // An object named TouchToRotate must already exist in the scene when this is constructed.
         m_TouchToRotate = new TouchToRotate(UpdateOwner, GameObject.Find("TouchToRotate"));
+        m_GearVRButtonControllrer = new GearVRButtonController(GameObject.Find("TouchToRotate"));
 
         UpdateOwner.UpdateAsObservable().Subscribe(_ => OnUpdate());
     }
@@ -44,6 +45,7 @@ public class GearVrInputController
         if (MenuContext.Instance != null)
         {
             m_TouchToRotate.OnUpdate();
+            m_GearVRButtonControllrer.OnUpdate();
         }
     }
     #endregion

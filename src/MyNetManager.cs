@@ -198,6 +198,7 @@ public class MyNetManager : NetworkManager
 		else
 		{
 			base.StopClient();
+			discovery.StopBroadcast();
 		}
 	}
 	

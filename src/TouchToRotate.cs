@@ -56,11 +56,13 @@ public partial class TouchToRotate {
 	
 	public void ResetYAngle(float angle)
 	{
+		this.xAngle = angle;
 		TouchToRotateGO.transform.rotation = Quaternion.Euler(0, angle, 0);
 	}
 	
 	public void ResetAngle()
 	{
+		this.xAngle = 0.0f;
 		TouchToRotateGO.transform.rotation = Quaternion.identity;
 	}
 

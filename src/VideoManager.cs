@@ -951,7 +951,10 @@ public class VideoManager : MonoBehaviour
         
         // Stops a startPlayer that is still running so it cannot open a player after the teardown
         // below.
-        this.StopCoroutine(this.startPlayerCoroutine);
+        if (this.startPlayerCoroutine != null)
+        {
+            this.StopCoroutine(this.startPlayerCoroutine);
+        }
         this.startPlayerCoroutine = null;
 
         //プログレスサークルのスプライトの点滅とプログレス(1週5秒)を止める　		//LensTwo;

@@ -179,11 +179,14 @@ public class PlaybackTests
     {
         using var run = Downloaded();
 
-        var output = run.Play(NoViewer + "click s101/ShowDetail\nwait 2\nclick Play\nwait 2.5\nclick LowerUI/Home\nwait 4\ntree FacebookManager\nclick FacebookManager/ShareButton\nwait 1\ntree FacebookManager");
+        // the panel shown once and closed by the back key, then shown again: one tap shares once
+        const string PlayAndHome = "click s101/ShowDetail\nwait 2\nclick Play\nwait 2.5\nclick LowerUI/Home\nwait 4\n";
+        var output = run.Play(NoViewer + PlayAndHome + "key Escape\nwait 2\n" + PlayAndHome + "tree FacebookManager\nclick FacebookManager/ShareButton\nwait 1\ntree FacebookManager");
 
         var shown = output.IndexOf("FacebookManager [FacebookManager, Canvas] ");
         var shared = output.IndexOf("Facebook share: https://content-host.example/share/s101");
         Assert.True(shown > 0 && shared > shown, output);
+        Assert.Single(Regex.Matches(output, "Facebook share: "));
         Assert.Contains("FacebookManager [FacebookManager, Canvas(off)] ", output.Substring(shared));
     }
 

@@ -247,8 +247,7 @@ namespace RenderHeads.Media.AVProVideo
         public override void CreateSphere(GameObject prefab)
         {
             // An existing sphere is destroyed before the prefab is instantiated. Destroy takes
-            // effect at the end of the frame, so the Find on SpherePath below may still see the
-            // old object.
+            // effect at the end of the frame, so the new sphere is taken from the new object.
             if (GameObject.Find(SpherePath))
             {
                 var oldSphere = GameObject.Find(SpherePath);
@@ -268,7 +267,7 @@ namespace RenderHeads.Media.AVProVideo
             ScreenSaverPlayer.Events.AddListener(this.OnScreenSaverVideoEvnet);
             ScreenSaverDisplay.enabled = false;
             //Sphereオブジェクト取得
-            Sphere = GameObject.Find(SpherePath);
+            Sphere = obj.transform.Find("Sphere").gameObject;
             //SphereのGameオブジェクトのMeshRendererからマテリアル取得
             SphereMeshRenderer = Sphere.GetComponent<MeshRenderer>();
             //ローディングインジゲータ取得
@@ -1236,6 +1235,7 @@ namespace RenderHeads.Media.AVProVideo
 
             if (this.MediaPlayerA.Control != null)
             {
+                GatherProperties();
                 GUILayout.BeginVertical("box");
 
                 GUILayout.Label("Loaded: " + this.MediaPlayerA.m_VideoPath);
