@@ -82,11 +82,7 @@ public class BundleAndMenuTests
         using var run = new AppRun();
         var served = Path.Combine(AppRun.RepoRoot, "stubs", "ContentServer", "data");
         var data = Path.Combine(run.DataRoot, "server-data");
-        foreach (var file in Directory.GetFiles(served, "*", SearchOption.AllDirectories))
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(data, Path.GetRelativePath(served, file))));
-            File.Copy(file, Path.Combine(data, Path.GetRelativePath(served, file)));
-        }
+        AppRun.CopyDir(served, data);
         var catalogue = Path.Combine(data, "apps", "EvgM_nSpB17sCR7lN72t6g.json");
         File.WriteAllText(catalogue, File.ReadAllText(catalogue).Replace("https://content-host.example/thumbs/cat_city.png", ""));
         File.WriteAllText(Path.Combine(data, "files", "bundles", "cat_coast.unity3d"), "");

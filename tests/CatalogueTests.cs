@@ -75,11 +75,7 @@ public class CatalogueTests
         run.SeedPrefs("TermsDialogTimestamp", "1717200000");
         var served = run.Server.DataDir;
         var data = Path.Combine(run.DataRoot, "served");
-        foreach (var file in Directory.GetFiles(served, "*", SearchOption.AllDirectories))
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(served, data)));
-            File.Copy(file, file.Replace(served, data));
-        }
+        AppRun.CopyDir(served, data);
         var apps = Path.Combine(data, "apps", Uuid + ".json");
         File.WriteAllText(apps, File.ReadAllText(apps).Replace("videos/market_stalls.mp4", "videos/market_stalls.mp4?from=https"));
         using var server = ContentServer.Server.Start(0, data, run.Server.LogDir);

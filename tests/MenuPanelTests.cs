@@ -137,11 +137,7 @@ public class MenuPanelTests
     {
         using var run = new AppRun();
         var data = Path.Combine(run.DataRoot, "server-data");
-        foreach (var file in Directory.GetFiles(Served, "*", SearchOption.AllDirectories))
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(data, Path.GetRelativePath(Served, file))));
-            File.Copy(file, Path.Combine(data, Path.GetRelativePath(Served, file)));
-        }
+        AppRun.CopyDir(Served, data);
         using var server = ContentServer.Server.Start(0, data, Path.Combine(run.DataRoot, "server-log2"));
         var host = "127.0.0.1:" + server.Port;
         run.Play(ToMenu, "--content-host", host);

@@ -68,7 +68,7 @@ public class OtherJobsTests
         var build = Process.Start("dotnet", new[] { "build", Path.Combine(AppRun.RepoRoot, "Game.csproj"), "-noAutoResponse", "--no-dependencies", "-p:DebugMode=true", "-o", Path.Combine(run.DataRoot, "debug-game") });
         build.WaitForExit();
         Assert.Equal(0, build.ExitCode);
-        CopyDir(Path.GetDirectoryName(PlayerDll()), dir);
+        AppRun.CopyDir(Path.GetDirectoryName(PlayerDll()), dir);
         File.Copy(Path.Combine(run.DataRoot, "debug-game", "Game.dll"), Path.Combine(dir, "Game.dll"), true);
 
         var output = Play(run, Path.Combine(dir, "player.dll"), ToMenu + "click DebugConsole/Open\ntree DebugSystem\nclick VR用デバッグログ画面を開く/OnButtonClick\ntree");
@@ -120,15 +120,6 @@ public class OtherJobsTests
         return Path.Combine(AppRun.RepoRoot, "player", "bin", test.Parent.Name, test.Name, "player.dll");
     }
 
-    static void CopyDir(string from, string to)
-    {
-        foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(to, Path.GetRelativePath(from, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-    }
 
     /// <summary>
     /// AppRun.Play with another player.
