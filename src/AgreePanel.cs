@@ -66,11 +66,11 @@ public abstract class AgreePanel : MonoBehaviour, IScrollWindow {
         RectTransform contentTransform = Content.GetComponent<RectTransform>();
         float contentHeight = contentTransform.sizeDelta.y;
 
-        float minMax = ViewPort.GetComponent<RectTransform>().sizeDelta.y;
+        float viewportHeight = ViewPort.GetComponent<RectTransform>().sizeDelta.y;
         float min = -DescriptionText.preferredHeight;
         // For example, a preferred height of 800, content of 600 and viewport of 400 give a bottom
         // offset of -800 + 600 + 400 - 50 = 150.
-        min += contentHeight + minMax - 50f;
+        min += contentHeight + viewportHeight - 50f;
         contentTransform.offsetMin = new Vector2(DescriptionText.GetComponent<RectTransform>().rect.xMin, min);
     }
 }

@@ -32,14 +32,14 @@ public class TermsOfServiceData
         }
 
         // PlayerPrefs
-        int outtimestamp = 0;
+        int acceptedTimestamp = 0;
         // HasTimeStampUpdate is true when no version was ever accepted or the stored accepted
         // timestamp differs. It is false only on an exact match, meaning this version was already
         // agreed to.
         if (PlayerPrefs.HasKey("TermsDialogTimestamp"))
         {
-            outtimestamp = PlayerPrefs.GetInt("TermsDialogTimestamp");
-            if (timestamp == outtimestamp)
+            acceptedTimestamp = PlayerPrefs.GetInt("TermsDialogTimestamp");
+            if (timestamp == acceptedTimestamp)
             {
                 this.HasTimeStampUpdate = false;
             }

@@ -41,10 +41,10 @@ public class TermsOfServicePanel: AgreePanel
 		
 		if (!ButtonTaped) {
 			// save PlayerPrefs
-			var data = MainPlayer.Instance.termsOfServiceData;
+			var termsData = MainPlayer.Instance.termsOfServiceData;
 			// Storing this timestamp makes the next TermsOfServiceData see a match and report no
 			// update.
-			PlayerPrefs.SetInt("TermsDialogTimestamp", data.timestamp );
+			PlayerPrefs.SetInt("TermsDialogTimestamp", termsData.timestamp );
 			// Writes prefs to disk now so the acceptance survives the app being killed.
 			PlayerPrefs.Save();
 			ButtonTaped = true;

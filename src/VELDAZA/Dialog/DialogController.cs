@@ -61,38 +61,38 @@ namespace VELDAZA.Dialog
 
         IEnumerator openCoroutine(string dialogPath, object args)
         {
-            LoadAsyncOperation<GameObject> ope = ResourceLoader.Instance.LoadAsync<GameObject>(dialogPath);
+            LoadAsyncOperation<GameObject> loadOperation = ResourceLoader.Instance.LoadAsync<GameObject>(dialogPath);
 
             // Waits one frame at a time until loading ends; a failed load or a prefab with no
             // DialogBase opens nothing.
-            while (!ope.IsDone)
+            while (!loadOperation.IsDone)
             {
                 yield return null;
             }
 
-            DialogBase d = null;
-            if (ope.Asset != null)
+            DialogBase dialog = null;
+            if (loadOperation.Asset != null)
             {
-                GameObject dialogCanvas = (GameObject)Instantiate(ope.Asset);
-                d = dialogCanvas.GetComponent<DialogBase>();
-                if (d == null)
+                GameObject dialogCanvas = (GameObject)Instantiate(loadOperation.Asset);
+                dialog = dialogCanvas.GetComponent<DialogBase>();
+                if (dialog == null)
                 {
                     Destroy(dialogCanvas);
                 }
             }
 
-            if (d != null)
+            if (dialog != null)
             {
                 // The dialog is pushed before its animation, so it is already current but still
                 // disabled while it animates.
-                m_dialogStack.Push(d);
-                d.Init(args);
-                if (!string.IsNullOrEmpty(d.GetOpenAnimationName()))
+                m_dialogStack.Push(dialog);
+                dialog.Init(args);
+                if (!string.IsNullOrEmpty(dialog.GetOpenAnimationName()))
                 {
-                    Animation ani = d.gameObject.GetComponent<Animation>();
+                    Animation ani = dialog.gameObject.GetComponent<Animation>();
                     if (ani != null)
                     {
-                        ani.Play(d.GetOpenAnimationName());
+                        ani.Play(dialog.GetOpenAnimationName());
                         // The dialog becomes active only after the open animation finishes.
                         while (ani.isPlaying)
                         {
@@ -100,7 +100,7 @@ namespace VELDAZA.Dialog
                         }
                     }
                 }
-                d.DialogActive();
+                dialog.DialogActive();
             }
         }
 
@@ -116,25 +116,25 @@ namespace VELDAZA.Dialog
         {
             // Peek on an empty stack throws, so Close checks Count first; a second Close in the
             // same frame can still find the stack empty.
-            DialogBase d = m_dialogStack.Peek();
+            DialogBase dialog = m_dialogStack.Peek();
 
-            if (d != null)
+            if (dialog != null)
             {
-                d = m_dialogStack.Pop();
-                d.DialogDeactive();
-                if (!string.IsNullOrEmpty(d.GetCloseAnimationName()))
+                dialog = m_dialogStack.Pop();
+                dialog.DialogDeactive();
+                if (!string.IsNullOrEmpty(dialog.GetCloseAnimationName()))
                 {
-                    Animation ani = d.gameObject.GetComponent<Animation>();
+                    Animation ani = dialog.gameObject.GetComponent<Animation>();
                     if (ani != null)
                     {
-                        ani.Play(d.GetCloseAnimationName());
+                        ani.Play(dialog.GetCloseAnimationName());
                         while (ani.isPlaying)
                         {
                             yield return null;
                         }
                     }
                 }
-                d.DialogDestroy();
+                dialog.DialogDestroy();
             }
         }
     }

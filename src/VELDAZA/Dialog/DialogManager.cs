@@ -117,7 +117,7 @@ namespace VELDAZA.Dialog
         /// </summary>
         public bool IsButtonEnabled(string buttonName)
         {
-            DialogButton enableButton = DialogButtons.Find((DialogButton b) => { return b.name == buttonName; });
+            DialogButton enableButton = DialogButtons.Find((DialogButton button) => { return button.name == buttonName; });
 
             if (enableButton != null && enableButton.IsEnabled)
             {
@@ -527,12 +527,12 @@ namespace VELDAZA.Dialog
 
             ProgressCircleBase progress = MenuContext.Instance.GetProgressCircle();
 
-            Transform trans = progress.GetProgressTransform();
+            Transform progressTransform = progress.GetProgressTransform();
             // The dialog sits along the same ray from the world origin as the progress transform,
             // 2.5 times farther out. For example, a progress point at (0, 0, 2) places the dialog
             // at (0, 0, 5).
-            this.transform.position = trans.position * 2.5f;
-            this.transform.rotation = trans.rotation;
+            this.transform.position = progressTransform.position * 2.5f;
+            this.transform.rotation = progressTransform.rotation;
 
             transform.GetComponent<Canvas>().enabled = true;
 
@@ -884,12 +884,12 @@ namespace VELDAZA.Dialog
         private void ActiveCallback()
         {
             IsShow = true;
-            var target = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
+            var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
             if (MenuContext.Instance.GetLensType == LensType.Two)
             {
                 MenuContext.Instance.noDataMessage.HideMessage();
                 // The progress dot is shown in two-lens mode only.
-                target.ShowDot();
+                progressCircle.ShowDot();
 
                 MenuContext.Instance.ValidCameraCollision(true);
                 MenuContext.Instance.SetGazeInputVrModeOnly(false);
