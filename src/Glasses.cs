@@ -74,8 +74,7 @@ public class Glasses : ObjectHandler
     {
 
         // Sync clients can't start a view-mode change.
-        bool isClientListen =  MenuContext.Instance.IsSyncClientValid ;
-        if ( isClientListen ) {
+        if ( MenuContext.Instance.IsSyncClientValid ) {
             return ;
         }
 
@@ -94,8 +93,7 @@ public class Glasses : ObjectHandler
             return;
         }
 
-        bool isClientListen =  MenuContext.Instance.IsSyncClientValid ;
-        if ( isClientListen ) {
+        if ( MenuContext.Instance.IsSyncClientValid ) {
             return ;
         }
 

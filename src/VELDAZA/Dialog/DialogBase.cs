@@ -194,8 +194,7 @@ namespace VELDAZA.Dialog
                 GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
                 if (parent == null)
                 {
-                    Camera cam = Camera.main;
-                    transform.SetParent(cam.transform);
+                    transform.SetParent(Camera.main.transform);
                 }
                 else
                 {
@@ -245,8 +244,7 @@ namespace VELDAZA.Dialog
                 GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
                 if (parent == null)
                 {
-                    Camera cam = Camera.main;
-                    transform.SetParent(cam.transform);
+                    transform.SetParent(Camera.main.transform);
                 }
                 else
                 {

@@ -136,7 +136,6 @@ namespace VELDAZA.Dialog
                 {
                     if (hit.collider.gameObject != null)
                     {
-                        GameObject obj = hit.collider.gameObject;
                         // Any raycast hit counts, not only this button, so every button with
                         // GazeClick set clicks at once.
                         if (Input.GetMouseButtonDown(0))

@@ -28,9 +28,7 @@ namespace VELDAZA.Dialog
             {
                 if (m_dialogStack.Count > 0)
                 {
-                    DialogBase db = m_dialogStack.Peek();
-
-                    return db.name;
+                    return m_dialogStack.Peek().name;
                 }
                 return string.Empty;
             }
@@ -42,8 +40,7 @@ namespace VELDAZA.Dialog
             {
                 if (m_dialogStack.Count > 0)
                 {
-                    DialogBase db = m_dialogStack.Peek();
-                    return db;
+                    return m_dialogStack.Peek();
                 }
                 return null;
             }

@@ -244,20 +244,17 @@ namespace VELDAZA.Dialog
 
         public void ForceOKClick()
         {
-            Transform forceButton = FindButton("OKButton").transform;
-            Click(forceButton);
+            Click(FindButton("OKButton").transform);
         }
 
         public void ForceCenterOKClick()
         {
-            Transform forceButton = FindButton("CenterOKButton").transform;
-            Click(forceButton);
+            Click(FindButton("CenterOKButton").transform);
         }
 
         public void ForceCancelClick()
         {
-            Transform forceButton = FindButton("CancelButton").transform;
-            Click(forceButton);
+            Click(FindButton("CancelButton").transform);
         }
 
         public void Click(Transform sender)
@@ -481,9 +478,8 @@ namespace VELDAZA.Dialog
         /// </summary>
         public DialogButton FindButton(string buttonName)
         {
-            var result = DialogButtons.Find(
+            return DialogButtons.Find(
                              (DialogButtonItem) => { return DialogButtonItem.name == buttonName; });
-            return result;
         }
 
         void SetOkCancelButtonCallback()
@@ -788,10 +784,9 @@ namespace VELDAZA.Dialog
 
         private void OnYesNonVR(PrivacyPolicyData privacyData, Action OkCallback)
         {
-            var type = MenuContext.Instance.GetLensType;
             // SwitchLens is passed the current lens type. The policy opens 0.5 seconds later,
             // after the switch has had time to take effect.
-            MenuContext.Instance.SwitchLens(type);
+            MenuContext.Instance.SwitchLens(MenuContext.Instance.GetLensType);
             Observable.Timer(TimeSpan.FromSeconds(0.5))
             .Subscribe((res) => {
                 // The += builds a new combined delegate held in this closure. The caller's
