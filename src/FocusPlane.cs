@@ -10,7 +10,7 @@ public class FocusPlane : ObjectHandler
     public void PrepareMenu(System.Action cancelcallback)
     {
         HitCallback = null;
-        HitCallback = new System.Action(HitMenuFocus);
+        HitCallback = HitMenuFocus;
         CancelCallback = cancelcallback;
 
         SetUp(null, Constants.TriggerCategory.Plane, Constants.CollisionType.Lower);

@@ -70,7 +70,7 @@ namespace VELDAZA.Dialog
             DialogBase dialog = null;
             if (loadOperation.Asset != null)
             {
-                GameObject dialogCanvas = (GameObject)Instantiate(loadOperation.Asset);
+                GameObject dialogCanvas = Instantiate(loadOperation.Asset);
                 dialog = dialogCanvas.GetComponent<DialogBase>();
                 if (dialog == null)
                 {
