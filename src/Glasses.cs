@@ -29,9 +29,6 @@ public class Glasses : ObjectHandler
 
         outlineTextMesh = TextGO.GetComponent<OutlineTextMesh>();
         textMesh = TextGO.GetComponent<TextMesh>();
-
-        outlineTextMesh = TextGO.GetComponent<OutlineTextMesh>();
-        textMesh = TextGO.GetComponent<TextMesh>();
 		
         outlineTextMesh.outlineColor = new Color(0.0f, 0.0f, 0.0f, 0.0f);
         textMesh.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
