@@ -29,9 +29,6 @@ public class Glasses : ObjectHandler
 
         outlineTextMesh = TextGO.GetComponent<OutlineTextMesh>();
         textMesh = TextGO.GetComponent<TextMesh>();
-
-        outlineTextMesh = TextGO.GetComponent<OutlineTextMesh>();
-        textMesh = TextGO.GetComponent<TextMesh>();
 		
         outlineTextMesh.outlineColor = new Color(0.0f, 0.0f, 0.0f, 0.0f);
         textMesh.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
@@ -74,8 +71,7 @@ public class Glasses : ObjectHandler
     {
 
         // Sync clients can't start a view-mode change.
-        bool isClientListen =  MenuContext.Instance.IsSyncClientValid ;
-        if ( isClientListen ) {
+        if ( MenuContext.Instance.IsSyncClientValid ) {
             return ;
         }
 
@@ -94,8 +90,7 @@ public class Glasses : ObjectHandler
             return;
         }
 
-        bool isClientListen =  MenuContext.Instance.IsSyncClientValid ;
-        if ( isClientListen ) {
+        if ( MenuContext.Instance.IsSyncClientValid ) {
             return ;
         }
 

@@ -117,7 +117,7 @@ namespace VELDAZA.Dialog
         /// </summary>
         public bool IsButtonEnabled(string buttonName)
         {
-            DialogButton enableButton = DialogButtons.Find((DialogButton b) => { return b.name == buttonName; });
+            DialogButton enableButton = DialogButtons.Find((DialogButton button) => { return button.name == buttonName; });
 
             if (enableButton != null && enableButton.IsEnabled)
             {
@@ -244,20 +244,17 @@ namespace VELDAZA.Dialog
 
         public void ForceOKClick()
         {
-            Transform forceButton = FindButton("OKButton").transform;
-            Click(forceButton);
+            Click(FindButton("OKButton").transform);
         }
 
         public void ForceCenterOKClick()
         {
-            Transform forceButton = FindButton("CenterOKButton").transform;
-            Click(forceButton);
+            Click(FindButton("CenterOKButton").transform);
         }
 
         public void ForceCancelClick()
         {
-            Transform forceButton = FindButton("CancelButton").transform;
-            Click(forceButton);
+            Click(FindButton("CancelButton").transform);
         }
 
         public void Click(Transform sender)
@@ -481,9 +478,8 @@ namespace VELDAZA.Dialog
         /// </summary>
         public DialogButton FindButton(string buttonName)
         {
-            var result = DialogButtons.Find(
+            return DialogButtons.Find(
                              (DialogButtonItem) => { return DialogButtonItem.name == buttonName; });
-            return result;
         }
 
         void SetOkCancelButtonCallback()
@@ -527,12 +523,12 @@ namespace VELDAZA.Dialog
 
             ProgressCircleBase progress = MenuContext.Instance.GetProgressCircle();
 
-            Transform trans = progress.GetProgressTransform();
+            Transform progressTransform = progress.GetProgressTransform();
             // The dialog sits along the same ray from the world origin as the progress transform,
             // 2.5 times farther out. For example, a progress point at (0, 0, 2) places the dialog
             // at (0, 0, 5).
-            this.transform.position = trans.position * 2.5f;
-            this.transform.rotation = trans.rotation;
+            this.transform.position = progressTransform.position * 2.5f;
+            this.transform.rotation = progressTransform.rotation;
 
             transform.GetComponent<Canvas>().enabled = true;
 
@@ -788,10 +784,9 @@ namespace VELDAZA.Dialog
 
         private void OnYesNonVR(PrivacyPolicyData privacyData, Action OkCallback)
         {
-            var type = MenuContext.Instance.GetLensType;
             // SwitchLens is passed the current lens type. The policy opens 0.5 seconds later,
             // after the switch has had time to take effect.
-            MenuContext.Instance.SwitchLens(type);
+            MenuContext.Instance.SwitchLens(MenuContext.Instance.GetLensType);
             Observable.Timer(TimeSpan.FromSeconds(0.5))
             .Subscribe((res) => {
                 // The += builds a new combined delegate held in this closure. The caller's
@@ -884,12 +879,12 @@ namespace VELDAZA.Dialog
         private void ActiveCallback()
         {
             IsShow = true;
-            var target = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
+            var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
             if (MenuContext.Instance.GetLensType == LensType.Two)
             {
                 MenuContext.Instance.noDataMessage.HideMessage();
                 // The progress dot is shown in two-lens mode only.
-                target.ShowDot();
+                progressCircle.ShowDot();
 
                 MenuContext.Instance.ValidCameraCollision(true);
                 MenuContext.Instance.SetGazeInputVrModeOnly(false);
