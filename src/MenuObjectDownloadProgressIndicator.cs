@@ -73,12 +73,11 @@ public class MenuObjectDownloadProgressIndicator : MonoBehaviour
 
 	public void CancelProgress()
 	{
-		float pi = 3.1415927f;
 		Progress.text = string.Empty;
 		this.Progress.enabled = false;
 		Material material = this.CircleIndicator.material;
 		// Lerp with t = 0 returns -pi, which resets the ring to empty.
-		material.SetFloat( "_Angle", Mathf.Lerp(-pi, pi, 0));
+		material.SetFloat( "_Angle", Mathf.Lerp(-Mathf.PI, Mathf.PI, 0));
 		HideCircleIndicator();
 		HideCancelButton();
 		// Besides hiding the indicator, this cancels every menu collision, and CompleteProgress
@@ -88,13 +87,12 @@ public class MenuObjectDownloadProgressIndicator : MonoBehaviour
 
 	public void ProgressUpdate( float amount )
 	{
-		float pi = 3.1415927f;
 		// amount is a percentage from 0 to 100; 50 shows "50%" and lerps halfway, giving an angle
 		// near 0.
 		Progress.text = string.Format("{0}%", amount);
 		float progress = amount / 100;
 		Material material = this.CircleIndicator.material;
-		material.SetFloat( "_Angle", Mathf.Lerp(-pi, pi, progress));
+		material.SetFloat( "_Angle", Mathf.Lerp(-Mathf.PI, Mathf.PI, progress));
 	}
 
 
