@@ -107,8 +107,7 @@ public class VideoDownLoader : MonoBehaviour
     }
     public float GetPercentBytes()
     {
-        int percentDownloadBytes = Mathf.FloorToInt((float)TotalByte / ContentTotalBytes * 100);
-        return percentDownloadBytes;
+        return Mathf.FloorToInt((float)TotalByte / ContentTotalBytes * 100);
     }
     public void AddProgress(float progress)
     {
