@@ -258,9 +258,9 @@ public class DownloadContents : MonoBehaviour
     {
         protected override System.Net.WebRequest GetWebRequest(System.Uri uri)
         {
-            System.Net.WebRequest w = base.GetWebRequest(uri);
-            w.Timeout = 1000 * 30;
-            return w;
+            System.Net.WebRequest request = base.GetWebRequest(uri);
+            request.Timeout = 1000 * 30;
+            return request;
         }
     }
 
@@ -269,7 +269,7 @@ public class DownloadContents : MonoBehaviour
         isDone = false;
         fileTempPath = Application.temporaryCachePath + "/" + fileName + ".!wf";
         filePath = Application.temporaryCachePath + "/" + fileName;
-        var u = new System.Uri(uriString);
+        var uri = new System.Uri(uriString);
 
         if (System.IO.File.Exists(fileTempPath))
             System.IO.File.Delete(fileTempPath);
@@ -283,7 +283,7 @@ public class DownloadContents : MonoBehaviour
             using (var client = new MyWebClient())
             {
                 currentClient = client;
-                using(System.IO.Stream stream = client.OpenRead(u))
+                using(System.IO.Stream stream = client.OpenRead(uri))
                 { 
                     if (!long.TryParse(client.ResponseHeaders["Content-Length"], out contentLength))
                         throw new System.Net.WebException("No Content-Length");
@@ -291,7 +291,7 @@ public class DownloadContents : MonoBehaviour
                 client.Credentials = System.Net.CredentialCache.DefaultCredentials;
                 client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadComplete);
                 client.DownloadProgressChanged += new System.Net.DownloadProgressChangedEventHandler(OnUpdateDownloadProgress);
-                client.DownloadFileAsync(u, fileTempPath);
+                client.DownloadFileAsync(uri, fileTempPath);
             }
         }
         catch (System.Net.WebException e)
