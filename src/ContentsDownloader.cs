@@ -97,8 +97,8 @@ public class ContentsDownloader
             blocks = AndroidPluginConnector.getAvailableBlocks<int>(Application.persistentDataPath);
             availableByts = (long)blocks * blockSize;
 
-        float displayByte = availableByts / (1048576);
-        Debug.LogFormat("ディスク空き容量 : {0}MB", displayByte);
+        float availableMegaBytes = availableByts / (1048576);
+        Debug.LogFormat("ディスク空き容量 : {0}MB", availableMegaBytes);
         return availableByts;
     }
     public IEnumerator DownloadContentsRoutine(Dictionary<string,object> dic, DownloadActionInfo actionInfo, Action<GameObject> completeAllCallback)
