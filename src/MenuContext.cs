@@ -250,13 +250,13 @@ public class MenuContext : MonoBehaviour
 	/// <param name="showType">区別しやすいようにとりあえず俺が定義</param>
 	public void UIButtonCanvasEnabled(bool enabled, Constants.UIButtonCanvasShowType showType)
 	{
-		bool b = enabled;
+		bool canvasEnabled = enabled;
 
 		// For the reset-rotation case the canvas request is forced to true. The cardboard switch
 		// button follows `enabled` on its own, and the canvas itself still obeys the lens rule in
 		// the overload.
 		if ( showType == Constants.UIButtonCanvasShowType.CommonButtonForResetRotation) {
-			b = true;
+			canvasEnabled = true;
 
 			//判定は一応……
 			if (enabled == true) {
@@ -266,7 +266,7 @@ public class MenuContext : MonoBehaviour
 			}
 		}
 
-		UIButtonCanvasEnabled(b);
+		UIButtonCanvasEnabled(canvasEnabled);
 	}
 
 	//OverLoad
