@@ -368,9 +368,9 @@ public class MenuContext : MonoBehaviour
 	{
 		if(m_VRController is CardboardController)
 		{
-			CardboardController m_controller =  m_VRController as CardboardController;
+			CardboardController cardboardController =  m_VRController as CardboardController;
 			if(isFacebookButton == true){
-				m_controller.VideoEndSetting (false);
+				cardboardController.VideoEndSetting (false);
 				
 				UIButtonCanvasEnabled(false);
 				m_SettingMenuGroup.ToggleButton (false);
@@ -381,7 +381,7 @@ public class MenuContext : MonoBehaviour
 				}
 
 			}else{
-				m_controller.VideoEndSetting (null);
+				cardboardController.VideoEndSetting (null);
 				UIButtonCanvasEnabled(true);
 				m_SettingMenuGroup.ToggleButton (true);
 			}
@@ -390,8 +390,8 @@ public class MenuContext : MonoBehaviour
 		}
 		else if(m_VRController is GearController)
 		{
-			GearController m_controller =  m_VRController as GearController;
-			m_controller.VideoEndSetting();
+			GearController gearController =  m_VRController as GearController;
+			gearController.VideoEndSetting();
 			UIButtonCanvasEnabled(true);
 			m_SettingMenuGroup.ToggleButton(true);
 		}
@@ -402,8 +402,8 @@ public class MenuContext : MonoBehaviour
 	{
 		if(m_VRController is CardboardController)
 		{
-			CardboardController m_controller =  m_VRController as CardboardController;
-			 m_controller.SetGazeInputVRModeOnly(enabled);
+			CardboardController cardboardController =  m_VRController as CardboardController;
+			 cardboardController.SetGazeInputVRModeOnly(enabled);
 		}
 	}
 
@@ -577,7 +577,7 @@ public class MenuContext : MonoBehaviour
 		if(NetworkSever){
 			// A direct cast. It assumes SetUp created a server updater whenever NetworkSever is
 			// true, otherwise it throws InvalidCastException.
-			ServerUpdater m_serverUpdater = (ServerUpdater)netWorkUpdater;
+			ServerUpdater serverUpdater = (ServerUpdater)netWorkUpdater;
 			IsSyncRotation = false;
 			Instance.GetProgressCircle().StopProgress();
 			Instance.ForceClosePanel();
@@ -588,15 +588,15 @@ public class MenuContext : MonoBehaviour
 				m_ObjectSync.CallRpcDisabledObject ();
 			}
 			
-			m_serverUpdater.OnHmdUnMounted ();
+			serverUpdater.OnHmdUnMounted ();
 		}
 	}
 	void OnMounted()
 	{
 		if(NetworkSever){
 
-			ServerUpdater m_serverUpdater = (ServerUpdater)netWorkUpdater;
-			m_serverUpdater.OnHmdMounted();
+			ServerUpdater serverUpdater = (ServerUpdater)netWorkUpdater;
+			serverUpdater.OnHmdMounted();
 			// Set back to true so OnUpdate's updater resumes sending rotation after OnUnmounted
 			// had stopped it.
 			IsSyncRotation = true;
