@@ -33,7 +33,7 @@ public class DebugSystem : SingletonMonoBehaviour<DebugSystem>
         m_MenuItems.Clear();
         foreach (var item in items)
         {
-            var go = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/DebugMenuItem"), MenuItemParent);
+            var go = Instantiate(Resources.Load<GameObject>("Prefabs/DebugMenuItem"), MenuItemParent);
             go.name = item.Key;
             var menuItem = go.GetComponent<DebugMenuItem>();
             menuItem.CaptionLabel.text = item.Key;

@@ -171,7 +171,7 @@ public class ThreeDMenuScene : SceneBase
         // Only one debug overlay is created at a time.
         if (VRDebugInfo == null)
         {
-            GameObject debuInfObj = (GameObject)Instantiate(VRDebugInfoPrefab);
+            GameObject debuInfObj = Instantiate(VRDebugInfoPrefab);
             VRDebugInfo = debuInfObj;
 
             Canvas canvas = debuInfObj.GetComponent<Canvas>();
