@@ -177,7 +177,7 @@ public class InsertCardboard : MonoBehaviour
 
     public void ExecuterFade()
     {
-        var args = new FadeTransiton.Args(Color.black, 0.8f, 0.0f);
+        var args = new FadeTransiton.Args(Color.black, Constants.AppConstants.FadeOutTime, 0.0f);
         // HideCanvas runs as the completion callback, after the fade has finished.
         TransitionViewer.Instance.Show("FadeTransition",
             args, null, HideCanvas);

@@ -16,7 +16,7 @@ public class InsertCardboardScene : SceneBase
     {
         // Waits one frame before starting the fade-in.
         yield return null;
-        var fadeArgs = new FadeTransiton.Args(Color.black, 0.0f, 0.8f);
+        var fadeArgs = new FadeTransiton.Args(Color.black, 0.0f, Constants.AppConstants.FadeInTime);
         TransitionViewer.Instance.Show("FadeTransition",
             fadeArgs, OnActive, null);
     }
