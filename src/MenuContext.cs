@@ -979,7 +979,7 @@ public class MenuContext : MonoBehaviour
 		if (m_UpdateSubscription != null) {
 			return;
 		}
-		m_UpdateSubscription = ObservableExtensions.Subscribe (this.UpdateAsObservable (),_=> {
+		m_UpdateSubscription = this.UpdateAsObservable ().Subscribe (_=> {
 			OnUpdate();
 		});
 	}
