@@ -82,7 +82,7 @@ public class ThreeDMenuScene : SceneBase
             m_SceneParam = MainPlayer.Instance.MenuInitSceneParameter;
         }else  if (args is MenuInitSceneParameter)
         {
-            m_SceneParam = args as MenuInitSceneParameter; ;
+            m_SceneParam = args as MenuInitSceneParameter;
         }
         else
         {
