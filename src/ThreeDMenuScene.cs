@@ -82,7 +82,7 @@ public class ThreeDMenuScene : SceneBase
             m_SceneParam = MainPlayer.Instance.MenuInitSceneParameter;
         }else  if (args is MenuInitSceneParameter)
         {
-            m_SceneParam = args as MenuInitSceneParameter; ;
+            m_SceneParam = args as MenuInitSceneParameter;
         }
         else
         {
@@ -171,7 +171,7 @@ public class ThreeDMenuScene : SceneBase
         // Only one debug overlay is created at a time.
         if (VRDebugInfo == null)
         {
-            GameObject debuInfObj = (GameObject)Instantiate(VRDebugInfoPrefab);
+            GameObject debuInfObj = Instantiate(VRDebugInfoPrefab);
             VRDebugInfo = debuInfObj;
 
             Canvas canvas = debuInfObj.GetComponent<Canvas>();
