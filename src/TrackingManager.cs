@@ -63,9 +63,9 @@ public class TrackingManager : MonoBehaviour
             var uuid = PlayerPrefs.GetString(key);
             // Any stored value that is not exactly 45 characters long is thrown away and a new id
             // is issued.
-            if (uuid.Length != 45)
+            if (uuid.Length != GuidCreater.STR_LIMIT)
             {
-                Debug.Log(string.Format("uuidが{0}文字に満たないため新たに発行します uuid : {1}", 45, uuid));
+                Debug.Log(string.Format("uuidが{0}文字に満たないため新たに発行します uuid : {1}", GuidCreater.STR_LIMIT, uuid));
                 create = new GuidCreater(key);
             }
             else

@@ -75,7 +75,7 @@ namespace HutongGames.PlayMaker.Actions {
 				{
 					// A 400 is handled like a 200: the timestamp is published and success fires,
 					// so a delete keyed on it removes this row and the next one can be sent.
-					case 400:
+					case (int)Constants.StatusCode.BAD_REQUEST:
 						Debug.LogError("urlの形式間違ってね？");
 						if (request.response.Text != null) Debug.LogError("response.Text : " + request.response.Text);
 						// とりあえず、同じ値でレスポンスを返します
@@ -83,19 +83,19 @@ namespace HutongGames.PlayMaker.Actions {
 						Fsm.Event (successEvent);
 						yield break;
 					// 403, 404 and 500 keep the row for a later attempt.
-					case 403:
+					case (int)Constants.StatusCode.FORBIDDEN:
 						Debug.LogError(string.Format("Response Error!! {0} ", Constants.StatusCode.FORBIDDEN.ToString()));
 						Fsm.Event (failureEvent);							
 						yield break;
-					case 404:
+					case (int)Constants.StatusCode.NOT_FOUND:
 						Debug.LogError(string.Format("Response Error!! {0} ", Constants.StatusCode.NOT_FOUND.ToString()));
 						Fsm.Event (failureEvent);
 						yield break;
-					case 500:
+					case (int)Constants.StatusCode.INTERNAL_SERVER_ERROR:
 						Debug.LogError(string.Format("Response Error!! {0} ", Constants.StatusCode.INTERNAL_SERVER_ERROR.ToString()));
 						Fsm.Event (failureEvent);
 						yield break;
-					case 200:
+					case (int)Constants.StatusCode.OK:
 						// Must be set before successEvent, because DeleteTrackingData reads this
 						// global.
 						FsmVariables.GlobalVariables.GetFsmInt ("tracked_timestamp").Value = (int)log.tracked_timestamp;
