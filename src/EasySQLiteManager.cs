@@ -748,7 +748,7 @@ public class EasySQLiteManager : MonoBehaviour
 										keyOfFieldInfo [names [i]].SetValue (val, ff);
 										break;
 								case TypeCode.Double://double
-										double d = (double)sqlite3_column_double (select, i);
+										double d = sqlite3_column_double (select, i);
 										keyOfFieldInfo [names [i]].SetValue (val, d);
 										break;	
 								case TypeCode.String:

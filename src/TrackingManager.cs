@@ -490,7 +490,7 @@ public class TrackingManager : MonoBehaviour
 
         string url = JSONManager.Instance.baseUrl + JSONManager.apiVer + "/trackings/positions";
         UnityWebRequest request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbPOST);
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(postBytes);
+        request.uploadHandler = new UploadHandlerRaw(postBytes);
         request.SetRequestHeader("Content-Type", "application/json");
 
         yield return request.Send();
