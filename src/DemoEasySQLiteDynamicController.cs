@@ -60,8 +60,7 @@ public class DemoEasySQLiteDynamicController : MonoBehaviour {
     // Fetching Data from SQLite table
     List<DynamicItem> QueryRecord()
     {
-        List<DynamicItem> _items = dynamicDB.Select<DynamicItem>("Select * from DynamicItem");
-        return _items;
+        return dynamicDB.Select<DynamicItem>("Select * from DynamicItem");
     }
 
     private class DynamicItem

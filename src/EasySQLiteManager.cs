@@ -357,8 +357,7 @@ public class EasySQLiteManager : MonoBehaviour
 		{
 				string query = "Select count(*) AS mycount From sqlite_master WHERE type='table' AND name='" + tableName + "'";
 				List<MyCount> values = this.Select<MyCount> (query);
-				bool exist = values [0].mycount == 1;
-				return exist;
+				return values [0].mycount == 1;
 		}
 
 		//	指定したTこのテーブルが存在しているか？
@@ -367,8 +366,7 @@ public class EasySQLiteManager : MonoBehaviour
 		{
 				string query = "Select count(*) AS mycount From sqlite_master WHERE type='table' AND name='" + typeof(T).Name + "'";
 				List<MyCount> values = this.Select<MyCount> (query);
-				bool exist = values [0].mycount == 1;
-				return exist;
+				return values [0].mycount == 1;
 		}
 
 		public int ExecuteSelectIntSingleCopy (string query)
@@ -429,9 +427,7 @@ public class EasySQLiteManager : MonoBehaviour
 
 				while (sqlite3_step(ptr) == SQLITE_ROW) {
 			
-						int i = sqlite3_column_int (ptr, 0);
-			
-						list.Add (i);
+						list.Add (sqlite3_column_int (ptr, 0));
 				}
 				this.Finalize (ptr);	
 				this.Close ();
@@ -453,9 +449,7 @@ public class EasySQLiteManager : MonoBehaviour
 
 				while (sqlite3_step(ptr) == SQLITE_ROW) {
 			
-						string i = Marshal.PtrToStringAnsi (sqlite3_column_text (ptr, 0));
-			
-						list.Add (i);
+						list.Add (Marshal.PtrToStringAnsi (sqlite3_column_text (ptr, 0)));
 				}
 				this.Finalize (ptr);	
 				this.Close ();
@@ -724,8 +718,7 @@ public class EasySQLiteManager : MonoBehaviour
 		
 				string[] names = new string[cols];
 				for (int i = 0; i < cols; i++) {
-						string val = Marshal.PtrToStringAnsi (sqlite3_column_name (select, i));
-						names [i] = val;
+						names [i] = Marshal.PtrToStringAnsi (sqlite3_column_name (select, i));
 				}
 
 				while (sqlite3_step (select) == SQLITE_ROW) {
@@ -740,25 +733,20 @@ public class EasySQLiteManager : MonoBehaviour
 								switch (Type.GetTypeCode (selectInfo.FieldType)) {
 								case TypeCode.Int16:
 								case TypeCode.Int32:
-										int fi = sqlite3_column_int (select, i);
-										keyOfFieldInfo [names [i]].SetValue (val, fi);
+										keyOfFieldInfo [names [i]].SetValue (val, sqlite3_column_int (select, i));
 										break;
 								case TypeCode.Single://float
-										float ff = (float)sqlite3_column_double (select, i);
-										keyOfFieldInfo [names [i]].SetValue (val, ff);
+										keyOfFieldInfo [names [i]].SetValue (val, (float)sqlite3_column_double (select, i));
 										break;
 								case TypeCode.Double://double
-										double d = sqlite3_column_double (select, i);
-										keyOfFieldInfo [names [i]].SetValue (val, d);
+										keyOfFieldInfo [names [i]].SetValue (val, sqlite3_column_double (select, i));
 										break;	
 								case TypeCode.String:
-										string s = Marshal.PtrToStringAnsi (sqlite3_column_text (select, i));
-										keyOfFieldInfo [names [i]].SetValue (val, s);
+										keyOfFieldInfo [names [i]].SetValue (val, Marshal.PtrToStringAnsi (sqlite3_column_text (select, i)));
 										break;						
 								case TypeCode.Int64:
 										string fs = Marshal.PtrToStringAnsi (sqlite3_column_text (select, i));
-										long fl = fs != null ? long.Parse (fs) : 0;
-										keyOfFieldInfo [names [i]].SetValue (val, fl);
+										keyOfFieldInfo [names [i]].SetValue (val, fs != null ? long.Parse (fs) : 0);
 										break;					
 								case TypeCode.Boolean:
 										if (sqlite3_column_int (select, i) == 1) {

@@ -195,8 +195,7 @@ public class TrackingManager : MonoBehaviour
     public double GetNowTicks()
     {
         // Seconds since the Unix epoch in UTC, with the fraction kept; callers cast to long.
-        double nowtick = (DateTime.UtcNow.ToUniversalTime() - UNIX_EPOCH).TotalSeconds;
-        return nowtick;
+        return (DateTime.UtcNow.ToUniversalTime() - UNIX_EPOCH).TotalSeconds;
     }
 
     private void SetNextContentId(long nextContentId, Constants.TransitionTrackingType type, List<ButtonData> buttons)
@@ -336,7 +335,6 @@ public class TrackingManager : MonoBehaviour
         long timestamp = (long)nowtick;
         LogVer2 log = new LogVer2(userUuid, sessionUuid, timestamp, type);
 
-        MenuContext playParam = MenuContext.Instance;
         TrackingVideoViewParameter param = MenuContext.Instance.trackingParam.GetTrackingVideoViewParam();
 
         log.button_id = param.button_id.ToString();
@@ -374,8 +372,7 @@ public class TrackingManager : MonoBehaviour
             m_PositionsTrackingTables = new List<PositionsTrackingTable>();
         }
 
-        MenuContext playParam = MenuContext.Instance;
-        TrackingPositionParameter param = playParam.trackingParam.GetTrackingPositionParam();
+        TrackingPositionParameter param = MenuContext.Instance.trackingParam.GetTrackingPositionParam();
         log.content_id = contentuuid;
         log.scenario_id = param.scenario_id;
         log.play_mode = param.play_mode;
@@ -604,9 +601,7 @@ public class LogRequestFormatter
 
         string addition = string.Format(REQUIRED_VIDEOVIEW_FORMAT, m_Log.button_id, m_Log.content_id, m_Log.scenario_id, m_Log.play_time, m_Log.play_mode, m_Log.next_content_id);
 
-        string param = required + addition;
-
-        FormatParameter = param;
+        FormatParameter = required + addition;
     }
 
     //これは使わない.
@@ -619,9 +614,7 @@ public class LogRequestFormatter
 
         string addition = string.Format(REQUIRED_EVENT_FORMAT, m_Log.tag, m_Log.message);
 
-        string param = required + addition;
-
-        FormatParameter = param;
+        FormatParameter = required + addition;
     }
 
     public string GetURL()

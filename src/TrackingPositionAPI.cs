@@ -25,8 +25,6 @@ public class TrackingPositionAPI
 	/// Returns a new, empty dictionary on every call.
 	/// </summary>
 	public Dictionary<string , string> GetColumn(){
-		Dictionary<string , string> list = new Dictionary<string, string>();
-
-		return list;
+		return new Dictionary<string, string>();
 	}
 }

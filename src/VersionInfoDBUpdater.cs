@@ -26,7 +26,6 @@ public class VersionInfoDBUpdater : DBUpdater<version_info>
 	public void UpdateRecord()
 	{
 		Debug.Log("新しいレコードを更新します" + typeof(version_info).Name);
-        Type type = typeof(version_info).GetType();
 		this.m_manager.UpdateRecord<version_info>(new_version_info);
 	}
 
@@ -101,9 +100,8 @@ public class VersionInfoDBUpdater : DBUpdater<version_info>
 		var result = m_manager.Select<T>(
 			string.Format(SelectQuery,typeof(version_info).Name)
 		);
-        var type = typeof(T);
         var obj = result[0];
-        if (type == typeof(version_info))
+        if (typeof(T) == typeof(version_info))
         {
             this.current_version_info = obj as version_info;
         }

@@ -35,12 +35,10 @@ namespace HutongGames.PlayMaker.Actions {
 			// 送信に成功したトラッキングデータの送信禁止
 			int trackingTimestamp = FsmVariables.GlobalVariables.GetFsmInt ("tracked_timestamp").Value;
 
-			string keyName = modelName;
-
 			// Removes the first row by id whose tracked_timestamp (an empty one read as 0, as the send
 			// reads it) equals the value set by SendTrackingData: the row it sent, so a row sharing
 			// that timestamp is kept for its own send.
-			string sqlQuery = string.Format ("DELETE FROM {0} WHERE id = (SELECT id FROM {0} WHERE IFNULL(tracked_timestamp, 0) = {1} ORDER BY id LIMIT 1)", keyName, trackingTimestamp);
+			string sqlQuery = string.Format ("DELETE FROM {0} WHERE id = (SELECT id FROM {0} WHERE IFNULL(tracked_timestamp, 0) = {1} ORDER BY id LIMIT 1)", modelName, trackingTimestamp);
 
 			// A false result fires failureEvent and leaves the rows in place.
 			bool transaction = dynamicDB.ExecuteNonQuery (sqlQuery);
