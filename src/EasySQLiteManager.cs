@@ -233,7 +233,7 @@ public class EasySQLiteManager : MonoBehaviour
 						BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 
 				StringBuilder builder = new StringBuilder ();
-				StringBuilder tmpSb = new StringBuilder ();
+				StringBuilder valueSb = new StringBuilder ();
 				for (int i = 0; i < fields.Length; i++) {
 						PrimaryKey pk = Attribute.GetCustomAttribute (model.GetType ().GetProperty (fields [i].Name.Substring (1, fields [i].Name.IndexOf (">") - 1)), typeof(PrimaryKey)) as PrimaryKey;
 						if (pk != null) {
@@ -245,32 +245,32 @@ public class EasySQLiteManager : MonoBehaviour
 
 						switch (Type.GetTypeCode (fields [i].FieldType)) {
 						case TypeCode.String:
-								tmpSb.Append ("'");
-								string tmpString = (string)fields [i].GetValue (model);
-								if (tmpString != null) {
-										tmpSb.Append (tmpString.Replace ("'", "''"));
+								valueSb.Append ("'");
+								string stringValue = (string)fields [i].GetValue (model);
+								if (stringValue != null) {
+										valueSb.Append (stringValue.Replace ("'", "''"));
 								} else {
-										tmpSb.Append (tmpString);
+										valueSb.Append (stringValue);
 								}
-								tmpSb.Append ("',");
+								valueSb.Append ("',");
 								break;
 						case TypeCode.Boolean:
 								if ((bool)fields [i].GetValue (model)) {
-										tmpSb.Append ("1");
+										valueSb.Append ("1");
 								} else {
-										tmpSb.Append ("0");
+										valueSb.Append ("0");
 								}
-								tmpSb.Append (",");
+								valueSb.Append (",");
 								break;
 						default:
-								tmpSb.Append (fields [i].GetValue (model));
-								tmpSb.Append (",");
+								valueSb.Append (fields [i].GetValue (model));
+								valueSb.Append (",");
 								break;
 						}			
 				}
 				builder = builder.Remove (builder.Length - 1, 1);
-				tmpSb = tmpSb.Remove (tmpSb.Length - 1, 1);
-				string query = "INSERT INTO " + model.GetType ().Name + "(" + builder.ToString () + ") values (" + tmpSb.ToString () + ");";
+				valueSb = valueSb.Remove (valueSb.Length - 1, 1);
+				string query = "INSERT INTO " + model.GetType ().Name + "(" + builder.ToString () + ") values (" + valueSb.ToString () + ");";
 
 				this.ExecuteNonQuery (query);
 		}
@@ -473,9 +473,9 @@ public class EasySQLiteManager : MonoBehaviour
 				bool hasFlag = true;
 				for (int i = 0; i < fields.Length; i++) {
 						
-						string val = fields [i].Name.Substring (1, fields [i].Name.IndexOf (">") - 1);
+						string columnName = fields [i].Name.Substring (1, fields [i].Name.IndexOf (">") - 1);
 						
-						if (!HasColumn<T> (val)) {
+						if (!HasColumn<T> (columnName)) {
 								hasFlag = false;
 						}
 						
@@ -489,7 +489,7 @@ public class EasySQLiteManager : MonoBehaviour
 				string query = "PRAGMA table_info(" + typeof(T).Name + ")";
 				
 				int count = 0;
-				foreach (var i in this.Select<Info>(query)) {
+				foreach (var column in this.Select<Info>(query)) {
 						count++;
 				}
 
@@ -511,10 +511,10 @@ public class EasySQLiteManager : MonoBehaviour
 				new()
 		{
 				string query = "PRAGMA table_info(" + typeof(T).Name + ")";
-				foreach (var i in this.Select<Info>(query)) {
+				foreach (var column in this.Select<Info>(query)) {
 						
-						Debug.Log (i.name);
-						if (i.name == columnName) {
+						Debug.Log (column.name);
+						if (column.name == columnName) {
 								return true;
 						}
 				}
@@ -554,48 +554,48 @@ public class EasySQLiteManager : MonoBehaviour
 						BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 
 				StringBuilder fieldSb = new StringBuilder ();
-				foreach (FieldInfo i in fields) {
-						fieldSb.Append (i.Name.Substring (1, i.Name.IndexOf (">") - 1));
+				foreach (FieldInfo field in fields) {
+						fieldSb.Append (field.Name.Substring (1, field.Name.IndexOf (">") - 1));
 						fieldSb.Append (",");
 				}
 				fieldSb = fieldSb.Remove (fieldSb.Length - 1, 1);
 				this.ExecuteWithoutClose ("BEGIN;");
 				{
 						StringBuilder valueSb = new StringBuilder ();
-						foreach (T values in list) {
-								StringBuilder valueSb2 = new StringBuilder ();
-								foreach (FieldInfo i in fields) {
-										switch (Type.GetTypeCode (i.FieldType)) {
+						foreach (T row in list) {
+								StringBuilder rowSb = new StringBuilder ();
+								foreach (FieldInfo field in fields) {
+										switch (Type.GetTypeCode (field.FieldType)) {
 										case TypeCode.String:
-												valueSb2.Append ("'");
-												string tmpString = (string)i.GetValue (values);
-												if (tmpString != null) {
-														valueSb2.Append (tmpString.Replace ("'", "''"));
+												rowSb.Append ("'");
+												string stringValue = (string)field.GetValue (row);
+												if (stringValue != null) {
+														rowSb.Append (stringValue.Replace ("'", "''"));
 												} else {
-														valueSb2.Append (tmpString);
+														rowSb.Append (stringValue);
 												}
-												valueSb2.Append ("',");
+												rowSb.Append ("',");
 												break;
 										case TypeCode.Boolean:
-												if ((bool)i.GetValue (values)) {
-														valueSb2.Append ("1");
+												if ((bool)field.GetValue (row)) {
+														rowSb.Append ("1");
 												} else {
-														valueSb2.Append ("0");
+														rowSb.Append ("0");
 												}
-												valueSb2.Append (",");
+												rowSb.Append (",");
 												break;
 										default:
-												valueSb2.Append (i.GetValue (values));
-												valueSb2.Append (",");
+												rowSb.Append (field.GetValue (row));
+												rowSb.Append (",");
 												break;
 										}	
 								}
 				
-								valueSb2 = valueSb2.Remove (valueSb2.Length - 1, 1);		
+								rowSb = rowSb.Remove (rowSb.Length - 1, 1);		
 				
 				
 								valueSb.Append ("(");
-								valueSb.Append (valueSb2.ToString ());
+								valueSb.Append (rowSb.ToString ());
 								valueSb.Append ("),");						
 				
 								valueSb = valueSb.Remove (valueSb.Length - 1, 1);
@@ -636,8 +636,8 @@ public class EasySQLiteManager : MonoBehaviour
 		public void ShowColumn<T> ()where T:new ()
 		{
 				string query = "PRAGMA table_info(" + typeof(T).Name + ")";
-				foreach (var i in this.Select<Info>(query)) {
-						Debug.Log ("info.name" + i.name + "type:" + i.type + ",notnull" + i.notnull + ",dflt_value" + i.dflt_value + ",pk" + i.pk);
+				foreach (var column in this.Select<Info>(query)) {
+						Debug.Log ("info.name" + column.name + "type:" + column.type + ",notnull" + column.notnull + ",dflt_value" + column.dflt_value + ",pk" + column.pk);
 				}
 		}
 		
@@ -722,7 +722,7 @@ public class EasySQLiteManager : MonoBehaviour
 				}
 
 				while (sqlite3_step (select) == SQLITE_ROW) {
-						T val = new T ();
+						T row = new T ();
 						for (int i = 0; i < cols; i++) {
 								if (!keyOfFieldInfo.ContainsKey (names [i])) {
 										continue;
@@ -733,26 +733,26 @@ public class EasySQLiteManager : MonoBehaviour
 								switch (Type.GetTypeCode (selectInfo.FieldType)) {
 								case TypeCode.Int16:
 								case TypeCode.Int32:
-										keyOfFieldInfo [names [i]].SetValue (val, sqlite3_column_int (select, i));
+										keyOfFieldInfo [names [i]].SetValue (row, sqlite3_column_int (select, i));
 										break;
 								case TypeCode.Single://float
-										keyOfFieldInfo [names [i]].SetValue (val, (float)sqlite3_column_double (select, i));
+										keyOfFieldInfo [names [i]].SetValue (row, (float)sqlite3_column_double (select, i));
 										break;
 								case TypeCode.Double://double
-										keyOfFieldInfo [names [i]].SetValue (val, sqlite3_column_double (select, i));
+										keyOfFieldInfo [names [i]].SetValue (row, sqlite3_column_double (select, i));
 										break;	
 								case TypeCode.String:
-										keyOfFieldInfo [names [i]].SetValue (val, Marshal.PtrToStringAnsi (sqlite3_column_text (select, i)));
+										keyOfFieldInfo [names [i]].SetValue (row, Marshal.PtrToStringAnsi (sqlite3_column_text (select, i)));
 										break;						
 								case TypeCode.Int64:
-										string fs = Marshal.PtrToStringAnsi (sqlite3_column_text (select, i));
-										keyOfFieldInfo [names [i]].SetValue (val, fs != null ? long.Parse (fs) : 0);
+										string text = Marshal.PtrToStringAnsi (sqlite3_column_text (select, i));
+										keyOfFieldInfo [names [i]].SetValue (row, text != null ? long.Parse (text) : 0);
 										break;					
 								case TypeCode.Boolean:
 										if (sqlite3_column_int (select, i) == 1) {
-												keyOfFieldInfo [names [i]].SetValue (val, true);				
+												keyOfFieldInfo [names [i]].SetValue (row, true);				
 										} else {
-												keyOfFieldInfo [names [i]].SetValue (val, false);				
+												keyOfFieldInfo [names [i]].SetValue (row, false);				
 										}
 										break;	
 								default:
@@ -760,7 +760,7 @@ public class EasySQLiteManager : MonoBehaviour
 										break;
 								}
 						}
-						list.Add (val);
+						list.Add (row);
 				}
 				this.Finalize (select);
 	
