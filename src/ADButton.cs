@@ -33,11 +33,11 @@ public class ADButton : ObjectHandler
             // units, about 15.6 degrees, on a radius of 5.5 centered 2.5 behind the origin at
             // height -2.5.
             for (int i = 0; i < OrderedSelectingList.Count; i++) {
-                float a = ((i % OrderedSelectingList.Count) * 12.5f) - 12.5f;
+                float stepOffset = ((i % OrderedSelectingList.Count) * 12.5f) - 12.5f;
                 // The offset uses the integer half of Count. For example, with 4 items, i=0 gives
                 // 60 - 12.5 + 50 = 97.5, and 2π·(97.5/4.5/64) ≈ 2.13 rad.
-                float controller = degrees + a - 25f * (i - OrderedSelectingList.Count / 2);
-                float angle = 2 * Mathf.PI * ((controller / 4.50f) / 64);
+                float angleUnits = degrees + stepOffset - 25f * (i - OrderedSelectingList.Count / 2);
+                float angle = 2 * Mathf.PI * ((angleUnits / 4.50f) / 64);
                 GameObject ADItem = OrderedSelectingList [i];
                 ADItem.transform.position = new Vector3 (Mathf.Cos (angle) * distance, -2.5f, Mathf.Sin (angle) * distance - 2.5f);
                 GameObject target = GameObject.Find ("LowerList");

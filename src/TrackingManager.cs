@@ -56,7 +56,7 @@ public class TrackingManager : MonoBehaviour
         UpdateSessionID(false);
     }
 
-    private void InitializeUUID(ref GuidCreater create, string key)
+    private void InitializeUUID(ref GuidCreater guid, string key)
     {
         if (PlayerPrefs.HasKey(key))
         {
@@ -66,24 +66,24 @@ public class TrackingManager : MonoBehaviour
             if (uuid.Length != GuidCreater.STR_LIMIT)
             {
                 Debug.Log(string.Format("uuidが{0}文字に満たないため新たに発行します uuid : {1}", GuidCreater.STR_LIMIT, uuid));
-                create = new GuidCreater(key);
+                guid = new GuidCreater(key);
             }
             else
             {
-                create = new GuidCreater(key, uuid);
+                guid = new GuidCreater(key, uuid);
                 // The creation time is stored under "create_time_" plus the key, for example
                 // "create_time_session_uuid".
                 var time_key = string.Format("{0}_{1}", "create_time", key);
                 if (PlayerPrefs.HasKey(time_key))
                 {
-                    create.SetDateTime(PlayerPrefs.GetString(time_key));
+                    guid.SetDateTime(PlayerPrefs.GetString(time_key));
                 }
             }
         }
         else
         {
             Debug.LogFormat("{0}のuuidが保存されていないためuuidを発行します", key);
-            create = new GuidCreater(key);
+            guid = new GuidCreater(key);
         }
     }
 
@@ -162,7 +162,7 @@ public class TrackingManager : MonoBehaviour
 
         SetNextContentId(param.next_content_id, param.m_TransitionTrackingType, param.buttonList);
 
-        var nowtick = GetNowTicks();
+        var nowSeconds = GetNowSeconds();
         float playTime = 0;
         // A play time of zero or less means none was supplied; the progress circle's value is used
         // instead, or 0 if there is none.
@@ -189,10 +189,10 @@ public class TrackingManager : MonoBehaviour
 
         // Must come last because SetVideoViewLog reads the next content id, play time and button
         // id that the steps above store in trackingParam.
-        SetVideoViewLog(contentuuid, nowtick);
+        SetVideoViewLog(contentuuid, nowSeconds);
     }
 
-    public double GetNowTicks()
+    public double GetNowSeconds()
     {
         // Seconds since the Unix epoch in UTC, with the fraction kept; callers cast to long.
         return (DateTime.UtcNow.ToUniversalTime() - UNIX_EPOCH).TotalSeconds;
@@ -326,13 +326,13 @@ public class TrackingManager : MonoBehaviour
     }
 
     //送信データを作る...
-    private void SetVideoViewLog(string contentid, double nowtick)
+    private void SetVideoViewLog(string contentid, double nowSeconds)
     {
         string userUuid = m_UserGuid.GetUUID();
         string sessionUuid = m_SessionGuid.GetUUID();
         Constants.TrackingType type = Constants.TrackingType.Videoview;
         // Truncates to whole seconds, so 12.9 becomes 12.
-        long timestamp = (long)nowtick;
+        long timestamp = (long)nowSeconds;
         LogVer2 log = new LogVer2(userUuid, sessionUuid, timestamp, type);
 
         TrackingVideoViewParameter param = MenuContext.Instance.trackingParam.GetTrackingVideoViewParam();
@@ -359,11 +359,11 @@ public class TrackingManager : MonoBehaviour
     /// </summary>
     public void SetPositionLog()
     {
-        var nowtick = GetNowTicks();
+        var nowSeconds = GetNowSeconds();
         string contentuuid = VideoManager.Instance.currentContent.content_id;
         string userUuid = m_UserGuid.GetUUID();
         string sessionUuid = m_SessionGuid.GetUUID();
-        long timestamp = (long)nowtick;
+        long timestamp = (long)nowSeconds;
 
         PositionsTrackingTable log = new PositionsTrackingTable(userUuid, sessionUuid, timestamp);
 
@@ -396,12 +396,12 @@ public class TrackingManager : MonoBehaviour
     /// <summary>
     /// Unlike video-view and position logs, event logs are inserted whatever the sync channel is.
     /// </summary>
-    public void SetEventLog(double nowtick)
+    public void SetEventLog(double nowSeconds)
     {
         string userUuid = m_UserGuid.GetUUID();
         string sessionUuid = m_SessionGuid.GetUUID();
         Constants.TrackingType type = Constants.TrackingType.Event;
-        long timestamp = (long)nowtick;
+        long timestamp = (long)nowSeconds;
         //ここからRequestのパラメータを投入していく.
         LogVer2 log = new LogVer2(userUuid, sessionUuid, timestamp, type);
         TrackingEventParameter param = MenuContext.Instance.trackingParam.GetTrackingEventParam();
@@ -685,14 +685,14 @@ public class TrackingParams
     /// </summary>
     public void SetPositions(Vector3 vec, float playtime)
     {
-        string rotux;
+        string yaw;
         // DeltaAngle against 360 folds the angle into -180..180. Yaw keeps its sign and pitch is
         // negated, so y=350, x=10 and playtime 12.34 give "12.3:-10:-10".
-        rotux = Math.Round(Mathf.DeltaAngle(-vec.y, 360f), 1).ToString();
-        string rotuy;
-        rotuy = Math.Round(Mathf.DeltaAngle(vec.x, 360f), 1).ToString();
+        yaw = Math.Round(Mathf.DeltaAngle(-vec.y, 360f), 1).ToString();
+        string pitch;
+        pitch = Math.Round(Mathf.DeltaAngle(vec.x, 360f), 1).ToString();
         string playTime = Math.Round(playtime, 1).ToString();
-        string positions = string.Format("{0}:{1}:{2}", playTime, rotux, rotuy);
+        string positions = string.Format("{0}:{1}:{2}", playTime, yaw, pitch);
         this.m_PositionsArgs.positions = positions;
     }
 

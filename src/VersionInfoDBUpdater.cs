@@ -100,10 +100,10 @@ public class VersionInfoDBUpdater : DBUpdater<version_info>
 		var result = m_manager.Select<T>(
 			string.Format(SelectQuery,typeof(version_info).Name)
 		);
-        var obj = result[0];
+        var first = result[0];
         if (typeof(T) == typeof(version_info))
         {
-            this.current_version_info = obj as version_info;
+            this.current_version_info = first as version_info;
         }
 	}
 }

@@ -41,9 +41,9 @@ namespace HutongGames.PlayMaker.Actions {
 			string sqlQuery = string.Format ("DELETE FROM {0} WHERE id = (SELECT id FROM {0} WHERE IFNULL(tracked_timestamp, 0) = {1} ORDER BY id LIMIT 1)", modelName, trackingTimestamp);
 
 			// A false result fires failureEvent and leaves the rows in place.
-			bool transaction = dynamicDB.ExecuteNonQuery (sqlQuery);
+			bool deleted = dynamicDB.ExecuteNonQuery (sqlQuery);
 
-			if (transaction) {
+			if (deleted) {
 				UnityEngine.Debug.Log ("DB Delete Success");
 				Fsm.Event (successEvent);
 			} else {
