@@ -56,34 +56,34 @@ public class TrackingManager : MonoBehaviour
         UpdateSessionID(false);
     }
 
-    private void InitializeUUID(ref GuidCreater create, string key)
+    private void InitializeUUID(ref GuidCreater guid, string key)
     {
         if (PlayerPrefs.HasKey(key))
         {
             var uuid = PlayerPrefs.GetString(key);
             // Any stored value that is not exactly 45 characters long is thrown away and a new id
             // is issued.
-            if (uuid.Length != 45)
+            if (uuid.Length != GuidCreater.STR_LIMIT)
             {
-                Debug.Log(string.Format("uuidが{0}文字に満たないため新たに発行します uuid : {1}", 45, uuid));
-                create = new GuidCreater(key);
+                Debug.Log(string.Format("uuidが{0}文字に満たないため新たに発行します uuid : {1}", GuidCreater.STR_LIMIT, uuid));
+                guid = new GuidCreater(key);
             }
             else
             {
-                create = new GuidCreater(key, uuid);
+                guid = new GuidCreater(key, uuid);
                 // The creation time is stored under "create_time_" plus the key, for example
                 // "create_time_session_uuid".
                 var time_key = string.Format("{0}_{1}", "create_time", key);
                 if (PlayerPrefs.HasKey(time_key))
                 {
-                    create.SetDateTime(PlayerPrefs.GetString(time_key));
+                    guid.SetDateTime(PlayerPrefs.GetString(time_key));
                 }
             }
         }
         else
         {
             Debug.LogFormat("{0}のuuidが保存されていないためuuidを発行します", key);
-            create = new GuidCreater(key);
+            guid = new GuidCreater(key);
         }
     }
 
@@ -162,7 +162,7 @@ public class TrackingManager : MonoBehaviour
 
         SetNextContentId(param.next_content_id, param.m_TransitionTrackingType, param.buttonList);
 
-        var nowtick = GetNowTicks();
+        var nowSeconds = GetNowSeconds();
         float playTime = 0;
         // A play time of zero or less means none was supplied; the progress circle's value is used
         // instead, or 0 if there is none.
@@ -189,14 +189,13 @@ public class TrackingManager : MonoBehaviour
 
         // Must come last because SetVideoViewLog reads the next content id, play time and button
         // id that the steps above store in trackingParam.
-        SetVideoViewLog(contentuuid, nowtick);
+        SetVideoViewLog(contentuuid, nowSeconds);
     }
 
-    public double GetNowTicks()
+    public double GetNowSeconds()
     {
         // Seconds since the Unix epoch in UTC, with the fraction kept; callers cast to long.
-        double nowtick = (DateTime.UtcNow.ToUniversalTime() - UNIX_EPOCH).TotalSeconds;
-        return nowtick;
+        return (DateTime.UtcNow.ToUniversalTime() - UNIX_EPOCH).TotalSeconds;
     }
 
     private void SetNextContentId(long nextContentId, Constants.TransitionTrackingType type, List<ButtonData> buttons)
@@ -327,16 +326,15 @@ public class TrackingManager : MonoBehaviour
     }
 
     //送信データを作る...
-    private void SetVideoViewLog(string contentid, double nowtick)
+    private void SetVideoViewLog(string contentid, double nowSeconds)
     {
         string userUuid = m_UserGuid.GetUUID();
         string sessionUuid = m_SessionGuid.GetUUID();
         Constants.TrackingType type = Constants.TrackingType.Videoview;
         // Truncates to whole seconds, so 12.9 becomes 12.
-        long timestamp = (long)nowtick;
+        long timestamp = (long)nowSeconds;
         LogVer2 log = new LogVer2(userUuid, sessionUuid, timestamp, type);
 
-        MenuContext playParam = MenuContext.Instance;
         TrackingVideoViewParameter param = MenuContext.Instance.trackingParam.GetTrackingVideoViewParam();
 
         log.button_id = param.button_id.ToString();
@@ -361,11 +359,11 @@ public class TrackingManager : MonoBehaviour
     /// </summary>
     public void SetPositionLog()
     {
-        var nowtick = GetNowTicks();
+        var nowSeconds = GetNowSeconds();
         string contentuuid = VideoManager.Instance.currentContent.content_id;
         string userUuid = m_UserGuid.GetUUID();
         string sessionUuid = m_SessionGuid.GetUUID();
-        long timestamp = (long)nowtick;
+        long timestamp = (long)nowSeconds;
 
         PositionsTrackingTable log = new PositionsTrackingTable(userUuid, sessionUuid, timestamp);
 
@@ -374,8 +372,7 @@ public class TrackingManager : MonoBehaviour
             m_PositionsTrackingTables = new List<PositionsTrackingTable>();
         }
 
-        MenuContext playParam = MenuContext.Instance;
-        TrackingPositionParameter param = playParam.trackingParam.GetTrackingPositionParam();
+        TrackingPositionParameter param = MenuContext.Instance.trackingParam.GetTrackingPositionParam();
         log.content_id = contentuuid;
         log.scenario_id = param.scenario_id;
         log.play_mode = param.play_mode;
@@ -399,12 +396,12 @@ public class TrackingManager : MonoBehaviour
     /// <summary>
     /// Unlike video-view and position logs, event logs are inserted whatever the sync channel is.
     /// </summary>
-    public void SetEventLog(double nowtick)
+    public void SetEventLog(double nowSeconds)
     {
         string userUuid = m_UserGuid.GetUUID();
         string sessionUuid = m_SessionGuid.GetUUID();
         Constants.TrackingType type = Constants.TrackingType.Event;
-        long timestamp = (long)nowtick;
+        long timestamp = (long)nowSeconds;
         //ここからRequestのパラメータを投入していく.
         LogVer2 log = new LogVer2(userUuid, sessionUuid, timestamp, type);
         TrackingEventParameter param = MenuContext.Instance.trackingParam.GetTrackingEventParam();
@@ -490,7 +487,7 @@ public class TrackingManager : MonoBehaviour
 
         string url = JSONManager.Instance.baseUrl + JSONManager.apiVer + "/trackings/positions";
         UnityWebRequest request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbPOST);
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(postBytes);
+        request.uploadHandler = new UploadHandlerRaw(postBytes);
         request.SetRequestHeader("Content-Type", "application/json");
 
         yield return request.Send();
@@ -604,9 +601,7 @@ public class LogRequestFormatter
 
         string addition = string.Format(REQUIRED_VIDEOVIEW_FORMAT, m_Log.button_id, m_Log.content_id, m_Log.scenario_id, m_Log.play_time, m_Log.play_mode, m_Log.next_content_id);
 
-        string param = required + addition;
-
-        FormatParameter = param;
+        FormatParameter = required + addition;
     }
 
     //これは使わない.
@@ -619,9 +614,7 @@ public class LogRequestFormatter
 
         string addition = string.Format(REQUIRED_EVENT_FORMAT, m_Log.tag, m_Log.message);
 
-        string param = required + addition;
-
-        FormatParameter = param;
+        FormatParameter = required + addition;
     }
 
     public string GetURL()
@@ -692,14 +685,14 @@ public class TrackingParams
     /// </summary>
     public void SetPositions(Vector3 vec, float playtime)
     {
-        string rotux;
+        string yaw;
         // DeltaAngle against 360 folds the angle into -180..180. Yaw keeps its sign and pitch is
         // negated, so y=350, x=10 and playtime 12.34 give "12.3:-10:-10".
-        rotux = Math.Round(Mathf.DeltaAngle(-vec.y, 360f), 1).ToString();
-        string rotuy;
-        rotuy = Math.Round(Mathf.DeltaAngle(vec.x, 360f), 1).ToString();
+        yaw = Math.Round(Mathf.DeltaAngle(-vec.y, 360f), 1).ToString();
+        string pitch;
+        pitch = Math.Round(Mathf.DeltaAngle(vec.x, 360f), 1).ToString();
         string playTime = Math.Round(playtime, 1).ToString();
-        string positions = string.Format("{0}:{1}:{2}", playTime, rotux, rotuy);
+        string positions = string.Format("{0}:{1}:{2}", playTime, yaw, pitch);
         this.m_PositionsArgs.positions = positions;
     }
 
