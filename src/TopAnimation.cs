@@ -84,7 +84,7 @@ public class TopAnimation : MonoBehaviour {
 
             if (ope.Asset != null) {
                 
-                var obj = (GameObject)Instantiate(ope.Asset, parent);
+                var obj = Instantiate(ope.Asset, parent);
                 obj.name = this.LogoName;
                 // Sets the draw order among the canvas children; 0 puts the logo behind every
                 // other child.
@@ -122,7 +122,7 @@ public class TopAnimation : MonoBehaviour {
         // Compares the screen to 16:9. For example, 2160x1080 gives 2.0/1.778 = 1.125, and
         // 1920x1080 gives 1.0. Long side over short side makes portrait give the same ratio as
         // landscape.
-        float aspect = (float)width / (float)height;
+        float aspect = width / height;
         float aspectNow = (float)Screen.width*1f / (float)Screen.height;
         if (Screen.width<Screen.height) {
             aspectNow = (float)Screen.height*1f / (float)Screen.width;
@@ -334,7 +334,7 @@ public class TopAnimation : MonoBehaviour {
 
         if (ope.Asset != null) {
 
-            notice = (GameObject)Instantiate(ope.Asset, m_Canvas.transform);
+            notice = Instantiate(ope.Asset, m_Canvas.transform);
             notice.name = noticeName;
             // An index of childCount places the notice last among the children, so it draws above
             // the logo.

@@ -17,7 +17,7 @@ public class TopAnimationGearVR : MonoBehaviour
 
     public void Initialize()
     {
-        float aspect = (float)width / (float)height;
+        float aspect = width / height;
         float aspectNow = (float)Screen.width*1f / (float)Screen.height;
         ratio = aspectNow/aspect;
 
