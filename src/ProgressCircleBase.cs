@@ -146,17 +146,15 @@ public abstract partial class ProgressCircleBase : MonoBehaviour {
     //progress値セットする
     public void SetProgress(float amount)
     {
-        // The literal is rounded to float precision anyway. The range -PI..PI maps amount 0 to an
-        // empty ring and amount 1 to a full turn, for example 0.5 gives angle 0.
-        float PI = 3.1415926535897932384626433832795028841971693993751f;
-
+        // The range -PI..PI maps amount 0 to an empty ring and amount 1 to a full turn, for
+        // example 0.5 gives angle 0.
         if (CircleGO != null)
         {
             var mat = CircleGO.GetComponent<SpriteRenderer>().material;
 
             // The material property read creates a per-renderer material instance, so the angle
             // affects only this circle.
-            mat.SetFloat("_Angle", Mathf.Lerp(-PI, PI, amount));
+            mat.SetFloat("_Angle", Mathf.Lerp(-Mathf.PI, Mathf.PI, amount));
         }
 
     }

@@ -268,11 +268,11 @@ public class ScenarioDetailPanel : MonoBehaviour
 			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, editorOffset, 0);
 
 			// Places the canvas on a unit circle around the origin in the camera's yaw direction,
-			// then pushes it 0.5 further along its own forward; 0.017453292 is degrees to radians.
+			// then pushes it 0.5 further along its own forward.
 			// At yaw 90 the point is (1, 0, 0) plus 0.5 forward, so x is 1.5. Height is forced to
 			// 0.
-			var tempPos = new Vector3(Mathf.Sin(editorOffset * 0.017453292f), 0,
-									  Mathf.Cos(editorOffset * 0.017453292f));
+			var tempPos = new Vector3(Mathf.Sin(editorOffset * Mathf.Deg2Rad), 0,
+									  Mathf.Cos(editorOffset * Mathf.Deg2Rad));
 			tempPos += this.DetailTwoCanvas.transform.forward * 0.5f;
 			this.DetailTwoCanvas.transform.position = new Vector3(tempPos.x, 0, tempPos.z);
 		}
@@ -305,8 +305,8 @@ public class ScenarioDetailPanel : MonoBehaviour
 			var editorOffset = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
 			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, editorOffset, 0);
 
-			var tempPos = new Vector3(Mathf.Sin(editorOffset * 0.017453292f), 0,
-									  Mathf.Cos(editorOffset * 0.017453292f));
+			var tempPos = new Vector3(Mathf.Sin(editorOffset * Mathf.Deg2Rad), 0,
+									  Mathf.Cos(editorOffset * Mathf.Deg2Rad));
 			tempPos += this.DetailTwoCanvas.transform.forward * 0.5f;
 			this.DetailTwoCanvas.transform.position = new Vector3(tempPos.x, 0, tempPos.z);
 		}
