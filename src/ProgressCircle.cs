@@ -33,7 +33,7 @@ public class ProgressCircle : ProgressCircleBase {
         currentButton = null; //<- 追加
         isSelected = false; //<- 追加
         isRunning = false; //<- 追加
-        ProgressSpeed = 0.012f;
+        ProgressSpeed = Constants.AppConstants.PROGRESS_CIRCLE_SPEED;
 		playTime = 0f;
 
         ProgressCircleGO.transform.localScale = ProgressCircleScale;
@@ -68,14 +68,14 @@ public class ProgressCircle : ProgressCircleBase {
 			}
 			else
 			{
-				ProgressSpeed = 0.012f;
+				ProgressSpeed = Constants.AppConstants.PROGRESS_CIRCLE_SPEED;
 			}
 		}
 
 		ProgressCircleReticle reticle = ProgressCircleGO.GetComponent<ProgressCircleReticle>();
 
-		ProgressCircleGO.transform.DOScale(new Vector3(0.05f, 0.05f, 0.1f), 0.5f);
-		DotCircleGO.transform.DOScale(new Vector3(0.05f, 0.05f, 0.1f), 0.5f);
+		ProgressCircleGO.transform.DOScale(new Vector3(0.05f, 0.05f, 0.1f), DefaultScaleTime);
+		DotCircleGO.transform.DOScale(new Vector3(0.05f, 0.05f, 0.1f), DefaultScaleTime);
 
 		// Records the video seek position at the moment gazing starts.
 		playTime = VideoManager.Instance.GetSeekPosition();
@@ -86,8 +86,8 @@ public class ProgressCircle : ProgressCircleBase {
         isRunning = false;
         currentAmount = 0;
 
-        ProgressCircleGO.transform.DOScale(ProgressCircleScale, 0.5f);
-        DotCircleGO.transform.DOScale(DotCircleScale, 0.5f);
+        ProgressCircleGO.transform.DOScale(ProgressCircleScale, DefaultScaleTime);
+        DotCircleGO.transform.DOScale(DotCircleScale, DefaultScaleTime);
     }
 
 	/// <summary>

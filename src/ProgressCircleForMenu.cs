@@ -77,7 +77,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
 
         isRunning = false;
 
-        ProgressSpeed = 0.012f;
+        ProgressSpeed = Constants.AppConstants.PROGRESS_CIRCLE_SPEED;
 
         SetUpCircleScale();
 

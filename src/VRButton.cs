@@ -250,7 +250,7 @@ public class VRButton : ObjectHandler
 
         // Start_Time is in seconds and remaintime in milliseconds; callbacks are rearmed only for
         // a positive time before the button's start.
-        if(isShowButton && RemainTime < FadeTimeInfo.Start_Time * 1000 && RemainTime > 0)
+        if(isShowButton && RemainTime < FadeTimeInfo.Start_Time * Constants.ContentConstants.SEEK_ONE_SECONDS && RemainTime > 0)
         {
             if (FadeInCallback == null)
             {
@@ -277,8 +277,8 @@ public class VRButton : ObjectHandler
         {
             // SeekPosition is in milliseconds while the fade times are in seconds, hence the
             // factor 1000.
-            bool isShowTime = SeekPosition > (FadeTimeInfo.Start_Time * 1000);
-            bool isHideTime = SeekPosition < (FadeTimeInfo.End_Time * 1000);
+            bool isShowTime = SeekPosition > (FadeTimeInfo.Start_Time * Constants.ContentConstants.SEEK_ONE_SECONDS);
+            bool isHideTime = SeekPosition < (FadeTimeInfo.End_Time * Constants.ContentConstants.SEEK_ONE_SECONDS);
 
             if (isShowTime && isHideTime && isDisabled == false)
             {
