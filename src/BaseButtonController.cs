@@ -24,8 +24,7 @@ public class BaseButtonController : MonoBehaviour {
         
 
 		Button btn = this.gameObject.GetComponent<Button>();
-		ColorBlock colorBlock = btn.colors;
-		ColorBlock prevColor = colorBlock;
+		ColorBlock prevColor = btn.colors;
 		// Keeps the selected button highlighted by copying its highlighted color into its normal
 		// color.
 		prevColor.normalColor = prevColor.highlightedColor;
@@ -43,8 +42,7 @@ public class BaseButtonController : MonoBehaviour {
 			{
 				if (b != btn)
 				{
-					ColorBlock cb = b.colors;
-					ColorBlock tmpColor = cb;
+					ColorBlock tmpColor = b.colors;
 					tmpColor.normalColor = Color.white;
 					b.colors = tmpColor;
 

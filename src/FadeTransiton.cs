@@ -58,8 +58,7 @@ public class FadeTransiton : TransitionBase
             // overlay and m_CanvasRenderMode is not used.
             m_args = (Args)args;
 
-            RenderMode canvasmode = RenderMode.ScreenSpaceOverlay;
-            m_canvas.renderMode = canvasmode;
+            m_canvas.renderMode = RenderMode.ScreenSpaceOverlay;
 
         }
         else

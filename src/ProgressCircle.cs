@@ -125,8 +125,7 @@ public class ProgressCircle : ProgressCircleBase {
 					{
 						// With the sync server active the selection runs locally and is also
 						// broadcast, so every device performs the same press.
-						bool isSyncServerValid = MenuContext.Instance.IsSyncServerValid;
-						if (isSyncServerValid)
+						if (MenuContext.Instance.IsSyncServerValid)
 						{
 							ExecuteOnSelected();
 							MenuContext.Instance.m_ObjectSync.CallRpcClientOnSelectedButtonForContents();

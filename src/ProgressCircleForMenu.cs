@@ -58,9 +58,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
     /// </summary>
     public override void SetNextHitType(Constants.HitButtonType type)
     {
-        var isSyncServerValid = MenuContext.Instance.IsSyncServerValid;
-
-        if (isSyncServerValid)
+        if (MenuContext.Instance.IsSyncServerValid)
         {
             MenuContext.Instance.m_ObjectSync.CallRpcClientSetNextHitType(type.ToString());
         }
@@ -302,9 +300,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
             {
                 // This uses the same server/client/local split as ObjectHandler.ExecuterCallback.
                 // A sync client never selects locally here and waits for SelectedClientButton.
-                var isSyncServerValid = MenuContext.Instance.IsSyncServerValid;
-
-                if (isSyncServerValid)
+                if (MenuContext.Instance.IsSyncServerValid)
                 {
                     MenuContext.Instance.m_ObjectSync.CallRpcClientOnSelectedButtonForMenu(HitType.ToString());
                     SelectedButton();
@@ -332,8 +328,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
         }
         else if (ProgressCompleteDictionary.ContainsKey(HitType))
         {
-            var value = ProgressCompleteDictionary[HitType];
-            value.OnAction();
+            ProgressCompleteDictionary[HitType].OnAction();
         }
         else
         {
@@ -352,8 +347,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
     {
         if (ProgressCompleteDictionary.ContainsKey(StayType))
         {
-            var value = ProgressCompleteDictionary[StayType];
-            value.OnAction();
+            ProgressCompleteDictionary[StayType].OnAction();
             StopProgress();
             NoneButtonSelected(); 
         }
@@ -380,8 +374,7 @@ public class ProgressCircleforMenu : ProgressCircleBase
                 {
                     if (ProgressCompleteDictionary.ContainsKey(HitButtonType))
                     {
-                        var value = ProgressCompleteDictionary[HitButtonType];
-                        value.OnAction();
+                        ProgressCompleteDictionary[HitButtonType].OnAction();
                     }
                     else
                     {

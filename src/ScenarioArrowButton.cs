@@ -25,7 +25,6 @@ public class ScenarioArrowButton : ObjectHandler
         // Keeps only yaw and roll, so a camera above or below the arrow does not tilt it.
         this.transform.rotation = Quaternion.Euler(new Vector3(0, this.transform.rotation.eulerAngles.y, this.transform.eulerAngles.z));
 
-        var menuContext = MenuContext.Instance;
         ToggleButtonHandler ();
 
         // Registers the arrow as a button; must run after the collider is enabled.
@@ -90,16 +89,14 @@ public class ScenarioArrowButton : ObjectHandler
     public void OnSelectedRightButton()
     {
         IsArrowSelected = true;
-        var menuContext = MenuContext.Instance;
-        var progressCircle = menuContext.GetProgressCircle<ProgressCircleforMenu> ();
+        var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu> ();
         progressCircle.RightArrowButtonSelected ();
     }
 
     public void OnSelectedLeftButton()
     {
         IsArrowSelected = true;
-        var menuContext = MenuContext.Instance;
-        var progressCircle = menuContext.GetProgressCircle<ProgressCircleforMenu> ();
+        var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu> ();
         progressCircle.LeftArrowButtonSelected ();
     }
 
@@ -109,16 +106,14 @@ public class ScenarioArrowButton : ObjectHandler
 	/// </summary>
 	void HitRightButton(){
         this.ButtonGrayedOut<MeshRenderer>(true);
-		var menuContext = MenuContext.Instance;
-		var progressCircle = menuContext.GetProgressCircle<ProgressCircleforMenu>();
+		var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
         progressCircle.SetNextHitType(Constants.HitButtonType.ForwardButton);
         progressCircle.StartProgress(this.gameObject, OnSelectedRightButton);
 	}
 
 	void HitLeftButton(){
         this.ButtonGrayedOut<MeshRenderer>(true);
-		var menuContext = MenuContext.Instance;
-		var progressCircle = menuContext.GetProgressCircle<ProgressCircleforMenu>();
+		var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
         progressCircle.SetNextHitType(Constants.HitButtonType.BackwardButton);
         progressCircle.StartProgress(this.gameObject, OnSelectedLeftButton);
 	}
@@ -128,8 +123,7 @@ public class ScenarioArrowButton : ObjectHandler
 	/// </summary>
 	void HitCancel(){
         this.ButtonGrayedOut<MeshRenderer>(false);
-        var menuContext = MenuContext.Instance;
-		var progressCircle = menuContext.GetProgressCircle<ProgressCircleforMenu>();
+		var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
 		progressCircle.StopProgress ();
 	}
 

@@ -71,8 +71,7 @@ public class ScenarioDetailButtonAction
     }
 
 	public void OnGazeExit() {
-        var menuContext = MenuContext.Instance;
-		var progressCircle = menuContext.GetProgressCircle<ProgressCircleforMenu>();
+		var progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
 		progressCircle.StopProgress ();
 	}
 
@@ -102,14 +101,11 @@ public class ScenarioDetailButtonAction
     void PlayButtonSelected()
     {
         
-        var scd = m_ScenarioData;
-        FacebookManager.Instance.SetScenarioShareUrl = scd.scenario_share_url;
-        var contentsList = scd.itemList;
-        var scenario_id = scd.scenario_id;
+        FacebookManager.Instance.SetScenarioShareUrl = m_ScenarioData.scenario_share_url;
 
-        VideoManager.Instance.SetContents(scd);
+        VideoManager.Instance.SetContents(m_ScenarioData);
         MenuContext.Instance.trackingParam.SetPlayMode(Constants.ContentsPlayMode.Download);
-        MenuContext.Instance.trackingParam.SetScenarioID(scenario_id);
+        MenuContext.Instance.trackingParam.SetScenarioID(m_ScenarioData.scenario_id);
         // Play always uses Download mode, since it plays local content.
         playContent(Constants.ContentsPlayMode.Download);
         m_DetailButton.SelectedEnd();
@@ -136,8 +132,7 @@ public class ScenarioDetailButtonAction
     void StreamingButtonSelected()
     {
         FacebookManager.Instance.SetScenarioShareUrl = m_ScenarioData.scenario_share_url;
-        var scd = m_ScenarioData;
-        VideoManager.Instance.SetContents(scd);
+        VideoManager.Instance.SetContents(m_ScenarioData);
         // A downloaded scenario plays locally even from the Streaming button; otherwise the
         // network is checked first.
         if (!SingletonMonoBehaviour<JSONManager>.Instance.IsScenarioDownloaded(m_ScenarioData))
@@ -181,8 +176,7 @@ public class ScenarioDetailButtonAction
 	public void StartDownload()
 	{
         OKButtonCallback = null;
-		var menuController = MenuContext.Instance.GetMenuController;
-        menuController.DownloadContents(m_ScenarioData.scenario_id);
+        MenuContext.Instance.GetMenuController.DownloadContents(m_ScenarioData.scenario_id);
 	}
 	
 	/// <summary>

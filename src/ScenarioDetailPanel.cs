@@ -114,8 +114,7 @@ public class ScenarioDetailPanel : MonoBehaviour
 	public bool IsButtonALLTapRelease()
 	{
 		var dictonaryValues = new System.Collections.Generic.List<ScenarioDetailButton>( this.ButtonDictionary.Values );
-		var all = dictonaryValues.Select( s => s.m_actor ).All( item => item.IsButtonClick == false );
-		return all;
+		return dictonaryValues.Select( s => s.m_actor ).All( item => item.IsButtonClick == false );
 	}
 
 	/// <summary>
@@ -538,8 +537,6 @@ public class ScenarioDetailPanel : MonoBehaviour
 			cacheTexture.Apply();
 			cacheTexture.name = "scenariodetail " + m_ScenarioData.scenario_title;
 
-			var debugColor = cacheTexture.GetPixels();
-
 			RenderTexture.active = oldActiveTexture;
 			GameObject.Destroy(tempRenderTexture);
 			if( cacheTexture != null )
@@ -569,8 +566,7 @@ public class ScenarioDetailPanel : MonoBehaviour
 		var minutes = this.m_ScenarioData.scenario_duration / 60;
 		var seconds = this.m_ScenarioData.scenario_duration % 60;
 
-		var text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
-		this.Scenario_Duration.text = text;
+		this.Scenario_Duration.text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
 	}
     #endregion
 

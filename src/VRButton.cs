@@ -244,13 +244,11 @@ public class VRButton : ObjectHandler
 
     public void SetFadeCallback(float remaintime)
     {
-        float RemainTime = remaintime;
-        
         bool isShowButton = FadeTimeInfo.Start_Time > 0;
 
         // Start_Time is in seconds and remaintime in milliseconds; callbacks are rearmed only for
         // a positive time before the button's start.
-        if(isShowButton && RemainTime < FadeTimeInfo.Start_Time * Constants.ContentConstants.SEEK_ONE_SECONDS && RemainTime > 0)
+        if(isShowButton && remaintime < FadeTimeInfo.Start_Time * Constants.ContentConstants.SEEK_ONE_SECONDS && remaintime > 0)
         {
             if (FadeInCallback == null)
             {
@@ -482,8 +480,7 @@ public class VRButton : ObjectHandler
     {        
         if (SiteInfo != null)
         {
-            System.Action ReleaseClick = ClickReleaseTrigger;
-            VideoManager.Instance.ShowBrowserOpenConfirmDialog(ReleaseClick, SiteInfo.Site_URL);
+            VideoManager.Instance.ShowBrowserOpenConfirmDialog(ClickReleaseTrigger, SiteInfo.Site_URL);
             return;
         }
 
