@@ -24,11 +24,11 @@ public class BaseButtonController : MonoBehaviour {
         
 
 		Button btn = this.gameObject.GetComponent<Button>();
-		ColorBlock prevColor = btn.colors;
+		ColorBlock selectedColors = btn.colors;
 		// Keeps the selected button highlighted by copying its highlighted color into its normal
 		// color.
-		prevColor.normalColor = prevColor.highlightedColor;
-		btn.colors = prevColor;
+		selectedColors.normalColor = selectedColors.highlightedColor;
+		btn.colors = selectedColors;
 
 		// Hands the choice to the OKButton dialog; this needs objects named OKButton and Panel in
 		// the scene.
@@ -38,13 +38,13 @@ public class BaseButtonController : MonoBehaviour {
 
 		if (buttons != null)
 		{
-			foreach (Button b in buttons)
+			foreach (Button other in buttons)
 			{
-				if (b != btn)
+				if (other != btn)
 				{
-					ColorBlock tmpColor = b.colors;
-					tmpColor.normalColor = Color.white;
-					b.colors = tmpColor;
+					ColorBlock otherColors = other.colors;
+					otherColors.normalColor = Color.white;
+					other.colors = otherColors;
 
 				}
 			}

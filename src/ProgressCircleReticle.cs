@@ -19,7 +19,7 @@ public class ProgressCircleReticle : GvrBasePointer
     {
     }
 
-    public override void OnPointerHover(RaycastResult raycastResultResult, bool isInteractive)
+    public override void OnPointerHover(RaycastResult raycastResult, bool isInteractive)
     {
     }
 

@@ -52,10 +52,10 @@ public class SettingMenuGroup : MonoBehaviour
     {
         get
         {
-            string key = PlayerPrefs.GetString("SYNC");
+            string syncSetting = PlayerPrefs.GetString("SYNC");
 
             // Only the exact string "1" counts as enabled; an empty or missing key reads as false.
-            if (!string.IsNullOrEmpty(key) && key == "1")
+            if (!string.IsNullOrEmpty(syncSetting) && syncSetting == "1")
             {
                 return true;
             }

@@ -169,8 +169,8 @@ public class SettingMenuPanel : ObjectHandler,IAtlas
             // if no such item is in Items.
             if (MenuContext.Instance.IsSyncClientValid && MenuContext.Instance.m_ObjectSync.m_ServerPlatform == "GearVR")
             {
-                SettingMenuItem menu = Items.Find((item) => { return item.SettingMenuType == SettingMenuType.PRIVACY_POLICY;});
-                menu.gameObject.SetActive(false);
+                SettingMenuItem privacyPolicyItem = Items.Find((item) => { return item.SettingMenuType == SettingMenuType.PRIVACY_POLICY;});
+                privacyPolicyItem.gameObject.SetActive(false);
             }
 
             CloseButton.ToggleButtonHandler();

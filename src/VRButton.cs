@@ -186,22 +186,22 @@ public class VRButton : ObjectHandler
 
     private void OnGazeCancel()
     {
-       MenuContext object_sync = MenuContext.Instance;
+       MenuContext menuContext = MenuContext.Instance;
 
        // 네트워크에 연결되어 있으면 OnGazeCancel()에서 서버에 요청합니다.
-       if (object_sync.IsSyncServerValid == true)
+       if (menuContext.IsSyncServerValid == true)
        {
            StopMovingButton();
            // When synced, the local stop runs first and the RPC then repeats it on the other peers
            // by parent and button name.
-           object_sync.m_ObjectSync.CallRpcVRButtonStopMovingButton(
+           menuContext.m_ObjectSync.CallRpcVRButtonStopMovingButton(
                new ObjectSync.RpcParam(parentGameObject.name, gameObject.name));
        }
 
        // 만약 Load에 실패하면 Disconnect() 후 Object Instantiate를 하지 않음.
-       // object_sync.m_ObjectSync는 null이 됨.
+       // menuContext.m_ObjectSync는 null이 됨.
        // 네트워크에 연결되지 않았으면 직접 호출합니다.
-       if ((bool)object_sync.m_ObjectSync == false)
+       if ((bool)menuContext.m_ObjectSync == false)
        {
            StopMovingButton();
        }
@@ -663,11 +663,11 @@ public class VRButton : ObjectHandler
     {
         // Requires a "Thumbnail" child; the shared material colour is restored to white on
         // destroy.
-        SpriteRenderer component = this.transform.Find("Thumbnail").GetComponent<SpriteRenderer>();
+        SpriteRenderer thumbnail = this.transform.Find("Thumbnail").GetComponent<SpriteRenderer>();
 
-        if (component != null && component.material)
+        if (thumbnail != null && thumbnail.material)
         {
-            component.material.color = Color.white;
+            thumbnail.material.color = Color.white;
         }
 
         basePosition = null;
