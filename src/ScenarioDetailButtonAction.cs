@@ -21,14 +21,14 @@ public class ScenarioDetailButtonAction
     GameObject m_MenuObjectGO;
 	public bool IsButtonClick;
 
-    public ScenarioDetailButtonAction(ScenarioData data , Constants.DetailButtonType type, Constants.PanelCloseType _closeType , Action clickCallback , ScenarioDetailButton button , GameObject go)
+    public ScenarioDetailButtonAction(ScenarioData data , Constants.DetailButtonType type, Constants.PanelCloseType _closeType , Action clickCallback , ScenarioDetailButton button , GameObject menuObjectGO)
     {
         m_DetailButton = button;
         m_ScenarioData = data;
         m_type = type;
         m_CloseType = _closeType;
         IsButtonClick = false;
-        m_MenuObjectGO = go;
+        m_MenuObjectGO = menuObjectGO;
 
         // Both events start from the single given callback, so gaze completion and click behave
         // the same.

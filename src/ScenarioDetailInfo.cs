@@ -20,12 +20,12 @@ public class ScenarioDetailInfo
     [SerializeField]
     MenuObjectDownloadProgressIndicator m_DownloadIndicator;
     
-    public ScenarioDetailInfo(System.Collections.Generic.Dictionary<string , ScenarioImageLoader.TextureInfo> serialsp , System.Collections.Generic.List<ScenarioImageLoader.TextureInfo> contentsp , ScenarioData data , GameObject _menuobjectGO)
+    public ScenarioDetailInfo(System.Collections.Generic.Dictionary<string , ScenarioImageLoader.TextureInfo> serialThumbnails , System.Collections.Generic.List<ScenarioImageLoader.TextureInfo> contentThumbnails , ScenarioData data , GameObject menuObjectGO)
     {
-        SerialThumbnails = serialsp;
-        ContentThumbnails = contentsp;
+        SerialThumbnails = serialThumbnails;
+        ContentThumbnails = contentThumbnails;
         scenarioData = data;
-        MenuObjectGO = _menuobjectGO;
+        MenuObjectGO = menuObjectGO;
         // New entries always start as Sprite; callers switch to Texture2D themselves.
         m_ImageType = ImageType.Sprite;
     }

@@ -162,12 +162,12 @@ public class ScenarioDetailPanel : MonoBehaviour
 
 			// Buttons 2 and 3 show only while the scenario is not yet on the device; showing them
 			// widens the row to 144, overriding the narrow width set above.
-			var scenarioDeToNw = !scenarioDownload;
-			if( scenarioDeToNw )
+			var notDownloaded = !scenarioDownload;
+			if( notDownloaded )
 			{
 				this.ButtonParent.sizeDelta = new Vector2( 144f, 300f );
-				this.ButtonGOs[ 2 ].SetActive( scenarioDeToNw );
-				this.ButtonGOs[ 3 ].SetActive( scenarioDeToNw );
+				this.ButtonGOs[ 2 ].SetActive( notDownloaded );
+				this.ButtonGOs[ 3 ].SetActive( notDownloaded );
 			}
 			else
 			{
@@ -263,15 +263,15 @@ public class ScenarioDetailPanel : MonoBehaviour
 
 		if (lensType == Constants.LensType.Two)
 		{
-			var editorOffset = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
-			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, editorOffset, 0);
+			var cameraYaw = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
+			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, cameraYaw, 0);
 
 			// Places the canvas on a unit circle around the origin in the camera's yaw direction,
 			// then pushes it 0.5 further along its own forward.
 			// At yaw 90 the point is (1, 0, 0) plus 0.5 forward, so x is 1.5. Height is forced to
 			// 0.
-			var tempPos = new Vector3(Mathf.Sin(editorOffset * Mathf.Deg2Rad), 0,
-									  Mathf.Cos(editorOffset * Mathf.Deg2Rad));
+			var tempPos = new Vector3(Mathf.Sin(cameraYaw * Mathf.Deg2Rad), 0,
+									  Mathf.Cos(cameraYaw * Mathf.Deg2Rad));
 			tempPos += this.DetailTwoCanvas.transform.forward * 0.5f;
 			this.DetailTwoCanvas.transform.position = new Vector3(tempPos.x, 0, tempPos.z);
 		}
@@ -301,11 +301,11 @@ public class ScenarioDetailPanel : MonoBehaviour
 
 		if( lensType == Constants.LensType.Two )
 		{
-			var editorOffset = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
-			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, editorOffset, 0);
+			var cameraYaw = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
+			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, cameraYaw, 0);
 
-			var tempPos = new Vector3(Mathf.Sin(editorOffset * Mathf.Deg2Rad), 0,
-									  Mathf.Cos(editorOffset * Mathf.Deg2Rad));
+			var tempPos = new Vector3(Mathf.Sin(cameraYaw * Mathf.Deg2Rad), 0,
+									  Mathf.Cos(cameraYaw * Mathf.Deg2Rad));
 			tempPos += this.DetailTwoCanvas.transform.forward * 0.5f;
 			this.DetailTwoCanvas.transform.position = new Vector3(tempPos.x, 0, tempPos.z);
 		}
@@ -702,9 +702,9 @@ public class ScenarioDetailPanel : MonoBehaviour
 			// appearSprites破棄処理(画像ファイル再利用のため)
 			if(this.m_Animator.Sprites != null)
 			{
-				foreach( var sprites in this.m_Animator.Sprites )
+				foreach( var sprite in this.m_Animator.Sprites )
 				{
-					GameObject.Destroy(sprites);
+					GameObject.Destroy(sprite);
 				}
 				this.m_Animator.Sprites = null;
 			}
