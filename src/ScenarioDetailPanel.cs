@@ -114,8 +114,7 @@ public class ScenarioDetailPanel : MonoBehaviour
 	public bool IsButtonALLTapRelease()
 	{
 		var dictonaryValues = new System.Collections.Generic.List<ScenarioDetailButton>( this.ButtonDictionary.Values );
-		var all = dictonaryValues.Select( s => s.m_actor ).All( item => item.IsButtonClick == false );
-		return all;
+		return dictonaryValues.Select( s => s.m_actor ).All( item => item.IsButtonClick == false );
 	}
 
 	/// <summary>
@@ -163,12 +162,12 @@ public class ScenarioDetailPanel : MonoBehaviour
 
 			// Buttons 2 and 3 show only while the scenario is not yet on the device; showing them
 			// widens the row to 144, overriding the narrow width set above.
-			var scenarioDeToNw = !scenarioDownload;
-			if( scenarioDeToNw )
+			var notDownloaded = !scenarioDownload;
+			if( notDownloaded )
 			{
 				this.ButtonParent.sizeDelta = new Vector2( 144f, 300f );
-				this.ButtonGOs[ 2 ].SetActive( scenarioDeToNw );
-				this.ButtonGOs[ 3 ].SetActive( scenarioDeToNw );
+				this.ButtonGOs[ 2 ].SetActive( notDownloaded );
+				this.ButtonGOs[ 3 ].SetActive( notDownloaded );
 			}
 			else
 			{
@@ -264,15 +263,15 @@ public class ScenarioDetailPanel : MonoBehaviour
 
 		if (lensType == Constants.LensType.Two)
 		{
-			var editorOffset = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
-			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, editorOffset, 0);
+			var cameraYaw = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
+			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, cameraYaw, 0);
 
 			// Places the canvas on a unit circle around the origin in the camera's yaw direction,
-			// then pushes it 0.5 further along its own forward; 0.017453292 is degrees to radians.
+			// then pushes it 0.5 further along its own forward.
 			// At yaw 90 the point is (1, 0, 0) plus 0.5 forward, so x is 1.5. Height is forced to
 			// 0.
-			var tempPos = new Vector3(Mathf.Sin(editorOffset * 0.017453292f), 0,
-									  Mathf.Cos(editorOffset * 0.017453292f));
+			var tempPos = new Vector3(Mathf.Sin(cameraYaw * Mathf.Deg2Rad), 0,
+									  Mathf.Cos(cameraYaw * Mathf.Deg2Rad));
 			tempPos += this.DetailTwoCanvas.transform.forward * 0.5f;
 			this.DetailTwoCanvas.transform.position = new Vector3(tempPos.x, 0, tempPos.z);
 		}
@@ -302,11 +301,11 @@ public class ScenarioDetailPanel : MonoBehaviour
 
 		if( lensType == Constants.LensType.Two )
 		{
-			var editorOffset = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
-			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, editorOffset, 0);
+			var cameraYaw = MenuContext.Instance.MainCamera.gameObject.transform.eulerAngles.y;
+			this.DetailTwoCanvas.transform.eulerAngles = new Vector3(0, cameraYaw, 0);
 
-			var tempPos = new Vector3(Mathf.Sin(editorOffset * 0.017453292f), 0,
-									  Mathf.Cos(editorOffset * 0.017453292f));
+			var tempPos = new Vector3(Mathf.Sin(cameraYaw * Mathf.Deg2Rad), 0,
+									  Mathf.Cos(cameraYaw * Mathf.Deg2Rad));
 			tempPos += this.DetailTwoCanvas.transform.forward * 0.5f;
 			this.DetailTwoCanvas.transform.position = new Vector3(tempPos.x, 0, tempPos.z);
 		}
@@ -538,8 +537,6 @@ public class ScenarioDetailPanel : MonoBehaviour
 			cacheTexture.Apply();
 			cacheTexture.name = "scenariodetail " + m_ScenarioData.scenario_title;
 
-			var debugColor = cacheTexture.GetPixels();
-
 			RenderTexture.active = oldActiveTexture;
 			GameObject.Destroy(tempRenderTexture);
 			if( cacheTexture != null )
@@ -569,8 +566,7 @@ public class ScenarioDetailPanel : MonoBehaviour
 		var minutes = this.m_ScenarioData.scenario_duration / 60;
 		var seconds = this.m_ScenarioData.scenario_duration % 60;
 
-		var text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
-		this.Scenario_Duration.text = text;
+		this.Scenario_Duration.text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
 	}
     #endregion
 
@@ -706,9 +702,9 @@ public class ScenarioDetailPanel : MonoBehaviour
 			// appearSprites破棄処理(画像ファイル再利用のため)
 			if(this.m_Animator.Sprites != null)
 			{
-				foreach( var sprites in this.m_Animator.Sprites )
+				foreach( var sprite in this.m_Animator.Sprites )
 				{
-					GameObject.Destroy(sprites);
+					GameObject.Destroy(sprite);
 				}
 				this.m_Animator.Sprites = null;
 			}
