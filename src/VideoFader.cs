@@ -100,26 +100,26 @@ public class VideoFader {
                 this.fadeMaterial.SetSortingOrder(500);
                 // Fade-in starts with FadeOut and ends with FadeIn on the material, the reverse of
                 // fade-out.
-                yield return (object)this.m_behaviour.StartCoroutine(this.ExecuterFadeInOut(new System.Action<float>(this.fadeMaterial.FadeOut), new System.Action<float>(this.fadeMaterial.FadeIn)));
+                yield return this.m_behaviour.StartCoroutine(this.ExecuterFadeInOut(this.fadeMaterial.FadeOut, this.fadeMaterial.FadeIn));
                 break;
             }
             case VideoFader.FadeKind.FadeOut: {
                 this.fadeMaterial.SetSortingOrder(500);
-                yield return (object)this.m_behaviour.StartCoroutine(this.ExecuterFadeInOut(new System.Action<float>(this.fadeMaterial.FadeIn), new System.Action<float>(this.fadeMaterial.FadeOut)));
+                yield return this.m_behaviour.StartCoroutine(this.ExecuterFadeInOut(this.fadeMaterial.FadeIn, this.fadeMaterial.FadeOut));
                 break;
             }
             case VideoFader.FadeKind.FadeDim: {
                 this.fadeMaterial.SetSortingOrder(1);
-                yield return (object)this.m_behaviour.StartCoroutine(this.ExecuterFadeInOut(new System.Action<float>(this.fadeMaterial.FadeIn), new System.Action<float>(this.fadeMaterial.FadeDim)));
+                yield return this.m_behaviour.StartCoroutine(this.ExecuterFadeInOut(this.fadeMaterial.FadeIn, this.fadeMaterial.FadeDim));
                 break;
             }
             case VideoFader.FadeKind.FadeColor: {
                 this.fadeMaterial.SetSortingOrder(1);
-                yield return (object)this.m_behaviour.StartCoroutine(this.ExecuterFadeColor());
+                yield return this.m_behaviour.StartCoroutine(this.ExecuterFadeColor());
                 break;
             }
             default: {
-                yield return (object)null;
+                yield return null;
                 break;
             }
         }
@@ -134,7 +134,7 @@ public class VideoFader {
         // Polls each frame until FadeMaterials clears the FadeColor bit, so the end callback waits
         // for the blend to finish.
         while ((0 != (this.fadeMaterial.m_FadeFlag & FadeMaterials.UpdateFadeFlags.FadeColor))) {
-            yield return (object)null;
+            yield return null;
         }
         if (null != this.args.fadeEndCallback) {
             this.args.fadeEndCallback();
@@ -149,7 +149,7 @@ public class VideoFader {
         beforeFadeAction(this.FadeParam.fadeTime);
         // Zero or negative times skip the wait entirely rather than yielding a zero-length wait.
         if (0f < this.args.BeforeTime) {
-            yield return (object)new UnityEngine.WaitForSeconds(this.args.BeforeTime);
+            yield return new UnityEngine.WaitForSeconds(this.args.BeforeTime);
         }
         if (null != this.args.fadeCallback) {
             this.args.fadeCallback();
@@ -157,10 +157,10 @@ public class VideoFader {
             this.args.fadeCallback = null;
         }
         if (null != this.args.FadeCoroutine) {
-            yield return (object)this.m_behaviour.StartCoroutine(this.args.FadeCoroutine());
+            yield return this.m_behaviour.StartCoroutine(this.args.FadeCoroutine());
         }
         if (0f < this.args.AfterTime) {
-            yield return (object)new UnityEngine.WaitForSeconds(this.args.AfterTime);
+            yield return new UnityEngine.WaitForSeconds(this.args.AfterTime);
         }
         if (null != this.args.fadeEndCallback) {
             this.args.fadeEndCallback();
