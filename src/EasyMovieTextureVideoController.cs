@@ -628,7 +628,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 		string syncChannel = PlayerPrefs.GetString("Select_Sync_Channel", string.Empty);
 
 		// dummyを戻す
-		((MeshCollider)(lowerUI.FocusPlane.GetComponent<MeshCollider>())).enabled = false;
+		lowerUI.FocusPlane.GetComponent<MeshCollider>().enabled = false;
 		Sphere.GetComponent<MakeVRButton>().DisabledHandler();
 
 		// VRの黒文字削除

@@ -188,7 +188,7 @@ public class VideoManager : MonoBehaviour
                 AndroidJavaObject resolver = activity.Call<AndroidJavaObject>("getContentResolver");
                 // Mode 0 is Android's manual brightness mode, so the value written next is not
                 // overridden by auto-brightness.
-                system.CallStatic("putInt", resolver, system.GetStatic<string>("SCREEN_BRIGHTNESS_MODE"), (int) 0);
+                system.CallStatic("putInt", resolver, system.GetStatic<string>("SCREEN_BRIGHTNESS_MODE"), 0);
                 system.CallStatic("putInt", resolver, system.GetStatic<string>("SCREEN_BRIGHTNESS"), 204);
             }
             ));

@@ -1261,7 +1261,7 @@ namespace RenderHeads.Media.AVProVideo
                 // The slider works in ms, and seeking happens only when the integer value differs,
                 // so a small rounding step does not seek on every frame.
                 int seek = (int)this.MediaPlayerA.Control.GetCurrentTimeMs();
-                int newSeek = (int)GUILayout.HorizontalSlider((int)seek, 0f, _durationSeconds * FORWARD_MARGIN_TIME);
+                int newSeek = (int)GUILayout.HorizontalSlider(seek, 0f, _durationSeconds * FORWARD_MARGIN_TIME);
                 Rect lastRect = GUILayoutUtility.GetLastRect();
 
                 float updateBarHalfWidth = GUI.skin.horizontalSliderThumb.CalcSize(GUIContent.none).x;
@@ -1294,7 +1294,7 @@ namespace RenderHeads.Media.AVProVideo
 
                 if (newSeek != seek)
                 {
-                    this.MediaPlayerA.Control.Seek((int)newSeek);
+                    this.MediaPlayerA.Control.Seek(newSeek);
                 }
 
                 if (!this.MediaPlayerA.Control.IsPlaying())
