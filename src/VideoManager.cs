@@ -555,7 +555,7 @@ public class VideoManager : MonoBehaviour
         }
         
 
-        if ((int) this.m_VideoController.m_ContentsType == 0)
+        if (this.m_VideoController.m_ContentsType == Constants.ContentsType.VR)
         {
             this.m_VideoController.RemoveAllVRButtons();
             this.m_VideoController.SphereMeshEnabled(false);
@@ -988,7 +988,7 @@ public class VideoManager : MonoBehaviour
                 StartCoroutine(LoadAssetScenebackgroundAsync());
                 IsDynamicSelect = true;                
             }
-            else if ((int)this.m_VideoController.m_ContentsType == 0)
+            else if (this.m_VideoController.m_ContentsType == Constants.ContentsType.VR)
             {
                 //SceneHLVのままだとだめだからSkyboxのsceneのやつに変えよう
                 SceneManager.sceneLoaded += CategoryManager.Instance.OnSceneLoadedWrapper;
