@@ -589,7 +589,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
 			if(IsPlayingPossible() && state == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING)
 			{
-				m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.0f, new Color(0.0f, 0.0f, 0.0f, 0.8f), Color.clear), null, 0.2f));
+				m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.0f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null, 0.2f));
 			}
 		}
 	}

@@ -1353,7 +1353,7 @@ public class VideoManager : MonoBehaviour
     private void QRCodeCloseCallback()
     {
         // Lifts the 0.8-alpha black dim to clear over 0.2 s once the panel closes.
-        StartCoroutine(this.m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear), null));
+        StartCoroutine(this.m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null));
 
         if (isReload)
         {
@@ -1365,7 +1365,7 @@ public class VideoManager : MonoBehaviour
     private void FacebookShareCloseCallback()
     {
         isFacebookButton = false;
-        StartCoroutine(m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear), null));
+        StartCoroutine(m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null));
         
         MenuContext.Instance.VideoEndVRSetting(false);
 

@@ -185,7 +185,7 @@ namespace RenderHeads.Media.AVProVideo
                 ScreenSaverPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.RelativeToPeristentDataFolder, ScreenSaverFile, false);
 
                 // A wait of 0 or less means the default 60 seconds.
-                float waitTime = (PlayWaitTime > 0) ? PlayWaitTime : 60.0f;	//待機
+                float waitTime = (PlayWaitTime > 0) ? PlayWaitTime : ScreenSaverPlayWaitTime;	//待機
 
                 yield return new WaitForSeconds(waitTime);
 
@@ -465,7 +465,7 @@ namespace RenderHeads.Media.AVProVideo
                     }
 
                     this.Flags &= ~Constants.MediaUIFlags.DialogOpen;
-                    m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.3f, new Color(0f, 0f, 0f, 0.8f), Color.clear), null, 0f));
+                    m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.3f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null, 0f));
                     return;
                 });
 
