@@ -52,10 +52,10 @@ public class CardboardInputController
     /// </summary>
     private void OnAndroidBackButtonUpdate()
     {
-		// Looked up every frame. When the panel is absent, obj is null and its check is skipped.
-		GameObject obj = GameObject.Find("CategoryListPanel");
-		bool CheckFlag = false;
-		// One press closes every open overlay together. CheckFlag records whether anything was
+		// Looked up every frame. When the panel is absent, categoryListPanel is null and its check is skipped.
+		GameObject categoryListPanel = GameObject.Find("CategoryListPanel");
+		bool closedAny = false;
+		// One press closes every open overlay together. closedAny records whether anything was
 		// closed.
 		if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -65,22 +65,22 @@ public class CardboardInputController
 				if (DialogManager.Instance.IsShow) 
 				{
                     OnCloseDialog();
-					CheckFlag = true;
+					closedAny = true;
 				}
 				if (MenuContext.Instance.ScenarioDetailController.IsPanelOpen ()) 
 				{
 					OnClosePanel();
-					CheckFlag = true;
+					closedAny = true;
 				}
-				if (obj != null && obj.GetComponent<CategoryListPanel> ().IsShow) 
+				if (categoryListPanel != null && categoryListPanel.GetComponent<CategoryListPanel> ().IsShow) 
 				{
                     OnClosePanel();
-					CheckFlag = true;
+					closedAny = true;
 				}
 				if (FacebookManager.Instance.IsShowButton) 
 				{
                     FacebookManager.Instance.CancelClick();
-					CheckFlag = true;
+					closedAny = true;
 				}
 			
 				// While the video fade is unfinished, the press only closes overlays and never
@@ -91,7 +91,7 @@ public class CardboardInputController
 				}
 
                 // The quit dialog appears only when this press closed nothing.
-                if (!CheckFlag)
+                if (!closedAny)
                 {
                     DialogManager.Instance.ShowApplicationQuitDialog(new Action(OnApplicaitonQuit), null);
                 }
@@ -155,7 +155,7 @@ public class CardboardInputController
     /// </summary>
     private void OnVRUpdate()
     {
-		GameObject obj = GameObject.Find("CategoryListPanel");
+		GameObject categoryListPanel = GameObject.Find("CategoryListPanel");
 
         // Home, Escape and Menu all act the same, and only in Menu mode.
         if (Input.GetKeyDown(KeyCode.Home) || Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu))
@@ -170,7 +170,7 @@ public class CardboardInputController
                 {
                     OnClosePanel();
                 }
-                if (obj != null && obj.GetComponent<CategoryListPanel>().IsShow)
+                if (categoryListPanel != null && categoryListPanel.GetComponent<CategoryListPanel>().IsShow)
                 {
                     OnClosePanel();
                 }
