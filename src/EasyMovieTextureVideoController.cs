@@ -109,12 +109,12 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
     protected override void SetTrackingPosition()
     {
-        Camera c = MenuContext.Instance.MainCamera;
+        Camera camera = MenuContext.Instance.MainCamera;
         // The yaw is taken relative to the sphere, less 90, so the position does not depend on
         // where the sphere was turned. Example: camera yaw 100, sphere 10 gives 0.
-        Quaternion q = Quaternion.Euler(c.transform.eulerAngles.x, c.transform.eulerAngles.y - this.Sphere.transform.eulerAngles.y - 90f, c.transform.eulerAngles.z);
+        Quaternion rotation = Quaternion.Euler(camera.transform.eulerAngles.x, camera.transform.eulerAngles.y - this.Sphere.transform.eulerAngles.y - 90f, camera.transform.eulerAngles.z);
         float current = VideoManager.Instance.GetSeekPosition();
-		MenuContext.Instance.trackingParam.SetPositions(q.eulerAngles, current);
+		MenuContext.Instance.trackingParam.SetPositions(rotation.eulerAngles, current);
     }
 
     public override void TVDisplayMeshEnabled(bool enabled)
@@ -226,9 +226,9 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
 	public override void SetMaterialColor(Color color)
 	{
-		foreach (GameObject obj in m_MediaPlayerCtrl.m_TargetMaterial)
+		foreach (GameObject target in m_MediaPlayerCtrl.m_TargetMaterial)
 		{
-			obj.GetComponent<MeshRenderer>().material.color = color;
+			target.GetComponent<MeshRenderer>().material.color = color;
 		}
 	}
 
@@ -431,12 +431,12 @@ public class EasyMovieTextureVideoController : BaseVideoController
         // 読み込み済みの場合だけ実行する。
         if( m_MediaPlayerCtrl.m_strFileName != "Blank.mp4" )     //初期値でない場合は
         {
-            int seekInfo = m_MediaPlayerCtrl.GetSeekPosition();
+            int seekPosition = m_MediaPlayerCtrl.GetSeekPosition();
             
             // 動作中のSeek情報があれば更新
-            if(seekInfo > 0)
+            if(seekPosition > 0)
             {
-                m_SeekInfo.SeekPosition = seekInfo;
+                m_SeekInfo.SeekPosition = seekPosition;
             }
             // 再開情報があれば更新
             else if (m_SeekInfo.ResumeSeekPosition > 0)
