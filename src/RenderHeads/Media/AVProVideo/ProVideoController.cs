@@ -254,24 +254,24 @@ namespace RenderHeads.Media.AVProVideo
                 UnityEngine.Object.Destroy(oldSphere);
             }
 
-            GameObject obj = UnityEngine.GameObject.Instantiate(prefab);
-            obj.name = "Guru360SphereVideo";
+            GameObject sphereVideo = UnityEngine.GameObject.Instantiate(prefab);
+            sphereVideo.name = "Guru360SphereVideo";
 
             //プラグインの使い方は下記の通り
             //再生状態はMediaPlayerAが再生用
-            MediaPlayerA = obj.transform.Find("MediaPlayerA").GetComponent<MediaPlayer>();
+            MediaPlayerA = sphereVideo.transform.Find("MediaPlayerA").GetComponent<MediaPlayer>();
             //スクリーンセーバープレイヤー関係
-            ScreenSaverPlayer = obj.transform.Find("ScreenSaverPlayer").GetComponent<MediaPlayer>();
-            ScreenSaverDisplay = obj.transform.Find("ScreenSaverDisplay").GetComponent<DisplayIMGUI>();
+            ScreenSaverPlayer = sphereVideo.transform.Find("ScreenSaverPlayer").GetComponent<MediaPlayer>();
+            ScreenSaverDisplay = sphereVideo.transform.Find("ScreenSaverDisplay").GetComponent<DisplayIMGUI>();
             //スクリーンセーバーイベント登録
             ScreenSaverPlayer.Events.AddListener(this.OnScreenSaverVideoEvnet);
             ScreenSaverDisplay.enabled = false;
             //Sphereオブジェクト取得
-            Sphere = obj.transform.Find("Sphere").gameObject;
+            Sphere = sphereVideo.transform.Find("Sphere").gameObject;
             //SphereのGameオブジェクトのMeshRendererからマテリアル取得
             SphereMeshRenderer = Sphere.GetComponent<MeshRenderer>();
             //ローディングインジゲータ取得
-            m_ProgressCircle = obj.GetComponentInChildren<ProgressCircle>();
+            m_ProgressCircle = sphereVideo.GetComponentInChildren<ProgressCircle>();
             MenuContext.Instance.SetProgressCircle(m_ProgressCircle);
 
             //タイマー管理
@@ -895,7 +895,7 @@ namespace RenderHeads.Media.AVProVideo
             else
             {
                 // The player timer must exist here; the value read is not used after this line.
-                int milliseconds = m_PlayTimer.ContentsDurationTime;
+                int duration = m_PlayTimer.ContentsDurationTime;
                 //マスターならレジューム位置を適応させる
                 m_SeekInfo.ResumeSeekPosition = (int)GetSeekPosition();
                 this.MediaPlayerA.Play();
