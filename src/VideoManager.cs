@@ -288,12 +288,12 @@ public class VideoManager : MonoBehaviour
         // stay as they were.
         this.m_ScenarioData = null;
         this.m_ScenarioData = data;
-        var sd = data.itemList;
-        if (sd != null)
+        var itemList = data.itemList;
+        if (itemList != null)
         {
             // 動画1 -> 動画2 -> 再生 -> 戻るを複数による残留の防止
             this.previousContents.Clear();
-            this.contents = sd;
+            this.contents = itemList;
             this.currentContent = null;
             // -1 marks "nothing playing", so the first play() after this pushes nothing onto the
             // back stack.
@@ -319,7 +319,7 @@ public class VideoManager : MonoBehaviour
         if (currentContent != null)
         {
             string currentcontenttitle = currentContent.content_title;
-            int contenti = content.item_index;
+            int contentIndex = content.item_index;
 
             // The flag is set from the title of the item being left, not the one about to start;
             // indices 0 and 1 match the two Bookmark2 children shown on the menu.
