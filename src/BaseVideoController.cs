@@ -89,7 +89,7 @@ public abstract class BaseVideoController
     /// <summary>
     /// VLで共通利用するGameObject: Video → Materials → Fade
     /// </summary>
-    protected FadeMaterials cgd;
+    protected FadeMaterials m_VideoFadeMaterials;
 
     // 配信かどうかを確認するフラグ
     protected bool IsStreaming;
@@ -157,8 +157,8 @@ public abstract class BaseVideoController
         this.m_MonoBehaviour = behavior;
 
         // GameObject.Find only sees active objects and returns null otherwise, so GetComponent
-        // then throws. cgd and m_FadeSphere end up on the same component.
-        this.cgd = GameObject.Find ("FadeSphere").GetComponent<FadeMaterials> ();
+        // then throws. m_VideoFadeMaterials and m_FadeSphere end up on the same component.
+        this.m_VideoFadeMaterials = GameObject.Find ("FadeSphere").GetComponent<FadeMaterials> ();
         this.lowerUI = GameObject.Find ("LowerUI").GetComponent<LowerUI> ();
 
         this.IsStreaming = false;
@@ -566,7 +566,7 @@ public abstract class BaseVideoController
             videoArgs = new VideoFader.Args(VideoFader.FadeKind.FadeOut, 0f, 0.75f, fadeCallback, null, BeforeEndCallback);
         }
 
-        var fadematerial = cgd.GetComponent<FadeMaterials>();
+        var fadematerial = m_VideoFadeMaterials.GetComponent<FadeMaterials>();
         
         var videof = new VideoFader(fadematerial, new VideoFader.ScreenFadeParameter(0.75f), videoArgs, m_MonoBehaviour);
         
@@ -596,7 +596,7 @@ public abstract class BaseVideoController
     /// <param name="waitTime">Wait time.</param>
     public IEnumerator ExecFadeColor(VideoFader.ScreenFadeParameter fadeParam, System.Action FadeEndCallback, float waitTime = 0f)
     {
-        var fadematerial = cgd.GetComponent<FadeMaterials>();
+        var fadematerial = m_VideoFadeMaterials.GetComponent<FadeMaterials>();
         var videof = new VideoFader(fadematerial, fadeParam, new VideoFader.Args(FadeEndCallback), m_MonoBehaviour);
 
         // A waitTime of zero or less starts the fade without delay.
