@@ -8,8 +8,8 @@ public partial class TouchToRotate {
 	float xAngle;
 	float yAngle;
 
-	float xAngTemp;
-	float yAngTemp;
+	float dragStartXAngle;
+	float dragStartYAngle;
 
 	Vector3 firstpoint;
 	Vector3 secondpoint;
@@ -78,8 +78,8 @@ public partial class TouchToRotate {
 		// recomputes from these rather than adding per-frame deltas.
 		if (godPhase == GodPhase.Began) {
 			firstpoint = GodTouch.GetPosition();
-			xAngTemp = xAngle;
-			yAngTemp = yAngle;
+			dragStartXAngle = xAngle;
+			dragStartYAngle = yAngle;
 		}
 		
 		
@@ -88,7 +88,7 @@ public partial class TouchToRotate {
 		if (godPhase == GodPhase.Moved) {
 			secondpoint = GodTouch.GetPosition();
 			//Mainの回転(x軸)
-			xAngle = xAngTemp + (secondpoint.x - firstpoint.x) * 180.0f / Screen.width;
+			xAngle = dragStartXAngle + (secondpoint.x - firstpoint.x) * 180.0f / Screen.width;
 
 			//ドラッグで回転
 			TouchToRotateGO.transform.rotation = Quaternion.Euler(yAngle, xAngle, 0);
