@@ -95,8 +95,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 		{
 			// Having video 
 			// Just play a video and send current parameters to a client.
-			Vector3 ea = Camera.main.gameObject.transform.eulerAngles;
-			eulerAngleY = ea.y;
+			eulerAngleY = Camera.main.gameObject.transform.eulerAngles.y;
 			Sphere.transform.eulerAngles = new Vector3(0f, eulerAngleY + BaseSphereAngleY, 0f);
 			MenuContext.Instance.m_ObjectSync.CallRpcSetSphereAngle(eulerAngleY, BaseSphereAngleY);
 		}
@@ -661,9 +660,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
 		// The raw player position is divided by FORWARD_MARGIN_TIME, so this does not return
 		// milliseconds.
-		float seekPosition = m_MediaPlayerCtrl.GetSeekPosition() / FORWARD_MARGIN_TIME;
-
-		return seekPosition;
+		return m_MediaPlayerCtrl.GetSeekPosition() / FORWARD_MARGIN_TIME;
 	}
 
     /// <summary>

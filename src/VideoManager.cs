@@ -397,8 +397,7 @@ public class VideoManager : MonoBehaviour
         
         string contentUrl = "Blank.mp4";
         
-        string controlstr = currentContent.content_control;
-        this.m_VideoController.SetContentControl(controlstr);
+        this.m_VideoController.SetContentControl(currentContent.content_control);
         
         FadeMaterials BGThumbFadeMat = MenuContext.Instance.GetBGThumbnail(0);
         FadeMaterials BGThumbFadeMatR = MenuContext.Instance.GetBGThumbnail(1);
@@ -576,8 +575,7 @@ public class VideoManager : MonoBehaviour
         yield return StartCoroutine(this.m_VideoController.UnloadPlayer());
 
         //DescriptionのTextMeshにTextをセットするよ
-        string description = currentContent.item_description;
-        DescriptionGO.GetComponent<DescriptionManager>().UpdateDescription(description);
+        DescriptionGO.GetComponent<DescriptionManager>().UpdateDescription(currentContent.item_description);
 
         // EasyMovieTexture reports readiness and end through callbacks, while the ProVideo path
         // awaits StartPlayer and calls OnReady itself.
@@ -804,8 +802,7 @@ public class VideoManager : MonoBehaviour
                 transitiontype = Constants.TransitionTrackingType.Back;
             }
 
-            var fromContentId = this.currentContent.content_id;
-            this.m_VideoController.m_TrackingParam = new ContentPlayTrackingParameter(transitiontype, (long)contentIndexFromQueue, fromContentId, seekposition);
+            this.m_VideoController.m_TrackingParam = new ContentPlayTrackingParameter(transitiontype, (long)contentIndexFromQueue, this.currentContent.content_id, seekposition);
 
             // isPrevious = true, so the popped item is not pushed back.
             this.play(content, true);
@@ -962,8 +959,7 @@ public class VideoManager : MonoBehaviour
         {
             this.m_VideoController.m_ProgressCircle.StopProgress();
             this.m_VideoController.m_ProgressCircle.enabled = false;
-            var ProgCircForMenu = this.m_MenuController.GetComponent<ProgressCircleforMenu>();
-            ProgCircForMenu.enabled = true;
+            this.m_MenuController.GetComponent<ProgressCircleforMenu>().enabled = true;
         }
 
 
@@ -1212,8 +1208,7 @@ public class VideoManager : MonoBehaviour
         {
             this.m_VideoController.AddFlags(Constants.MediaUIFlags.BackButtonTap);
 
-            var playingInfo = this.m_VideoController.m_ContentControlInfo;
-            this.playPreviousContent(playingInfo.m_ContentControl);
+            this.playPreviousContent(this.m_VideoController.m_ContentControlInfo.m_ContentControl);
         }
     }
     

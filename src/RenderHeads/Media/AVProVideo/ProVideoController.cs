@@ -236,8 +236,7 @@ namespace RenderHeads.Media.AVProVideo
                 MenuContext.Instance.m_ObjectSync.CallCmdScreenSaverStop();
             }
             RemoveFlags(Constants.MediaUIFlags.ScreenSaver);
-            var pro = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
-            pro.ShowDot();
+            MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>().ShowDot();
         }
 
         /// <summary>
@@ -250,8 +249,7 @@ namespace RenderHeads.Media.AVProVideo
             // effect at the end of the frame, so the new sphere is taken from the new object.
             if (GameObject.Find(SpherePath))
             {
-                var oldSphere = GameObject.Find(SpherePath);
-                UnityEngine.Object.Destroy(oldSphere);
+                UnityEngine.Object.Destroy(GameObject.Find(SpherePath));
             }
 
             GameObject sphereVideo = UnityEngine.GameObject.Instantiate(prefab);
@@ -372,17 +370,13 @@ namespace RenderHeads.Media.AVProVideo
             TrackingInsert(m_TrackingParam);
             m_TrackingParam = null;
 
-            GameObject BG01 = GameObject.Find("BGThumb01");
-            BG01.GetComponent<MeshRenderer>().enabled = false;
+            GameObject.Find("BGThumb01").GetComponent<MeshRenderer>().enabled = false;
 
-            GameObject BG02 = GameObject.Find("BGThumb02");
-            BG02.GetComponent<MeshRenderer>().enabled = false;
+            GameObject.Find("BGThumb02").GetComponent<MeshRenderer>().enabled = false;
 
-            GameObject description = GameObject.Find("Description");
-            description.GetComponent<MeshRenderer>().enabled = true;
+            GameObject.Find("Description").GetComponent<MeshRenderer>().enabled = true;
 
-            GameObject bg = GameObject.Find("BGDescription");
-            bg.GetComponent<SpriteRenderer>().enabled = true;
+            GameObject.Find("BGDescription").GetComponent<SpriteRenderer>().enabled = true;
 
             this.PlayPossible = Constants.ContentPlayPossible.PlayOK;
         }
@@ -550,12 +544,11 @@ namespace RenderHeads.Media.AVProVideo
         protected override void SetTrackingPosition()
         {
             var camera = MenuContext.Instance.MainCamera;
-            var rot = Quaternion.Euler(0, 0, 0);
 
             var angle = camera.transform.eulerAngles;
             // Gaze yaw is made relative to the sphere, and the extra 180 matches BaseSphereAngleY,
             // which the sphere was turned by in SetSphereRotation.
-            rot = Quaternion.Euler(angle.x, camera.transform.eulerAngles.y - Sphere.transform.eulerAngles.y - 180, camera.transform.eulerAngles.z);
+            var rot = Quaternion.Euler(angle.x, camera.transform.eulerAngles.y - Sphere.transform.eulerAngles.y - 180, camera.transform.eulerAngles.z);
 
             {
                 float pos = VideoManager.Instance.GetSeekPosition();
@@ -799,8 +792,7 @@ namespace RenderHeads.Media.AVProVideo
         {
             // Returns the current time divided by FORWARD_MARGIN_TIME, the same divisor
             // GatherProperties uses to turn ms into seconds, so callers get seconds and not ms.
-            float result = GetCurrentDurationMs() / FORWARD_MARGIN_TIME;
-            return result;
+            return GetCurrentDurationMs() / FORWARD_MARGIN_TIME;
         }
 
         /// <summary>
@@ -985,8 +977,7 @@ namespace RenderHeads.Media.AVProVideo
                 // coroutine and is cleared after it is stopped.
                 m_MonoBehaviour.StopCoroutine(routine);
                 routine = null;
-                var pro = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
-                pro.ShowDot();
+                MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>().ShowDot();
                 // The fade sphere is faded out unless a QR code is showing, so an open QR code
                 // keeps its background.
                 if (VideoManager.Instance.QRCodeCtrl == null)
