@@ -550,10 +550,8 @@ namespace RenderHeads.Media.AVProVideo
             // which the sphere was turned by in SetSphereRotation.
             var rot = Quaternion.Euler(angle.x, camera.transform.eulerAngles.y - Sphere.transform.eulerAngles.y - 180, camera.transform.eulerAngles.z);
 
-            {
-                float pos = VideoManager.Instance.GetSeekPosition();
-                MenuContext.Instance.trackingParam.SetPositions(rot.eulerAngles, pos);
-            }
+            float pos = VideoManager.Instance.GetSeekPosition();
+            MenuContext.Instance.trackingParam.SetPositions(rot.eulerAngles, pos);
         }
 
         /// <summary>
