@@ -95,8 +95,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 		{
 			// Having video 
 			// Just play a video and send current parameters to a client.
-			Vector3 ea = Camera.main.gameObject.transform.eulerAngles;
-			eulerAngleY = ea.y;
+			eulerAngleY = Camera.main.gameObject.transform.eulerAngles.y;
 			Sphere.transform.eulerAngles = new Vector3(0f, eulerAngleY + BaseSphereAngleY, 0f);
 			MenuContext.Instance.m_ObjectSync.CallRpcSetSphereAngle(eulerAngleY, BaseSphereAngleY);
 		}
@@ -109,12 +108,12 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
     protected override void SetTrackingPosition()
     {
-        Camera c = MenuContext.Instance.MainCamera;
+        Camera camera = MenuContext.Instance.MainCamera;
         // The yaw is taken relative to the sphere, less 90, so the position does not depend on
         // where the sphere was turned. Example: camera yaw 100, sphere 10 gives 0.
-        Quaternion q = Quaternion.Euler(c.transform.eulerAngles.x, c.transform.eulerAngles.y - this.Sphere.transform.eulerAngles.y - 90f, c.transform.eulerAngles.z);
+        Quaternion rotation = Quaternion.Euler(camera.transform.eulerAngles.x, camera.transform.eulerAngles.y - this.Sphere.transform.eulerAngles.y - 90f, camera.transform.eulerAngles.z);
         float current = VideoManager.Instance.GetSeekPosition();
-		MenuContext.Instance.trackingParam.SetPositions(q.eulerAngles, current);
+		MenuContext.Instance.trackingParam.SetPositions(rotation.eulerAngles, current);
     }
 
     public override void TVDisplayMeshEnabled(bool enabled)
@@ -226,9 +225,9 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
 	public override void SetMaterialColor(Color color)
 	{
-		foreach (GameObject obj in m_MediaPlayerCtrl.m_TargetMaterial)
+		foreach (GameObject target in m_MediaPlayerCtrl.m_TargetMaterial)
 		{
-			obj.GetComponent<MeshRenderer>().material.color = color;
+			target.GetComponent<MeshRenderer>().material.color = color;
 		}
 	}
 
@@ -431,12 +430,12 @@ public class EasyMovieTextureVideoController : BaseVideoController
         // 読み込み済みの場合だけ実行する。
         if( m_MediaPlayerCtrl.m_strFileName != "Blank.mp4" )     //初期値でない場合は
         {
-            int seekInfo = m_MediaPlayerCtrl.GetSeekPosition();
+            int seekPosition = m_MediaPlayerCtrl.GetSeekPosition();
             
             // 動作中のSeek情報があれば更新
-            if(seekInfo > 0)
+            if(seekPosition > 0)
             {
-                m_SeekInfo.SeekPosition = seekInfo;
+                m_SeekInfo.SeekPosition = seekPosition;
             }
             // 再開情報があれば更新
             else if (m_SeekInfo.ResumeSeekPosition > 0)
@@ -589,7 +588,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
 			if(IsPlayingPossible() && state == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING)
 			{
-				m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.0f, new Color(0.0f, 0.0f, 0.0f, 0.8f), Color.clear), null, 0.2f));
+				m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.0f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null, 0.2f));
 			}
 		}
 	}
@@ -628,7 +627,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 		string syncChannel = PlayerPrefs.GetString("Select_Sync_Channel", string.Empty);
 
 		// dummyを戻す
-		((MeshCollider)(lowerUI.FocusPlane.GetComponent<MeshCollider>())).enabled = false;
+		lowerUI.FocusPlane.GetComponent<MeshCollider>().enabled = false;
 		Sphere.GetComponent<MakeVRButton>().DisabledHandler();
 
 		// VRの黒文字削除
@@ -661,9 +660,7 @@ public class EasyMovieTextureVideoController : BaseVideoController
 
 		// The raw player position is divided by FORWARD_MARGIN_TIME, so this does not return
 		// milliseconds.
-		float seekPosition = m_MediaPlayerCtrl.GetSeekPosition() / FORWARD_MARGIN_TIME;
-
-		return seekPosition;
+		return m_MediaPlayerCtrl.GetSeekPosition() / FORWARD_MARGIN_TIME;
 	}
 
     /// <summary>

@@ -188,7 +188,7 @@ public class VideoManager : MonoBehaviour
                 AndroidJavaObject resolver = activity.Call<AndroidJavaObject>("getContentResolver");
                 // Mode 0 is Android's manual brightness mode, so the value written next is not
                 // overridden by auto-brightness.
-                system.CallStatic("putInt", resolver, system.GetStatic<string>("SCREEN_BRIGHTNESS_MODE"), (int) 0);
+                system.CallStatic("putInt", resolver, system.GetStatic<string>("SCREEN_BRIGHTNESS_MODE"), 0);
                 system.CallStatic("putInt", resolver, system.GetStatic<string>("SCREEN_BRIGHTNESS"), 204);
             }
             ));
@@ -288,12 +288,12 @@ public class VideoManager : MonoBehaviour
         // stay as they were.
         this.m_ScenarioData = null;
         this.m_ScenarioData = data;
-        var sd = data.itemList;
-        if (sd != null)
+        var itemList = data.itemList;
+        if (itemList != null)
         {
             // 動画1 -> 動画2 -> 再生 -> 戻るを複数による残留の防止
             this.previousContents.Clear();
-            this.contents = sd;
+            this.contents = itemList;
             this.currentContent = null;
             // -1 marks "nothing playing", so the first play() after this pushes nothing onto the
             // back stack.
@@ -319,7 +319,7 @@ public class VideoManager : MonoBehaviour
         if (currentContent != null)
         {
             string currentcontenttitle = currentContent.content_title;
-            int contenti = content.item_index;
+            int contentIndex = content.item_index;
 
             // The flag is set from the title of the item being left, not the one about to start;
             // indices 0 and 1 match the two Bookmark2 children shown on the menu.
@@ -397,8 +397,7 @@ public class VideoManager : MonoBehaviour
         
         string contentUrl = "Blank.mp4";
         
-        string controlstr = currentContent.content_control;
-        this.m_VideoController.SetContentControl(controlstr);
+        this.m_VideoController.SetContentControl(currentContent.content_control);
         
         FadeMaterials BGThumbFadeMat = MenuContext.Instance.GetBGThumbnail(0);
         FadeMaterials BGThumbFadeMatR = MenuContext.Instance.GetBGThumbnail(1);
@@ -555,7 +554,7 @@ public class VideoManager : MonoBehaviour
         }
         
 
-        if ((int) this.m_VideoController.m_ContentsType == 0)
+        if (this.m_VideoController.m_ContentsType == Constants.ContentsType.VR)
         {
             this.m_VideoController.RemoveAllVRButtons();
             this.m_VideoController.SphereMeshEnabled(false);
@@ -576,8 +575,7 @@ public class VideoManager : MonoBehaviour
         yield return StartCoroutine(this.m_VideoController.UnloadPlayer());
 
         //DescriptionのTextMeshにTextをセットするよ
-        string description = currentContent.item_description;
-        DescriptionGO.GetComponent<DescriptionManager>().UpdateDescription(description);
+        DescriptionGO.GetComponent<DescriptionManager>().UpdateDescription(currentContent.item_description);
 
         // EasyMovieTexture reports readiness and end through callbacks, while the ProVideo path
         // awaits StartPlayer and calls OnReady itself.
@@ -804,8 +802,7 @@ public class VideoManager : MonoBehaviour
                 transitiontype = Constants.TransitionTrackingType.Back;
             }
 
-            var fromContentId = this.currentContent.content_id;
-            this.m_VideoController.m_TrackingParam = new ContentPlayTrackingParameter(transitiontype, (long)contentIndexFromQueue, fromContentId, seekposition);
+            this.m_VideoController.m_TrackingParam = new ContentPlayTrackingParameter(transitiontype, (long)contentIndexFromQueue, this.currentContent.content_id, seekposition);
 
             // isPrevious = true, so the popped item is not pushed back.
             this.play(content, true);
@@ -962,8 +959,7 @@ public class VideoManager : MonoBehaviour
         {
             this.m_VideoController.m_ProgressCircle.StopProgress();
             this.m_VideoController.m_ProgressCircle.enabled = false;
-            var ProgCircForMenu = this.m_MenuController.GetComponent<ProgressCircleforMenu>();
-            ProgCircForMenu.enabled = true;
+            this.m_MenuController.GetComponent<ProgressCircleforMenu>().enabled = true;
         }
 
 
@@ -988,7 +984,7 @@ public class VideoManager : MonoBehaviour
                 StartCoroutine(LoadAssetScenebackgroundAsync());
                 IsDynamicSelect = true;                
             }
-            else if ((int)this.m_VideoController.m_ContentsType == 0)
+            else if (this.m_VideoController.m_ContentsType == Constants.ContentsType.VR)
             {
                 //SceneHLVのままだとだめだからSkyboxのsceneのやつに変えよう
                 SceneManager.sceneLoaded += CategoryManager.Instance.OnSceneLoadedWrapper;
@@ -1212,8 +1208,7 @@ public class VideoManager : MonoBehaviour
         {
             this.m_VideoController.AddFlags(Constants.MediaUIFlags.BackButtonTap);
 
-            var playingInfo = this.m_VideoController.m_ContentControlInfo;
-            this.playPreviousContent(playingInfo.m_ContentControl);
+            this.playPreviousContent(this.m_VideoController.m_ContentControlInfo.m_ContentControl);
         }
     }
     
@@ -1353,7 +1348,7 @@ public class VideoManager : MonoBehaviour
     private void QRCodeCloseCallback()
     {
         // Lifts the 0.8-alpha black dim to clear over 0.2 s once the panel closes.
-        StartCoroutine(this.m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear), null));
+        StartCoroutine(this.m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null));
 
         if (isReload)
         {
@@ -1365,7 +1360,7 @@ public class VideoManager : MonoBehaviour
     private void FacebookShareCloseCallback()
     {
         isFacebookButton = false;
-        StartCoroutine(m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, new Color(0,0,0,0.8f), Color.clear), null));
+        StartCoroutine(m_VideoController.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.2f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null));
         
         MenuContext.Instance.VideoEndVRSetting(false);
 

@@ -185,7 +185,7 @@ namespace RenderHeads.Media.AVProVideo
                 ScreenSaverPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.RelativeToPeristentDataFolder, ScreenSaverFile, false);
 
                 // A wait of 0 or less means the default 60 seconds.
-                float waitTime = (PlayWaitTime > 0) ? PlayWaitTime : 60.0f;	//待機
+                float waitTime = (PlayWaitTime > 0) ? PlayWaitTime : ScreenSaverPlayWaitTime;	//待機
 
                 yield return new WaitForSeconds(waitTime);
 
@@ -236,8 +236,7 @@ namespace RenderHeads.Media.AVProVideo
                 MenuContext.Instance.m_ObjectSync.CallCmdScreenSaverStop();
             }
             RemoveFlags(Constants.MediaUIFlags.ScreenSaver);
-            var pro = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
-            pro.ShowDot();
+            MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>().ShowDot();
         }
 
         /// <summary>
@@ -250,28 +249,27 @@ namespace RenderHeads.Media.AVProVideo
             // effect at the end of the frame, so the new sphere is taken from the new object.
             if (GameObject.Find(SpherePath))
             {
-                var oldSphere = GameObject.Find(SpherePath);
-                UnityEngine.Object.Destroy(oldSphere);
+                UnityEngine.Object.Destroy(GameObject.Find(SpherePath));
             }
 
-            GameObject obj = UnityEngine.GameObject.Instantiate(prefab);
-            obj.name = "Guru360SphereVideo";
+            GameObject sphereVideo = UnityEngine.GameObject.Instantiate(prefab);
+            sphereVideo.name = "Guru360SphereVideo";
 
             //プラグインの使い方は下記の通り
             //再生状態はMediaPlayerAが再生用
-            MediaPlayerA = obj.transform.Find("MediaPlayerA").GetComponent<MediaPlayer>();
+            MediaPlayerA = sphereVideo.transform.Find("MediaPlayerA").GetComponent<MediaPlayer>();
             //スクリーンセーバープレイヤー関係
-            ScreenSaverPlayer = obj.transform.Find("ScreenSaverPlayer").GetComponent<MediaPlayer>();
-            ScreenSaverDisplay = obj.transform.Find("ScreenSaverDisplay").GetComponent<DisplayIMGUI>();
+            ScreenSaverPlayer = sphereVideo.transform.Find("ScreenSaverPlayer").GetComponent<MediaPlayer>();
+            ScreenSaverDisplay = sphereVideo.transform.Find("ScreenSaverDisplay").GetComponent<DisplayIMGUI>();
             //スクリーンセーバーイベント登録
             ScreenSaverPlayer.Events.AddListener(this.OnScreenSaverVideoEvnet);
             ScreenSaverDisplay.enabled = false;
             //Sphereオブジェクト取得
-            Sphere = obj.transform.Find("Sphere").gameObject;
+            Sphere = sphereVideo.transform.Find("Sphere").gameObject;
             //SphereのGameオブジェクトのMeshRendererからマテリアル取得
             SphereMeshRenderer = Sphere.GetComponent<MeshRenderer>();
             //ローディングインジゲータ取得
-            m_ProgressCircle = obj.GetComponentInChildren<ProgressCircle>();
+            m_ProgressCircle = sphereVideo.GetComponentInChildren<ProgressCircle>();
             MenuContext.Instance.SetProgressCircle(m_ProgressCircle);
 
             //タイマー管理
@@ -372,17 +370,13 @@ namespace RenderHeads.Media.AVProVideo
             TrackingInsert(m_TrackingParam);
             m_TrackingParam = null;
 
-            GameObject BG01 = GameObject.Find("BGThumb01");
-            BG01.GetComponent<MeshRenderer>().enabled = false;
+            GameObject.Find("BGThumb01").GetComponent<MeshRenderer>().enabled = false;
 
-            GameObject BG02 = GameObject.Find("BGThumb02");
-            BG02.GetComponent<MeshRenderer>().enabled = false;
+            GameObject.Find("BGThumb02").GetComponent<MeshRenderer>().enabled = false;
 
-            GameObject description = GameObject.Find("Description");
-            description.GetComponent<MeshRenderer>().enabled = true;
+            GameObject.Find("Description").GetComponent<MeshRenderer>().enabled = true;
 
-            GameObject bg = GameObject.Find("BGDescription");
-            bg.GetComponent<SpriteRenderer>().enabled = true;
+            GameObject.Find("BGDescription").GetComponent<SpriteRenderer>().enabled = true;
 
             this.PlayPossible = Constants.ContentPlayPossible.PlayOK;
         }
@@ -465,7 +459,7 @@ namespace RenderHeads.Media.AVProVideo
                     }
 
                     this.Flags &= ~Constants.MediaUIFlags.DialogOpen;
-                    m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.3f, new Color(0f, 0f, 0f, 0.8f), Color.clear), null, 0f));
+                    m_MonoBehaviour.StartCoroutine(this.ExecFadeColor(new VideoFader.ScreenFadeParameter(0.3f, VideoFader.DEFAULT_DIM_COLOR, Color.clear), null, 0f));
                     return;
                 });
 
@@ -550,17 +544,14 @@ namespace RenderHeads.Media.AVProVideo
         protected override void SetTrackingPosition()
         {
             var camera = MenuContext.Instance.MainCamera;
-            var rot = Quaternion.Euler(0, 0, 0);
 
             var angle = camera.transform.eulerAngles;
             // Gaze yaw is made relative to the sphere, and the extra 180 matches BaseSphereAngleY,
             // which the sphere was turned by in SetSphereRotation.
-            rot = Quaternion.Euler(angle.x, camera.transform.eulerAngles.y - Sphere.transform.eulerAngles.y - 180, camera.transform.eulerAngles.z);
+            var rot = Quaternion.Euler(angle.x, camera.transform.eulerAngles.y - Sphere.transform.eulerAngles.y - 180, camera.transform.eulerAngles.z);
 
-            {
-                float pos = VideoManager.Instance.GetSeekPosition();
-                MenuContext.Instance.trackingParam.SetPositions(rot.eulerAngles, pos);
-            }
+            float pos = VideoManager.Instance.GetSeekPosition();
+            MenuContext.Instance.trackingParam.SetPositions(rot.eulerAngles, pos);
         }
 
         /// <summary>
@@ -799,8 +790,7 @@ namespace RenderHeads.Media.AVProVideo
         {
             // Returns the current time divided by FORWARD_MARGIN_TIME, the same divisor
             // GatherProperties uses to turn ms into seconds, so callers get seconds and not ms.
-            float result = GetCurrentDurationMs() / FORWARD_MARGIN_TIME;
-            return result;
+            return GetCurrentDurationMs() / FORWARD_MARGIN_TIME;
         }
 
         /// <summary>
@@ -895,7 +885,7 @@ namespace RenderHeads.Media.AVProVideo
             else
             {
                 // The player timer must exist here; the value read is not used after this line.
-                int milliseconds = m_PlayTimer.ContentsDurationTime;
+                int duration = m_PlayTimer.ContentsDurationTime;
                 //マスターならレジューム位置を適応させる
                 m_SeekInfo.ResumeSeekPosition = (int)GetSeekPosition();
                 this.MediaPlayerA.Play();
@@ -985,8 +975,7 @@ namespace RenderHeads.Media.AVProVideo
                 // coroutine and is cleared after it is stopped.
                 m_MonoBehaviour.StopCoroutine(routine);
                 routine = null;
-                var pro = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
-                pro.ShowDot();
+                MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>().ShowDot();
                 // The fade sphere is faded out unless a QR code is showing, so an open QR code
                 // keeps its background.
                 if (VideoManager.Instance.QRCodeCtrl == null)
@@ -1261,7 +1250,7 @@ namespace RenderHeads.Media.AVProVideo
                 // The slider works in ms, and seeking happens only when the integer value differs,
                 // so a small rounding step does not seek on every frame.
                 int seek = (int)this.MediaPlayerA.Control.GetCurrentTimeMs();
-                int newSeek = (int)GUILayout.HorizontalSlider((int)seek, 0f, _durationSeconds * FORWARD_MARGIN_TIME);
+                int newSeek = (int)GUILayout.HorizontalSlider(seek, 0f, _durationSeconds * FORWARD_MARGIN_TIME);
                 Rect lastRect = GUILayoutUtility.GetLastRect();
 
                 float updateBarHalfWidth = GUI.skin.horizontalSliderThumb.CalcSize(GUIContent.none).x;
@@ -1294,7 +1283,7 @@ namespace RenderHeads.Media.AVProVideo
 
                 if (newSeek != seek)
                 {
-                    this.MediaPlayerA.Control.Seek((int)newSeek);
+                    this.MediaPlayerA.Control.Seek(newSeek);
                 }
 
                 if (!this.MediaPlayerA.Control.IsPlaying())
