@@ -124,7 +124,7 @@ public class APIParameter
         {
             string localStorageUuid = UnityEngine.PlayerPrefs.GetString("app_uuid");
 
-            if (code.Length == 5)
+            if (code.Length == Constants.PreviewCodeConstants.CODE_LIMIT)
             {
                 //プレビューコードがあるばあい
                 app_uuid = localStorageUuid; 

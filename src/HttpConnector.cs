@@ -94,7 +94,7 @@ public class HttpConnector : SingletonMonoBehaviour<HttpConnector>
             var status = Constants.HttpStatus.OK;
             var progress = 0f;
             DateTime progressTime = TimeKeeper.Now;
-            var timeOutSpan = TimeSpan.FromSeconds(60);
+            var timeOutSpan = TimeSpan.FromSeconds(Constants.AppConstants.TIMEOUT_SECONDS);
             while (true)
             {
                 // Local requests skip the reachability check so they still load offline.
@@ -139,7 +139,7 @@ public class HttpConnector : SingletonMonoBehaviour<HttpConnector>
         var status = Constants.HttpStatus.OK;
         var progress = 0f;
         DateTime progressTime = TimeKeeper.Now;
-        var timeOutSpan = TimeSpan.FromSeconds(60);
+        var timeOutSpan = TimeSpan.FromSeconds(Constants.AppConstants.TIMEOUT_SECONDS);
         while (true)
         {
             if(!request.IsLocal && Application.internetReachability == NetworkReachability.NotReachable)

@@ -220,7 +220,7 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     {
         get
         {
-            return this.code.Length == 5;
+            return this.code.Length == PreviewCodeConstants.CODE_LIMIT;
         }
     }
     #endregion
@@ -266,7 +266,7 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     /// </summary>
     public void SetupAppUUID()
     {
-        if (PlayerPrefs.HasKey("Code") && PlayerPrefs.GetString("Code").Length == 5)
+        if (PlayerPrefs.HasKey("Code") && PlayerPrefs.GetString("Code").Length == PreviewCodeConstants.CODE_LIMIT)
         {
             code = PlayerPrefs.GetString("Code");
         }

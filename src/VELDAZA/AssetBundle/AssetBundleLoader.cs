@@ -47,12 +47,12 @@ namespace VELDAZA.AssetBundle
                 }
 
                 var fadesphere = GameObject.Find("FadeSphere");
-                fadesphere.GetComponent<FadeMaterials>().FadeIn(0.8f);
+                fadesphere.GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
                 // Waits 1 second, longer than the 0.8-second fade, so the sphere fully covers the
                 // view before loading.
                 yield return new WaitForSeconds(1f);
                 yield return StartCoroutine(LoadAssetBundle(m_SceneParam.AppAssetBundleUrl));
-                GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(0.8f);
+                GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(Constants.AppConstants.FadeOutTime);
             }
             else
             {
@@ -74,10 +74,10 @@ namespace VELDAZA.AssetBundle
 				UnityEngine.SceneManagement.SceneManager.sceneLoaded += CategoryManager.Instance.OnSceneLoadedWrapper;
 
 				var fadesphere = GameObject.Find("FadeSphere");
-				fadesphere.GetComponent<FadeMaterials>().FadeIn(0.8f);
+				fadesphere.GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
 				yield return new WaitForSeconds(1f);
 				yield return StartCoroutine(LoadSceneAppend());
-				GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(0.8f);
+				GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(Constants.AppConstants.FadeOutTime);
 			}
 		}
 
