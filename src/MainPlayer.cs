@@ -112,9 +112,9 @@ public class MainPlayer
 
 				if (dicItem.ContainsKey ("scenarios")) {
 					List<object> scenarios = dicItem ["scenarios"] as List<object>;
-					foreach (object item2 in scenarios) {
-						Dictionary<string,object> dicItem2 = item2 as Dictionary<string, object>;
-						ScenarioList.Add (new ScenarioData (categoryid,dicItem2));
+					foreach (object scenarioItem in scenarios) {
+						Dictionary<string,object> dicScenario = scenarioItem as Dictionary<string, object>;
+						ScenarioList.Add (new ScenarioData (categoryid,dicScenario));
 					}
 				}
 			}

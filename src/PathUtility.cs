@@ -48,16 +48,16 @@ public class PathUtility
 		// A null or empty url returns null without parsing.
 		if (!string.IsNullOrEmpty(url))
 		{
-			Uri d = null;
+			Uri uri = null;
 
-			if (!Uri.TryCreate(url, UriKind.Absolute, out d))
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
 			{
 				// A string that is not an absolute URI is treated as a host name under the http
 				// scheme, so the result still has a scheme, authority and path.
-				d = new UriBuilder("http", url).Uri;
+				uri = new UriBuilder("http", url).Uri;
 			}
 
-			return d.GetLeftPart(UriPartial.Path);		
+			return uri.GetLeftPart(UriPartial.Path);		
 		}
 		
 		return null;
@@ -79,25 +79,25 @@ public class PathUtility
 				return imageurl;		
 			}
 			
-			Uri d = null;
+			Uri uri = null;
 			
-			if (!Uri.TryCreate(imageurl, UriKind.Absolute, out d))
+			if (!Uri.TryCreate(imageurl, UriKind.Absolute, out uri))
 			{
-				d = new UriBuilder("http", imageurl).Uri;
+				uri = new UriBuilder("http", imageurl).Uri;
 			}
 
 			// Segments keep their trailing slash and exclude the query, so a matching directory
 			// segment comes back as "dir.jpg/". The first match wins.
-			foreach (string f in d.Segments)
+			foreach (string segment in uri.Segments)
 			{
-				string segmentTolower = f.ToLower();
+				string segmentTolower = segment.ToLower();
 				// The extension may appear anywhere in the lowercased segment, not only at its
 				// end. The returned segment keeps its original case.
 				string subPath = Array.Find(ImageExtensions, s => segmentTolower.Contains(s));
 
 				if (!string.IsNullOrEmpty(subPath))
 				{
-					return f;
+					return segment;
 				}					
 			}	
 		}
@@ -115,23 +115,23 @@ public class PathUtility
 	{
 		if (!string.IsNullOrEmpty(sceneUrl))
 		{
-			Uri d = null;
+			Uri uri = null;
 			
-			if (!Uri.TryCreate(sceneUrl, UriKind.Absolute, out d))
+			if (!Uri.TryCreate(sceneUrl, UriKind.Absolute, out uri))
 			{
-				d = new UriBuilder("http", sceneUrl).Uri;
+				uri = new UriBuilder("http", sceneUrl).Uri;
 			}
 
-			foreach (string f in d.Segments)
+			foreach (string segment in uri.Segments)
 			{
-				string segmentTolower = f.ToLower();
+				string segmentTolower = segment.ToLower();
 				// Same rules as the image lookup: a case-insensitive substring match, and the
 				// first matching segment is returned.
 				string subPath = Array.Find(SceneExtensions, s => segmentTolower.Contains(s));
 
 				if (!string.IsNullOrEmpty(subPath))
 				{
-					return f;
+					return segment;
 				}
 			}	
 		}
@@ -148,20 +148,20 @@ public class PathUtility
 	{
 		if (!string.IsNullOrEmpty(videourl))
 		{
-			Uri d = null;
+			Uri uri = null;
 		
-			if (!Uri.TryCreate(videourl, UriKind.Absolute, out d))
+			if (!Uri.TryCreate(videourl, UriKind.Absolute, out uri))
 			{
-				d = new UriBuilder("http", videourl).Uri;
+				uri = new UriBuilder("http", videourl).Uri;
 			}
 
-			foreach (string f in d.Segments)
+			foreach (string segment in uri.Segments)
 			{
 				// Unlike the image and scene lookups, this match is case-sensitive, so ".MP4" is
 				// not found.
-				if (IsVideoExtensionFind(f))
+				if (IsVideoExtensionFind(segment))
 				{
-					return f;
+					return segment;
 				}					
 			}
 		}
@@ -178,15 +178,15 @@ public class PathUtility
 	{
 		if (!string.IsNullOrEmpty(url))
 		{
-			Uri d = null;
+			Uri uri = null;
 
-			if (!Uri.TryCreate(url, UriKind.Absolute, out d))
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
 			{
-				d = new UriBuilder("http", url).Uri;
+				uri = new UriBuilder("http", url).Uri;
 			}
 
-			string org = d.AbsoluteUri;
-			string replace = org.Substring(d.Scheme.Length);
+			string org = uri.AbsoluteUri;
+			string replace = org.Substring(uri.Scheme.Length);
 			string replaceHttp = replace.Insert(0, "http");
 					
 			return replaceHttp;
