@@ -246,14 +246,10 @@ public class APIConnecter
     /// <returns></returns>
     public IEnumerator DownloadJson(IObserver<NetworkResponseParam> observer, bool isCode, string decodeURL)
     {
-        string url = string.Empty;
-
-        url = decodeURL;
-
         NetworkResponseParam status = new NetworkResponseParam();
 
         // Json内容を要求
-        HTTP.Request request = new HTTP.Request(Constants.HttpMethod.GET.ToString(), url);
+        HTTP.Request request = new HTTP.Request(Constants.HttpMethod.GET.ToString(), decodeURL);
 
         request.timeout = 10.0f;
 
@@ -290,14 +286,10 @@ public class APIConnecter
 
     public IEnumerator DownloadJson(bool isCode, string downloadURL, string dest = null)
     {
-        string url = string.Empty;
-
-        url = downloadURL;
-
         Debug.Log("donwload Json Request url :" + downloadURL);
 
         // Json内容を要求
-        HTTP.Request request = new HTTP.Request(Constants.HttpMethod.GET.ToString(), url);
+        HTTP.Request request = new HTTP.Request(Constants.HttpMethod.GET.ToString(), downloadURL);
 
         request.timeout = 10.0f;
 
@@ -719,9 +711,8 @@ public class APIConnecter
     /// <summary>
     /// JSONアップデートとJSONファイルの有無を確認するAPI
     /// </summary>
-    public IEnumerator CheckJSONAvailability(string _code)
+    public IEnumerator CheckJSONAvailability(string code)
     {
-        var code = _code;
         var url = SingletonMonoBehaviour<JSONManager>.Instance.GetApiForCodeURL(code);
         Debug.Log("入力したコード :" + code);
         Debug.Log("CheckJSONAvailability url : " + url);
@@ -895,8 +886,7 @@ public class APIConnecter
                     {
                         if (response.DataAsText != null)
                         {
-                            object obj = MiniJSON.Json.Deserialize(response.DataAsText);
-                            Dictionary<string, object> json = obj as Dictionary<string, object>;
+                            Dictionary<string, object> json = MiniJSON.Json.Deserialize(response.DataAsText) as Dictionary<string, object>;
 
                             normalRes = new NormalResponse(json);
 

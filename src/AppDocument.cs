@@ -80,8 +80,7 @@ public static class AppDocument
 
     public static string GetAppVersion()
     {
-        var appVersion = AndroidBundleVersionManager.GetAppVersionName_Android();
-        return appVersion;
+        return AndroidBundleVersionManager.GetAppVersionName_Android();
     }
 
     public static void OpenLink(string url)

@@ -41,8 +41,7 @@ public class AssetBundleDownloadScene : SceneBase
     {
         // While the network is unreachable only bundles already on the device are used. If none
         // are found, the menu opens with downloaded set to false.
-        bool netflag = APIConnecter.Instance.NetworkIsNotReachable;
-        if (netflag)
+        if (APIConnecter.Instance.NetworkIsNotReachable)
         {
 			Observable
 				.FromCoroutine<List<AssetDownloadInfo>>(ob => assetBundleDownload.CheckExistAssetBundleFile(ob))

@@ -129,8 +129,7 @@ public class FileExistApiParameter
              
             }
 
-            string _filenames = PathUtility.GetCSVDataToString( list );
-            return _filenames;
+            return PathUtility.GetCSVDataToString( list );
         }
     }
 

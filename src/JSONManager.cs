@@ -143,14 +143,12 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
             if (version.IndexOf("f") >= 1)
             {
                 int index = version.IndexOf("f");
-                string cutBack = version.Substring(0, index);
-                return cutBack;
+                return version.Substring(0, index);
             }
             else if (version.IndexOf("p") >= 1)
             {
                 int index = version.IndexOf("p");
-                string cutBack = version.Substring(0, index);
-                return cutBack;
+                return version.Substring(0, index);
             }
             else
             {
@@ -363,7 +361,6 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
         string file = GetAppsJsonFile();
 
         var jsonpath = Path.Combine(local_path.TemporaryCachePath, file);
-        var persistpath = string.Empty;
         if (File.Exists(jsonpath) == false)
         {
             Debug.LogErrorFormat("Not found Json File... {0}", jsonpath);
@@ -371,9 +368,7 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
         }
 
         var wwwPath = local_path.TemporaryCacheWWWPath;
-        persistpath = Path.Combine(wwwPath, file);
-
-        return persistpath;
+        return Path.Combine(wwwPath, file);
     }
 
     #region シナリオの管理

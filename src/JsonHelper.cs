@@ -17,8 +17,7 @@ public static class JsonHelper {
         }
         else
         {
-            var wrapper = JsonUtility.FromJson<T>(json);
-            return wrapper;
+            return JsonUtility.FromJson<T>(json);
         }
     }
 

@@ -187,9 +187,7 @@ public class PathUtility
 
 			string org = uri.AbsoluteUri;
 			string replace = org.Substring(uri.Scheme.Length);
-			string replaceHttp = replace.Insert(0, "http");
-					
-			return replaceHttp;
+			return replace.Insert(0, "http");
 		}
 
 		return null;
@@ -224,9 +222,7 @@ public class PathUtility
 	{
 		// The directory is appended by plain concatenation, so callers must pass the leading
 		// separator, as in "/name". The default "" gives the cache root.
-		DirectoryInfo info = new DirectoryInfo (Application.temporaryCachePath + directory);
-		
-		return info;
+		return new DirectoryInfo (Application.temporaryCachePath + directory);
 	}
 
 	/// <summary>
@@ -236,9 +232,7 @@ public class PathUtility
 	/// <param name="directory">Directory.</param>
 	public static DirectoryInfo GetStreamingAssetsDirectory(string directory="")
 	{
-		DirectoryInfo info = new DirectoryInfo (Application.streamingAssetsPath + directory);
-		
-		return info;
+		return new DirectoryInfo (Application.streamingAssetsPath + directory);
 	}
 
 	/// <summary>
@@ -251,9 +245,7 @@ public class PathUtility
 		DirectoryInfo info = GetTemporaryCacheDirectory (path);		
 		// Lists only the top level. A missing directory throws instead of returning an empty
 		// array.
-		FileInfo[] fileInfos = info.GetFiles ();	
-		
-		return fileInfos;
+		return info.GetFiles ();
 	}
 
 	/// <summary>
@@ -264,9 +256,7 @@ public class PathUtility
 	public static FileInfo[] GetStreamingAssetsPathAllFiles(string path="")
 	{
 		DirectoryInfo info = GetStreamingAssetsDirectory (path);		
-		FileInfo[] fileInfos = info.GetFiles ();	
-		
-		return fileInfos;
+		return info.GetFiles ();
 	}
 
 	/// <summary>
@@ -278,9 +268,7 @@ public class PathUtility
 	{
 		DirectoryInfo info = GetTemporaryCacheDirectory ();		
 		// The pattern is "*" plus the extension, so ".png" becomes "*.png" in the cache root only.
-		FileInfo[] fileInfos = info.GetFiles (string.Format ("*{0}", extension));	
-		
-		return fileInfos;
+		return info.GetFiles (string.Format ("*{0}", extension));
 	}
 
 	/// <summary>

@@ -46,8 +46,7 @@ namespace VELDAZA.AssetBundle
                     yield break;
                 }
 
-                var fadesphere = GameObject.Find("FadeSphere");
-                fadesphere.GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
+                GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
                 // Waits 1 second, longer than the 0.8-second fade, so the sphere fully covers the
                 // view before loading.
                 yield return new WaitForSeconds(1f);
@@ -73,8 +72,7 @@ namespace VELDAZA.AssetBundle
 				UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoadedWrapper;
 				UnityEngine.SceneManagement.SceneManager.sceneLoaded += CategoryManager.Instance.OnSceneLoadedWrapper;
 
-				var fadesphere = GameObject.Find("FadeSphere");
-				fadesphere.GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
+				GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
 				yield return new WaitForSeconds(1f);
 				yield return StartCoroutine(LoadSceneAppend());
 				GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(Constants.AppConstants.FadeOutTime);
