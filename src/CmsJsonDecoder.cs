@@ -20,7 +20,6 @@ public class CmsJsonDecoder : BaseJsonDecoder {
         bool networkIsNotReachable = JSONManager.Instance.FirstnetworkIsNotReachable;
         string PersistentJsonPath = JSONManager.Instance.GetCMSPersistentJsonPath();
         bool Isv2Json = false;
-        bool IsComplete = false;
 
         // The v2 check on the persistent JSON runs first, whether or not the network is reachable.
         yield return Observable.FromCoroutine<APIConnecter.JsonCheckParam>(

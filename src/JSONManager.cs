@@ -277,7 +277,6 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     public void DeleteLoginedJsonFile()
     {
         LocalFilePaths local_path = new LocalFilePaths();
-        string persistentPath = string.Empty;
         string tempPath = local_path.TemporaryCachePath;
 
         if (Directory.Exists(tempPath))
@@ -416,7 +415,6 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     /// </summary>
     public IEnumerator RemoveScenarioListAsync()
     {
-        var firstnetworkIsNot = JSONManager.Instance.FirstnetworkIsNotReachable;
         var networkIsNot = AppDocument.IsNotReachable();
         var IsLocalNetworkOnly = APIConnecter.Instance.IsLocalNetworkOnly;
 

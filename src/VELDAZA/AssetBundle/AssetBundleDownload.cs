@@ -266,9 +266,6 @@ namespace VELDAZA.AssetBundle
 			// InitSceneを挟まずに、Menu2.0に直接遷移するように変更
 			var menuArgs = new MenuInitSceneParameter(m_AppAssetURL, IsDownloaded, m_CacheUrls, null , m_IsNoJson);
 
-			var key = "SYNC";
-			var saveValue = PlayerPrefs.GetString (key);
-
 			SingletonMonoBehaviour<SceneChanger>.Instance.Change("3DMenu", menuArgs, "FadeTransition", null);
 			yield return null;
 		}

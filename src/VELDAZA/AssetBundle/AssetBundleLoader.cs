@@ -143,7 +143,6 @@ namespace VELDAZA.AssetBundle
 
 		public IEnumerator UnloadSceneAsync(string sceneName)
 		{
-			var loadedData = UnityEngine.SceneManagement.SceneManager.GetSceneByName (sceneName);
 			// A null or empty name skips the unload.
 			if (!string.IsNullOrEmpty (sceneName) ) {
 				yield return UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync (sceneName);
