@@ -104,11 +104,11 @@ public class ContentsData
         buttonList = new List<ButtonData>();
         if ( dictionary.ContainsKey("buttons"))
         {
-            var bl = dictionary["buttons"] as List<object>;
+            var buttons = dictionary["buttons"] as List<object>;
 
-            foreach (object b in bl)
+            foreach (object button in buttons)
             {
-                var button_dictionary = b as Dictionary<string, object>;
+                var button_dictionary = button as Dictionary<string, object>;
                 buttonList.Add(new ButtonData(button_dictionary));
             }
         }

@@ -153,11 +153,11 @@ public class FileExistApiParameter
             if (APIResult.ContainsKey("files"))
             {
                 FileExistList = new List<FileExistData>();
-                var fl = APIResult["files"] as List<object>;
+                var files = APIResult["files"] as List<object>;
 
-                foreach (object f in fl)
+                foreach (object file in files)
                 {
-                    var files_dictionary = f as Dictionary<string, object>;
+                    var files_dictionary = file as Dictionary<string, object>;
                     FileExistList.Add(new FileExistData(files_dictionary));
                 }
             }

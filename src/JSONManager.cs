@@ -663,10 +663,10 @@ public class ButtonData
         button_show_content_indexes = new List<int>();
         if (dictionary.ContainsKey("button_show_content_indexes"))
         {
-            var array = dictionary["button_show_content_indexes"] as List<object>;
-            foreach (var o in array)
+            var indexes = dictionary["button_show_content_indexes"] as List<object>;
+            foreach (var index in indexes)
             {
-                button_show_content_indexes.Add(System.Convert.ToInt32(o));
+                button_show_content_indexes.Add(System.Convert.ToInt32(index));
             }
         }
         //button_start_time

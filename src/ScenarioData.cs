@@ -76,8 +76,8 @@ public class ScenarioData {
         if (dictionary.ContainsKey("items")) {
             itemList = new List<ContentsData>();
             List<object> itemArray = dictionary["items"] as List<object>;
-            foreach (var i in itemArray) {
-                var item = i as Dictionary<string, object>;
+            foreach (var entry in itemArray) {
+                var item = entry as Dictionary<string, object>;
                 itemList.Add(new ContentsData(item));
             }
         }
