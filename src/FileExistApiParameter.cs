@@ -129,8 +129,7 @@ public class FileExistApiParameter
              
             }
 
-            string _filenames = PathUtility.GetCSVDataToString( list );
-            return _filenames;
+            return PathUtility.GetCSVDataToString( list );
         }
     }
 
@@ -154,11 +153,11 @@ public class FileExistApiParameter
             if (APIResult.ContainsKey("files"))
             {
                 FileExistList = new List<FileExistData>();
-                var fl = APIResult["files"] as List<object>;
+                var files = APIResult["files"] as List<object>;
 
-                foreach (object f in fl)
+                foreach (object file in files)
                 {
-                    var files_dictionary = f as Dictionary<string, object>;
+                    var files_dictionary = file as Dictionary<string, object>;
                     FileExistList.Add(new FileExistData(files_dictionary));
                 }
             }

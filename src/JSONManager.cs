@@ -143,14 +143,12 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
             if (version.IndexOf("f") >= 1)
             {
                 int index = version.IndexOf("f");
-                string cutBack = version.Substring(0, index);
-                return cutBack;
+                return version.Substring(0, index);
             }
             else if (version.IndexOf("p") >= 1)
             {
                 int index = version.IndexOf("p");
-                string cutBack = version.Substring(0, index);
-                return cutBack;
+                return version.Substring(0, index);
             }
             else
             {
@@ -220,7 +218,7 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     {
         get
         {
-            return this.code.Length == 5;
+            return this.code.Length == PreviewCodeConstants.CODE_LIMIT;
         }
     }
     #endregion
@@ -266,7 +264,7 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     /// </summary>
     public void SetupAppUUID()
     {
-        if (PlayerPrefs.HasKey("Code") && PlayerPrefs.GetString("Code").Length == 5)
+        if (PlayerPrefs.HasKey("Code") && PlayerPrefs.GetString("Code").Length == PreviewCodeConstants.CODE_LIMIT)
         {
             code = PlayerPrefs.GetString("Code");
         }
@@ -279,7 +277,6 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     public void DeleteLoginedJsonFile()
     {
         LocalFilePaths local_path = new LocalFilePaths();
-        string persistentPath = string.Empty;
         string tempPath = local_path.TemporaryCachePath;
 
         if (Directory.Exists(tempPath))
@@ -363,7 +360,6 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
         string file = GetAppsJsonFile();
 
         var jsonpath = Path.Combine(local_path.TemporaryCachePath, file);
-        var persistpath = string.Empty;
         if (File.Exists(jsonpath) == false)
         {
             Debug.LogErrorFormat("Not found Json File... {0}", jsonpath);
@@ -371,9 +367,7 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
         }
 
         var wwwPath = local_path.TemporaryCacheWWWPath;
-        persistpath = Path.Combine(wwwPath, file);
-
-        return persistpath;
+        return Path.Combine(wwwPath, file);
     }
 
     #region シナリオの管理
@@ -421,7 +415,6 @@ public class JSONManager : SingletonMonoBehaviour<JSONManager>
     /// </summary>
     public IEnumerator RemoveScenarioListAsync()
     {
-        var firstnetworkIsNot = JSONManager.Instance.FirstnetworkIsNotReachable;
         var networkIsNot = AppDocument.IsNotReachable();
         var IsLocalNetworkOnly = APIConnecter.Instance.IsLocalNetworkOnly;
 
@@ -670,10 +663,10 @@ public class ButtonData
         button_show_content_indexes = new List<int>();
         if (dictionary.ContainsKey("button_show_content_indexes"))
         {
-            var array = dictionary["button_show_content_indexes"] as List<object>;
-            foreach (var o in array)
+            var indexes = dictionary["button_show_content_indexes"] as List<object>;
+            foreach (var index in indexes)
             {
-                button_show_content_indexes.Add(System.Convert.ToInt32(o));
+                button_show_content_indexes.Add(System.Convert.ToInt32(index));
             }
         }
         //button_start_time

@@ -46,13 +46,12 @@ namespace VELDAZA.AssetBundle
                     yield break;
                 }
 
-                var fadesphere = GameObject.Find("FadeSphere");
-                fadesphere.GetComponent<FadeMaterials>().FadeIn(0.8f);
+                GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
                 // Waits 1 second, longer than the 0.8-second fade, so the sphere fully covers the
                 // view before loading.
                 yield return new WaitForSeconds(1f);
                 yield return StartCoroutine(LoadAssetBundle(m_SceneParam.AppAssetBundleUrl));
-                GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(0.8f);
+                GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(Constants.AppConstants.FadeOutTime);
             }
             else
             {
@@ -73,11 +72,10 @@ namespace VELDAZA.AssetBundle
 				UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoadedWrapper;
 				UnityEngine.SceneManagement.SceneManager.sceneLoaded += CategoryManager.Instance.OnSceneLoadedWrapper;
 
-				var fadesphere = GameObject.Find("FadeSphere");
-				fadesphere.GetComponent<FadeMaterials>().FadeIn(0.8f);
+				GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeIn(Constants.AppConstants.FadeInTime);
 				yield return new WaitForSeconds(1f);
 				yield return StartCoroutine(LoadSceneAppend());
-				GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(0.8f);
+				GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(Constants.AppConstants.FadeOutTime);
 			}
 		}
 
@@ -145,7 +143,6 @@ namespace VELDAZA.AssetBundle
 
 		public IEnumerator UnloadSceneAsync(string sceneName)
 		{
-			var loadedData = UnityEngine.SceneManagement.SceneManager.GetSceneByName (sceneName);
 			// A null or empty name skips the unload.
 			if (!string.IsNullOrEmpty (sceneName) ) {
 				yield return UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync (sceneName);
