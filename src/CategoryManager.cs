@@ -160,13 +160,13 @@ public class CategoryManager : MonoBehaviour
     //while分がループして、MAINMENUに遷移しない
     public void RemoveCategoryList()
     {
-        var pss = MainPlayer.Instance.New_ScenarioList;
+        var newScenarios = MainPlayer.Instance.New_ScenarioList;
 
-        bool isConnected = SingletonMonoBehaviour<JSONManager>.Instance.FirstnetworkIsNotReachable;
+        bool isNotReachable = SingletonMonoBehaviour<JSONManager>.Instance.FirstnetworkIsNotReachable;
 
         // Pruning runs only when this flag is true or a sync channel is stored in PlayerPrefs.
         // Otherwise the list is kept as it is.
-        if (isConnected||
+        if (isNotReachable||
         	!string.IsNullOrEmpty(PlayerPrefs.GetString("Select_Sync_Channel", string.Empty)))
         {
             if (MainPlayer.Instance.CategoryList == null)
@@ -179,8 +179,8 @@ public class CategoryManager : MonoBehaviour
             for (int i = MainPlayer.Instance.CategoryList.Count - 1; i >= 0; i--)
             {
                 var category = MainPlayer.Instance.CategoryList[i];
-                ScenarioData datas = pss.Find(item => item.category_id == category.category_id);
-                if(datas == null)
+                ScenarioData scenario = newScenarios.Find(item => item.category_id == category.category_id);
+                if(scenario == null)
                 {
                     MainPlayer.Instance.CategoryList.Remove(category);
                 }
@@ -291,9 +291,9 @@ public class CategoryManager : MonoBehaviour
         ShowLoading();
 
         GameObject.Find("MenuController").GetComponent<MainCameraCollision>().enabled = false;
-        GameObject MenuObject = GameObject.Find("MenuItems");
+        GameObject menuItems = GameObject.Find("MenuItems");
 
-        iTween.MoveTo(MenuObject, iTween.Hash("y", -0.5F, "time", 0.2F, "easeType", iTween.EaseType.linear));
+        iTween.MoveTo(menuItems, iTween.Hash("y", -0.5F, "time", 0.2F, "easeType", iTween.EaseType.linear));
 
         //コンテンツ取得時演出
         MenuContext.Instance.GetMenuController.HiddenObjectsForRenewal(true, true);
@@ -312,7 +312,7 @@ public class CategoryManager : MonoBehaviour
 
             // The menu is put back at the origin while FadeSphere hides the view. This undoes the
             // y -0.5 move from the iTween call.
-            MenuObject.transform.position = new Vector3(0f, 0f, 0f);
+            menuItems.transform.position = new Vector3(0f, 0f, 0f);
             yield return SingletonMonoBehaviour<SceneChanger>.Instance.UnloadSceneAsync(MenuContext.Instance.BackgroundScenePath);
 
             GameObject.Find("FadeSphere").GetComponent<FadeMaterials>().FadeOut(1f);
@@ -344,7 +344,7 @@ public class CategoryManager : MonoBehaviour
 
                 yield return new WaitForSeconds(1f);
 
-                MenuObject.transform.position = new Vector3(0f, 0f, 0f);
+                menuItems.transform.position = new Vector3(0f, 0f, 0f);
 
                 // The flag must be cleared before LoadAssetBundle starts. Otherwise a flag left
                 // set by a previous switch would end the wait below at once, before the new scene
@@ -378,7 +378,7 @@ public class CategoryManager : MonoBehaviour
             {
                 yield return new WaitForSeconds(1f);
 
-                MenuObject.transform.position = new Vector3(0f, 0f, 0f);
+                menuItems.transform.position = new Vector3(0f, 0f, 0f);
                 categoryButton.UnSelected();
             }
         }
