@@ -203,16 +203,12 @@ public class CategoryManager : MonoBehaviour
     {
         // Returns null when no category matches CurrentCategoryId. It throws if Setup has not
         // filled CategoryList.
-        var category = CategoryList.Find(item=>item.category_id==this.CurrentCategoryId);
-
-        return category;
+        return CategoryList.Find(item=>item.category_id==this.CurrentCategoryId);
     }
 
     public CategoryData GetCategoryData(int categoryid)
     {
-        var category = CategoryList.Find(item => item.category_id == categoryid);
-
-        return category;
+        return CategoryList.Find(item => item.category_id == categoryid);
     }
 
     public void ShowCategoryButtons()
@@ -243,8 +239,7 @@ public class CategoryManager : MonoBehaviour
         // True when any button is selected. A null list counts as nothing selected.
         return CategoryButtons.Exists(btn =>
         {
-            bool item = true;
-            return (btn.IsSelected == item);
+            return btn.IsSelected;
         });
     }
 
