@@ -213,7 +213,7 @@ public class MenuController : MonoBehaviour {
         MenuContext.Instance.SettingMenuGroup.m_SettingMenuPanel.Prepare();
 
         //カテゴリの取得
-        CategoryManager cm = CategoryManager.Instance;
+        CategoryManager categoryManager = CategoryManager.Instance;
         //特定のアプリはカテゴリーなし
         if (!AppDocument.ContainsAppName(".lorranixvr") &&
             !AppDocument.ContainsAppName(".guruvrdcmdemo") &&
@@ -223,15 +223,15 @@ public class MenuController : MonoBehaviour {
             !AppDocument.ContainsAppName(".dratevikvr"))
         {
             //カテゴリーの設定
-            cm.Setup();
+            categoryManager.Setup();
         }
         
         //カテゴリーが一つの場合
-        if (cm != null && cm.IsOneCategory) {
-            cm.CurrentCategoryId = cm.CategoryList[0].category_id;
+        if (categoryManager != null && categoryManager.IsOneCategory) {
+            categoryManager.CurrentCategoryId = categoryManager.CategoryList[0].category_id;
         }            
 
-        cm.CurrentCategoryKind = Constants.CategoryButtonKind.New;
+        categoryManager.CurrentCategoryKind = Constants.CategoryButtonKind.New;
 
         // コンテンツの設定
         yield return StartCoroutine( GetContentsCoroutine() );
@@ -608,8 +608,8 @@ public class MenuController : MonoBehaviour {
             // When the network is fine and no sync channel is saved, no dialog is shown. Only the
             // error path taken before this call applies.
             Observable.FromCoroutine<bool>(observer => APIConnecter.Instance.CheckNetworkStatus(observer, false))
-                .Subscribe(networkisNot => {
-                    if(networkisNot) {
+                .Subscribe(isNotReachable => {
+                    if(isNotReachable) {
                         IsRetry = true;
                         this.MainCameraCollitionSetup();
                         DialogManager.Instance.ShowOfflineDialog(Reload);
@@ -660,7 +660,7 @@ public class MenuController : MonoBehaviour {
         float changePos = -0.5f;
         float animTime = 0.2f;
 
-        MenuContext instance = MenuContext.Instance;
+        MenuContext context = MenuContext.Instance;
 
         //一時的に、リティクル移動を止める
         MainCameraCollision cameracollision = this.GetComponent<MainCameraCollision>();
@@ -679,10 +679,10 @@ public class MenuController : MonoBehaviour {
         MenuItemsGO.transform.DOLocalMoveY( 0.0f, animTime ).SetEase(Ease.Linear).OnComplete( () => {
             cameracollision.enabled = true;
             cameracollision.Setup();
-            instance.ToggleProgressCircleDot();
+            context.ToggleProgressCircleDot();
             if ( MenuContext.Instance.GetLensType == Constants.LensType.One ) {
-                instance.UIButtonCanvasEnabled( true );
-                instance.SettingMenuGroup.ToggleButton( true );
+                context.UIButtonCanvasEnabled( true );
+                context.SettingMenuGroup.ToggleButton( true );
             } else {
                 if(MenuContext.Instance.IsSyncServerValid) {
                     MenuContext.Instance.GetProgressCircle().ShowDot();
@@ -690,15 +690,15 @@ public class MenuController : MonoBehaviour {
                 } else if(!MenuContext.Instance.IsSyncClientValid) {
                     MenuContext.Instance.GetProgressCircle().ShowDot();
                 }
-                instance.SettingMenuGroup.ToggleButton( true );
+                context.SettingMenuGroup.ToggleButton( true );
                 SingletonMonoBehaviour<GlobalCardboard>.Instance.ShowButton();
             }
-            instance.SetCpuLevel( 0 );
-            instance.SetGpuLevel( 0 );
+            context.SetCpuLevel( 0 );
+            context.SetGpuLevel( 0 );
             //アニメーション終了後に不具合を発生させないようにシナリオオブジェクトのレイヤーを変更する。
-            foreach (MenuObject mo in MenuObjects) {
-                mo.SetThumbnailLayer( "Default" );
-                mo.Terminate();
+            foreach (MenuObject menuObject in MenuObjects) {
+                menuObject.SetThumbnailLayer( "Default" );
+                menuObject.Terminate();
             }
 
             //フラグの設定
@@ -1281,7 +1281,7 @@ public class MenuController : MonoBehaviour {
         FileInfo[] cacheFileInfos = PathUtility.GetTemporaryCachePathAllFiles(string.Empty);
 
         List<FileExistData> fileExistList = APIConnecter.Instance.GetFileExistResponse.FileExistList;
-        StringBuilder str_b = new StringBuilder( 100000 );
+        StringBuilder deletedFiles = new StringBuilder( 100000 );
 
         //キャッシュにあるもの達に対して
         foreach (FileInfo file in cacheFileInfos) {
@@ -1290,12 +1290,12 @@ public class MenuController : MonoBehaviour {
 
             //ファイル名がAPIデータにあって、存在性がfalseだったら
             if (fileExistData != null && !fileExistData.exist) {
-                str_b.AppendFormat("{0}のファイルを削除します", file.Name).Append("\n");
+                deletedFiles.AppendFormat("{0}のファイルを削除します", file.Name).Append("\n");
                 File.Delete (file.FullName);
             }
         }
         
-        Debug.LogFormat( "削除したファイル\n{0}", str_b.ToString() );
+        Debug.LogFormat( "削除したファイル\n{0}", deletedFiles.ToString() );
     }
 
     bool IsScenarioStreaming(ScenarioData scenario) {
@@ -1485,19 +1485,19 @@ public class MenuController : MonoBehaviour {
     /// </summary>
     void AddDownloadQueue( int order ) {
         GameObject go = null;        
-        Dictionary<string, object> downloader = new Dictionary<string, object>();
+        Dictionary<string, object> entry = new Dictionary<string, object>();
         // The queue stores the ScenarioData itself, not the index, because scenarioList is
         // replaced whenever a category loads. An order value is only valid against the list that
         // was current when it was issued.
         ScenarioData data = scenarioList [order];
 
-        downloader.Add( "scenario", data );
+        entry.Add( "scenario", data );
 
         foreach( Transform btn in this.MenuItemsGO.transform ) {
             // This is a reference comparison between the ScenarioInfo's scenario and the queued
             // object. It matches only when both came from the same ScenarioList instance. If
             // nothing matches, go stays null and the queue entry holds a null button.
-            if( btn.GetComponent<ScenarioInfo>() != null && btn.GetComponent<ScenarioInfo>().scenario == downloader ["scenario"] ) {
+            if( btn.GetComponent<ScenarioInfo>() != null && btn.GetComponent<ScenarioInfo>().scenario == entry ["scenario"] ) {
                 go = btn.gameObject;
             } 
         }
@@ -1505,10 +1505,10 @@ public class MenuController : MonoBehaviour {
         this.StartDownload( go );
         
         // 予めボタンのオブジェクトにアクセスできるように、ボタンのオブジェクトを取得し、追加しておく
-        downloader.Add( "button", go );
+        entry.Add( "button", go );
 
         // ダウンロードキューに加える
-        this.downloadQueue.Add( downloader );
+        this.downloadQueue.Add( entry );
 
         // キューのダウンロードのルーチンを走らせておく
         StartCoroutine( this.StartDownloadContentsRoutine() );
@@ -1567,10 +1567,10 @@ public class MenuController : MonoBehaviour {
     public void CancelDownloadQueue( GameObject button )
     {
         // キャンセルするボタンが現在ダウンロードしているものだったらキャンセルする
-        Dictionary<string, object> dic = this.downloadQueue.First();
+        Dictionary<string, object> entry = this.downloadQueue.First();
         // Only the head of the queue has a live web request. Any other match is just a pending
         // entry and is removed below without a network cancel.
-        if( (GameObject)dic["button"] == button ) {
+        if( (GameObject)entry["button"] == button ) {
             this.m_contentDownloader.videoDownloader.CancelWebRequest();
         }
 
@@ -1605,13 +1605,13 @@ public class MenuController : MonoBehaviour {
             // The entry is removed after the download coroutine returns, not before. That keeps it
             // at First(), which is how CancelDownloadQueue recognises the download that is
             // currently running.
-            Dictionary<string, object> dic = this.downloadQueue.First();
+            Dictionary<string, object> entry = this.downloadQueue.First();
 
-            yield return StartCoroutine(m_contentDownloader.DownloadContentsRoutine(dic, new DownloadActionInfo(this.CancelAllDownload, null, null),
+            yield return StartCoroutine(m_contentDownloader.DownloadContentsRoutine(entry, new DownloadActionInfo(this.CancelAllDownload, null, null),
                  this.CompleteButtonAction));
 
             // 完了したらキューから削除
-            this.downloadQueue.Remove( dic );
+            this.downloadQueue.Remove( entry );
 
         } // end while
 
@@ -1630,15 +1630,15 @@ public class MenuController : MonoBehaviour {
         }
 
         // キューの中身に対して処理を行う
-        foreach( Dictionary<string, object> dic in downloadQueue ) {
+        foreach( Dictionary<string, object> entry in downloadQueue ) {
             // The button reference is reset first because ShowListObjects may run after the
             // thumbnails were rebuilt, leaving the old GameObjects destroyed. An entry whose
             // scenario is not on screen keeps null.
-            dic ["button"] = null;
+            entry ["button"] = null;
 
             // シナリオを検索して、ボタンのオブジェクトを取得する
-            if( dic.ContainsKey( "scenario" ) ) {
-                ScenarioData sData = dic ["scenario"] as ScenarioData;
+            if( entry.ContainsKey( "scenario" ) ) {
+                ScenarioData sData = entry ["scenario"] as ScenarioData;
 
                 // This looks up "MenuItems" by name rather than through MenuItemsGO. The scene
                 // object must keep that name, or this throws.
@@ -1653,8 +1653,8 @@ public class MenuController : MonoBehaviour {
                         // wins.
                         if( bDataUrl == sDataUrl ) {
                             //シナリオに紐づいたちゃんとした動画登録
-                            dic ["button"] = btn.gameObject;
-                            this.StartDownload( (GameObject)dic ["button"] );
+                            entry ["button"] = btn.gameObject;
+                            this.StartDownload( (GameObject)entry ["button"] );
                         }
                     }
                 }
