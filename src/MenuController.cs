@@ -851,7 +851,7 @@ public class MenuController : MonoBehaviour {
                 Resources.Load(Constants.ResourceModelPath.ScenarioThumbnail) as GameObject,
                 basePos, 
                 Quaternion.identity
-            ) as GameObject;
+            );
 
             // 生成したMenuObjectコンポーネントの参照を取得する
             MenuObject menuObj = go.GetComponent<MenuObject>();         
@@ -940,8 +940,7 @@ public class MenuController : MonoBehaviour {
 
         //すべてのアニメーションが完了した時にこちらを実行する
         while( true ) {
-            bool complete = animationController.GetIsAnimationComplete();
-            if( complete ) {
+            if( animationController.GetIsAnimationComplete() ) {
                 finishFlag = true;
             }
 
@@ -1311,29 +1310,27 @@ public class MenuController : MonoBehaviour {
     /// <summary>
     /// シナリオダウンロード完了後ボタン状態変更
     /// </summary>
-    public void CompleteButtonAction( GameObject obj ) {
+    public void CompleteButtonAction( GameObject button ) {
         
         MenuObject menuObj = null;
-        GameObject go = null;
 
-        if( obj != null ) {
-            go = obj;
-            menuObj = go.GetComponent<MenuObject>();
+        if( button != null ) {
+            menuObj = button.GetComponent<MenuObject>();
             menuObj.CompleteDownload();
         }
 
         // Child indices 2, 4 and 5 are fixed positions in the thumbnail prefab. Reordering the
         // prefab's children changes what is shown here. The overlay is only revealed if child 2 is
         // still rendering, meaning the menu is visible.
-        if( go != null && go.transform.GetChild( 2 ).GetComponent<Renderer>().enabled ) {
+        if( button != null && button.transform.GetChild( 2 ).GetComponent<Renderer>().enabled ) {
 
             //オーバーレイを表示する
-            go.transform.GetChild( 4 ).GetComponent<Renderer>().enabled = true;
+            button.transform.GetChild( 4 ).GetComponent<Renderer>().enabled = true;
 
-            go.transform.GetChild( 5 ).GetComponent<Renderer>().enabled = true;
+            button.transform.GetChild( 5 ).GetComponent<Renderer>().enabled = true;
 
-            go.transform.GetChild( 2 ).GetComponent<Collider>().enabled = true;
-            go.transform.GetChild( 4 ).GetComponent<Collider>().enabled = true;
+            button.transform.GetChild( 2 ).GetComponent<Collider>().enabled = true;
+            button.transform.GetChild( 4 ).GetComponent<Collider>().enabled = true;
 
         }
     }
@@ -1378,11 +1375,9 @@ public class MenuController : MonoBehaviour {
         LoadingView.Instance.HideLoading();
     }
 
-    public void DeleteScenario(ScenarioData data)
+    public void DeleteScenario(ScenarioData scenario)
     {
         Debug.Log("シナリオに紐づいている動画ファイルを削除します");
-
-        ScenarioData scenario = data;
 
         foreach ( var content in scenario.itemList )
         {
