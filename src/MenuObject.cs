@@ -107,9 +107,9 @@ public partial class MenuObject : MonoBehaviour
     }
     public void SetThumbnailLayer(string layerName)
     {
-        var renderer = Thumbnail.GetComponentInChildren<Transform>();
+        var thumbnailTransform = Thumbnail.GetComponentInChildren<Transform>();
         int layer = LayerMask.NameToLayer(layerName);
-        renderer.gameObject.layer = layer;
+        thumbnailTransform.gameObject.layer = layer;
     }
     public bool IsDownLoading { get { return ((m_downloadStateFrags & DownloadStateFrag.Downloading) != 0); } }
     readonly float AnimationTotalDuration = 0.2f;
@@ -272,16 +272,16 @@ public partial class MenuObject : MonoBehaviour
     /// </summary>
     public void SetDownloadProgress(float currentProgress)
     {
-        bool isDownloadComplete = false;
+        bool showOverlay = false;
         if ((m_downloadStateFrags & DownloadStateFrag.Downloading) == DownloadStateFrag.Downloading)
         {
-            isDownloadComplete = true;
+            showOverlay = true;
         }
         if ((m_downloadStateFrags & DownloadStateFrag.PlayVideo) == DownloadStateFrag.PlayVideo)
         {
-            isDownloadComplete = false;
+            showOverlay = false;
         }
-        Overlay.enabled = isDownloadComplete;
+        Overlay.enabled = showOverlay;
         ProgressValue = currentProgress;
         if ((m_downloadStateFrags & DownloadStateFrag.Cancel) != 0)
         {
@@ -442,20 +442,20 @@ public partial class MenuObject : MonoBehaviour
     public void SetDetailButtonEnabled(bool enabled)
     {
         Constants.LensType type = MenuContext.Instance.GetLensType;
-        bool frag = enabled;
+        bool isEnabled = enabled;
         // The detail button stays off with no lens and during a download, whatever the caller asks
         // for.
         if (type == Constants.LensType.NoneLens)
         {
-            frag = false;
+            isEnabled = false;
         }
         if ((m_downloadStateFrags & DownloadStateFrag.Downloading) != 0)
         {
-            frag = false;
+            isEnabled = false;
         }
 
-        DetailButton.GetComponent<Collider>().enabled = frag;
-        DetailButton.enabled = frag;
+        DetailButton.GetComponent<Collider>().enabled = isEnabled;
+        DetailButton.enabled = isEnabled;
     }
 
     public void HitRay()
@@ -917,8 +917,8 @@ public partial class MenuObject : MonoBehaviour
             // list has entries. Any running progress is then stopped either way.
             if (!progressCircle.isRunning)
             {
-                List<ObjectHandler> lists = CollisionManager.Instance.MenuCollision.MainMenuHandlerList;
-                if (lists != null && lists.Count != 0)
+                List<ObjectHandler> handlers = CollisionManager.Instance.MenuCollision.MainMenuHandlerList;
+                if (handlers != null && handlers.Count != 0)
                 {
                     HitRay();
                 }

@@ -43,10 +43,10 @@ public class MenuObjectHandler : ObjectHandler {
 			return;
 		}
 		if( !IsStay ){
-			ProgressCircleforMenu pc = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
-			if( !pc.isRunning ){
-				List<ObjectHandler> list = CollisionManager.Instance.MenuCollision.MainMenuHandlerList;
-				if( list != null && list.Count > 0 ){
+			ProgressCircleforMenu progressCircle = MenuContext.Instance.GetProgressCircle<ProgressCircleforMenu>();
+			if( !progressCircle.isRunning ){
+				List<ObjectHandler> handlers = CollisionManager.Instance.MenuCollision.MainMenuHandlerList;
+				if( handlers != null && handlers.Count > 0 ){
 					HitRayCallback();
 				}
 			}
