@@ -319,11 +319,11 @@ public class MainMenuCollisionController : CollisionControllerBase
 
 
     //プログレスクリア
-    public void CancelProgress(object obj)
+    public void CancelProgress(object handler)
     {
-        if (obj is MenuObject)
+        if (handler is MenuObject)
         {
-            MenuObject menuObject = obj as MenuObject;
+            MenuObject menuObject = handler as MenuObject;
 
             menuObject.HitBtnCancel();
 

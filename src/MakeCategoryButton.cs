@@ -279,13 +279,13 @@ public class MakeCategoryButton : MonoBehaviour
 	/// instead of throwing.
 	/// </summary>
 	public void ConvertSprite(Texture2D texture , Vector2 pivot , string uuid){
-		UnityEngine.Sprite spr = UnityEngine.Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), pivot);
+		UnityEngine.Sprite sprite = UnityEngine.Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), pivot);
 		Dictionary<string , UnityEngine.Sprite> spriteBank = CategoryManager.Instance.CategorySprites;
 
 		if (spriteBank .ContainsKey (uuid)) {
-			spriteBank [uuid] = spr;
+			spriteBank [uuid] = sprite;
 		} else {
-			spriteBank.Add (uuid, spr);
+			spriteBank.Add (uuid, sprite);
 		}
 	}
 
@@ -316,8 +316,8 @@ public class MakeCategoryButton : MonoBehaviour
 
 				var local = new LocalTextureLoader ();
 				local.TexCallback = (Constants.HttpStatus status, Texture2D tex) => {
-					bool f = ResultSprite ( status,  tex,  uuid , ref networkwait);
-					if ( f == false ){
+					bool isLoaded = ResultSprite ( status,  tex,  uuid , ref networkwait);
+					if ( isLoaded == false ){
 						IsRetry=true;
 						networkwait = false;
 					}
@@ -329,8 +329,8 @@ public class MakeCategoryButton : MonoBehaviour
 
 				var local = new LocalTextureLoader ();
 				local.TexCallback = (Constants.HttpStatus status, Texture2D tex) => {
-					bool f = ResultSprite ( status,  tex,  uuid , ref networkwait);
-					if ( f == false ){
+					bool isLoaded = ResultSprite ( status,  tex,  uuid , ref networkwait);
+					if ( isLoaded == false ){
 						IsRetry=true;
 						networkwait = false;
 					}
@@ -341,8 +341,8 @@ public class MakeCategoryButton : MonoBehaviour
 
 				var api = new ApiTextureLoader ();
 				api.TexCallback = (Constants.HttpStatus status, Texture2D tex) => {
-					bool f = ResultSprite ( status,  tex,  uuid , ref networkwait);
-					if ( f == false ){
+					bool isLoaded = ResultSprite ( status,  tex,  uuid , ref networkwait);
+					if ( isLoaded == false ){
 						IsRetry=true;
 						networkwait = false;
 					}
@@ -369,8 +369,8 @@ public class MakeCategoryButton : MonoBehaviour
 
 			var local = new LocalTextureLoader ();
 			local.TexCallback = (Constants.HttpStatus status, Texture2D tex) => {
-				bool f = ResultSprite ( status,  tex,  uuid , ref networkwait);
-				if ( f == false ){
+				bool isLoaded = ResultSprite ( status,  tex,  uuid , ref networkwait);
+				if ( isLoaded == false ){
 					IsRetry=true;
 					networkwait = false;
 				}

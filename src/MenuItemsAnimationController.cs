@@ -43,9 +43,9 @@ public class MenuItemsAnimationController
 	{
 		if (this.MenuItemsAnimationFinishCallbacks != null)
 		{
-			foreach (System.Action beforeCallback in this.MenuItemsAnimationFinishCallbacks)
+			foreach (System.Action finishCallback in this.MenuItemsAnimationFinishCallbacks)
 			{
-				beforeCallback();
+				finishCallback();
 			}
 
 			this.MenuItemsAnimationFinishCallbacks = null;
