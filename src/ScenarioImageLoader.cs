@@ -489,7 +489,7 @@ public class ScenarioImageLoader : MonoBehaviour
 		else if (System.IO.File.Exists(paths.DataPath + filename))
         {
 			m_ImageLogger.AppenFormat("Contentサムネイル DataPathローカルダウンロード : {0}{1}",paths.DataPath,filename);
-			ob = Observable.FromCoroutine<ImageResponseParam>((x) =>	ExecuterLocalTextureLoad(x,filename,paths.DataWWWPath,data.content_id,type,CompleteContentsCallback,CONTENT_THUMBNAIL_LOAD_ERROR_MESSAGE));
+			ob = Observable.FromCoroutine<ImageResponseParam>((o) =>	ExecuterLocalTextureLoad(o,filename,paths.DataWWWPath,data.content_id,type,CompleteContentsCallback,CONTENT_THUMBNAIL_LOAD_ERROR_MESSAGE));
 		}
 		else
 		{
@@ -502,7 +502,7 @@ public class ScenarioImageLoader : MonoBehaviour
 				yield break;
 			}
 			m_ImageLogger.AppenFormat("Contentサムネイル  APIダウンロード : url :{0} filename : {1}",data.content_thumbnail_url,filename);
-			ob = Observable.FromCoroutine<ImageResponseParam>((z) => ExecuterApiTextureLoad(z,data.content_thumbnail_url
+			ob = Observable.FromCoroutine<ImageResponseParam>((o) => ExecuterApiTextureLoad(o,data.content_thumbnail_url
 				,data.content_id,type,CompleteContentsCallback,CONTENT_THUMBNAIL_LOAD_ERROR_MESSAGE));
 		}
 		ImageResponseParam param = new ImageResponseParam();
@@ -540,12 +540,12 @@ public class ScenarioImageLoader : MonoBehaviour
 		if(System.IO.File.Exists(paths.TemporaryCachePath + filename))
 		{
 			m_ImageLogger.AppenFormat("シナリオサムネイル TemporaryCatchPathローカルダウンロード : {0}{1}",paths.TemporaryCachePath,filename);
-			ob = Observable.FromCoroutine<ImageResponseParam>((a) =>  ExecuterLocalTextureLoad(a,filename,paths.TemporaryCacheWWWPath,data.scenario_id,type,null,SCENARIO_THUMBNAIL_LOAD_ERROR_MESSAGE));
+			ob = Observable.FromCoroutine<ImageResponseParam>((o) =>  ExecuterLocalTextureLoad(o,filename,paths.TemporaryCacheWWWPath,data.scenario_id,type,null,SCENARIO_THUMBNAIL_LOAD_ERROR_MESSAGE));
 		}
 		else if (System.IO.File.Exists(paths.DataPath + filename))
 		{
 			m_ImageLogger.AppenFormat("シナリオサムネイル DataPathローカルダウンロード : {0}{1}",paths.DataPath,filename);
-			ob = Observable.FromCoroutine<ImageResponseParam>((b) => ExecuterLocalTextureLoad(b,filename,paths.DataWWWPath,data.scenario_id,type,null,SCENARIO_THUMBNAIL_LOAD_ERROR_MESSAGE));
+			ob = Observable.FromCoroutine<ImageResponseParam>((o) => ExecuterLocalTextureLoad(o,filename,paths.DataWWWPath,data.scenario_id,type,null,SCENARIO_THUMBNAIL_LOAD_ERROR_MESSAGE));
 		}
 		else
 		{
@@ -560,7 +560,7 @@ public class ScenarioImageLoader : MonoBehaviour
 			}
 
 			m_ImageLogger.AppenFormat("シナリオサムネイル  APIダウンロード : url :{0} filename : {1}",data.scenario_thumbnail_url,filename);
-			ob = Observable.FromCoroutine<ImageResponseParam>((c) => ExecuterApiTextureLoad(c,data.scenario_thumbnail_url
+			ob = Observable.FromCoroutine<ImageResponseParam>((o) => ExecuterApiTextureLoad(o,data.scenario_thumbnail_url
 				,data.scenario_id,type,null,SCENARIO_THUMBNAIL_LOAD_ERROR_MESSAGE));
 
 		}
@@ -611,12 +611,12 @@ public class ScenarioImageLoader : MonoBehaviour
 			if(System.IO.File.Exists(paths.TemporaryCachePath + filename))
 			{
 				m_ImageLogger.AppenFormat("シリアルサムネイル TemporaryCatchローカルダウンロード : {0}{1}",paths.TemporaryCachePath,filename);
-				ob = Observable.FromCoroutine<bool>((a) =>  ExecuterLocalTextureLoad(a,filename,paths.TemporaryCacheWWWPath,data.scenario_id,type,null,SERIAL_THUMBNAIL_LOAD_ERROR_MESSAGE));
+				ob = Observable.FromCoroutine<bool>((o) =>  ExecuterLocalTextureLoad(o,filename,paths.TemporaryCacheWWWPath,data.scenario_id,type,null,SERIAL_THUMBNAIL_LOAD_ERROR_MESSAGE));
 			}
 			else if (System.IO.File.Exists(paths.DataPath + filename))
 			{
 				m_ImageLogger.AppenFormat("シリアルサムネイル DataPathローカルダウンロード : {0}{1}",paths.DataPath,filename);
-				ob = Observable.FromCoroutine<bool>((b) => ExecuterLocalTextureLoad(b,filename,paths.DataWWWPath,data.scenario_id,type,null,SERIAL_THUMBNAIL_LOAD_ERROR_MESSAGE));
+				ob = Observable.FromCoroutine<bool>((o) => ExecuterLocalTextureLoad(o,filename,paths.DataWWWPath,data.scenario_id,type,null,SERIAL_THUMBNAIL_LOAD_ERROR_MESSAGE));
 			}
 			else
 			{
@@ -630,7 +630,7 @@ public class ScenarioImageLoader : MonoBehaviour
                 }
 
 				m_ImageLogger.AppenFormat("シリアルサムネイル APIダウンロード : url {0}{1}",thumbnailurl,filename);
-				ob = Observable.FromCoroutine<bool>((c) => ExecuterApiTextureLoad(c,thumbnailurl
+				ob = Observable.FromCoroutine<bool>((o) => ExecuterApiTextureLoad(o,thumbnailurl
 					,data.scenario_id,type,null,SERIAL_THUMBNAIL_LOAD_ERROR_MESSAGE));
 
 			}
