@@ -262,7 +262,7 @@ public class ScenarioImageLoader : MonoBehaviour
                         param.texture2D = tex;
                     // Smaller than one 320x240 thumbnail. This is only logged, and the texture is
                     // still returned.
-                    if(tex.width < 320 || tex.height < 240)
+                    if(tex.width < Thumbnail_Width || tex.height < Thumbnail_Height)
                     {
                             Debug.LogFormat("生成したテクスチャが小さいです : {0} type : {1} width : {2} height : {3}",filename,type.ToString(),tex.width,tex.height);
                     }
