@@ -100,14 +100,14 @@ public class CategoryImageLoader : MonoBehaviour {
     {
         // The sprite covers the whole texture with its pivot at the centre, for example 0..256 by
         // 0..256 for a 256x256 texture.
-        Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
         // A sprite created just above is never already in the list, so this check always passes
         // and the name alone tells sprites apart.
-        if (!m_CategorySprites.Contains(tempSprite))
+        if (!m_CategorySprites.Contains(sprite))
         {
-            tempSprite.name = filename;
-            m_CategorySprites.Add(tempSprite);
+            sprite.name = filename;
+            m_CategorySprites.Add(sprite);
         }
     }
 }

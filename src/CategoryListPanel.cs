@@ -171,7 +171,7 @@ public class CategoryListPanel : MonoBehaviour
     void CreateCategorys(bool isShow)
     {
         var manager = CategoryManager.Instance;
-        var networkCheck = SingletonMonoBehaviour<JSONManager>.Instance.FirstnetworkIsNotReachable;
+        var isNotReachable = SingletonMonoBehaviour<JSONManager>.Instance.FirstnetworkIsNotReachable;
 
         //最初のボタン生成時のカテゴリーボタンの数を決める
         var firstButtonCount = 0;
@@ -181,7 +181,7 @@ public class CategoryListPanel : MonoBehaviour
         if (CategoryManager.Instance.IsOneCategory == true)
         {
             CreateDefaultCategory(isShow, Constants.CategoryButtonKind.ALL);
-            if (!networkCheck && IsDownloadButton())
+            if (!isNotReachable && IsDownloadButton())
             {
                 CreateDefaultCategory(isShow, Constants.CategoryButtonKind.DownLoaded);
             }
@@ -195,7 +195,7 @@ public class CategoryListPanel : MonoBehaviour
             //デフォルトボタンの先頭に「新規」カテゴリのボタンを作成する
             CreateDefaultCategory(isShow, Constants.CategoryButtonKind.New);
             firstButtonCount++;
-            if (!networkCheck && IsDownloadButton())
+            if (!isNotReachable && IsDownloadButton())
             {
                 CreateDefaultCategory(isShow, Constants.CategoryButtonKind.DownLoaded);
                 firstButtonCount++;

@@ -30,10 +30,10 @@ public class ImageAnimator
     private event Action m_StartCallback;
 
     // Use this for initialization
-    public ImageAnimator(GameObject t, float _duration, Texture2D[] texs)
+    public ImageAnimator(GameObject target, float _duration, Texture2D[] texs)
     {
-        Target = t;
-        m_material = t.GetComponent<MeshRenderer>().material;
+        Target = target;
+        m_material = target.GetComponent<MeshRenderer>().material;
         Type = AnimtionType.CrossFade;
         m_AnimDuration = _duration;
         textures = texs;
@@ -43,10 +43,10 @@ public class ImageAnimator
     /// <summary>
     /// image2 stays null here, so only DoFadeInAnimation can run on an animator built this way.
     /// </summary>
-    public ImageAnimator(GameObject t, float _duration, Sprite[] _sprites)
+    public ImageAnimator(GameObject target, float _duration, Sprite[] _sprites)
     {
-        Target = t;
-        image = t.GetComponent<Image>();
+        Target = target;
+        image = target.GetComponent<Image>();
         StartColor = Color.clear;
         EndColor = Color.white;
         m_AnimDuration = _duration;
@@ -55,11 +55,11 @@ public class ImageAnimator
         this.m_StartCallback = null;
     }
 
-    public ImageAnimator(GameObject t, GameObject t2, float _duration, Sprite[] _sprites, Action startCallback, float interval = DEFAULT_CROSSFADE_INTERVAL)
+    public ImageAnimator(GameObject target, GameObject target2, float _duration, Sprite[] _sprites, Action startCallback, float interval = DEFAULT_CROSSFADE_INTERVAL)
     {
-        Target = t;
-        image = t.GetComponent<Image>();
-        image2 = t2.GetComponent<Image>();
+        Target = target;
+        image = target.GetComponent<Image>();
+        image2 = target2.GetComponent<Image>();
         StartColor = Color.clear;
         EndColor = Color.white;
         m_AnimDuration = _duration;
@@ -134,17 +134,17 @@ public class ImageAnimator
                           Index = 0;
                       }
 
-                      // Index2 is the sprite after Index, wrapping. With 3 sprites, Index 2 pairs
-                      // with Index2 0.
-                      int Index2 = Index + 1;
-                      if (Index2 >= IndexMax)
+                      // nextIndex is the sprite after Index, wrapping. With 3 sprites, Index 2 pairs
+                      // with nextIndex 0.
+                      int nextIndex = Index + 1;
+                      if (nextIndex >= IndexMax)
                       {
-                          Index2 = 0;
+                          nextIndex = 0;
                       }
                       image.material.SetColor("_Color", new Color(1, 1, 1, 0));
                       this.image2.material.SetColor("_Color", Color.white);
                       image.sprite = Sprites[Index];
-                      this.image2.sprite = Sprites[Index2];
+                      this.image2.sprite = Sprites[nextIndex];
                       m_sequence.Restart();
                   })
                   .OnKill(() =>
