@@ -35,9 +35,7 @@ public class CategoryImageLoader : MonoBehaviour {
         }
         // Skip the load when a sprite with this file name is already in the list, so no duplicate
         // is added.
-        var isAny = m_CategorySprites.Any(sp => sp.name == filename);
-
-        if (isAny)
+        if (m_CategorySprites.Any(sp => sp.name == filename))
         {
             observer.OnNext(true);
             observer.OnCompleted();

@@ -40,8 +40,7 @@ public abstract class CollisionControllerBase {
 	}
 
 	protected bool IsContainCount<T> ( List<T> list ,int target ){
-		int count = GetListCount<T> (list);
-		if (target == count) {
+		if (target == GetListCount<T> (list)) {
 			return true;
 		}
 		return false;
