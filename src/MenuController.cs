@@ -1633,20 +1633,20 @@ public class MenuController : MonoBehaviour {
 
             // シナリオを検索して、ボタンのオブジェクトを取得する
             if( entry.ContainsKey( "scenario" ) ) {
-                ScenarioData sData = entry ["scenario"] as ScenarioData;
+                ScenarioData queuedScenario = entry ["scenario"] as ScenarioData;
 
                 // This looks up "MenuItems" by name rather than through MenuItemsGO. The scene
                 // object must keep that name, or this throws.
                 foreach( Transform btn in GameObject.Find( "MenuItems" ).transform ) {
                     if( btn.GetComponent<ScenarioInfo>() != null ) {
-                        ScenarioData bData = btn.GetComponent<ScenarioInfo>().scenario;
-                        string bDataUrl = bData.scenario_thumbnail_url;
-                        string sDataUrl = sData.scenario_thumbnail_url;
+                        ScenarioData buttonScenario = btn.GetComponent<ScenarioInfo>().scenario;
+                        string buttonThumbnailUrl = buttonScenario.scenario_thumbnail_url;
+                        string queuedThumbnailUrl = queuedScenario.scenario_thumbnail_url;
                         // Matching here uses the thumbnail URL rather than object identity, so it
                         // still works after scenarioList has been reloaded. Two scenarios sharing
                         // a thumbnail URL would both match, and the last one in transform order
                         // wins.
-                        if( bDataUrl == sDataUrl ) {
+                        if( buttonThumbnailUrl == queuedThumbnailUrl ) {
                             //シナリオに紐づいたちゃんとした動画登録
                             entry ["button"] = btn.gameObject;
                             this.StartDownload( (GameObject)entry ["button"] );
