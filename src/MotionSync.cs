@@ -115,8 +115,8 @@ public partial class MotionSync : NetworkBehaviour
 		// order OnDeserialize reads it in.
 		if (forceAll)
 		{
-			writer.Write((Vector3)syncRotation);
-			writer.Write((float)SyncScroolValueVertical);
+			writer.Write(syncRotation);
+			writer.Write(SyncScroolValueVertical);
 			return true;
 		}
 		bool wroteSyncVar = false;
@@ -127,7 +127,7 @@ public partial class MotionSync : NetworkBehaviour
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
 				wroteSyncVar = true;
 			}
-			writer.Write((Vector3)syncRotation);
+			writer.Write(syncRotation);
 		}
 		if ((base.syncVarDirtyBits & 2) != 0)
 		{
@@ -136,7 +136,7 @@ public partial class MotionSync : NetworkBehaviour
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
 				wroteSyncVar = true;
 			}
-			writer.Write((float)SyncScroolValueVertical);
+			writer.Write(SyncScroolValueVertical);
 		}
 
 		// The mask is written even when nothing is dirty, because the reader always reads one
