@@ -156,12 +156,12 @@ public partial class MotionSync : NetworkBehaviour
 			return;
 		}
 		// Reads must follow the writer's order: mask, then rotation, then scroll.
-		int num = (int)reader.ReadPackedUInt32();
-		if ((num & 1) != 0)
+		int dirtyBits = (int)reader.ReadPackedUInt32();
+		if ((dirtyBits & 1) != 0)
 		{
 			syncRotation = reader.ReadVector3();
 		}
-		if ((num & 2) != 0)
+		if ((dirtyBits & 2) != 0)
 		{
 			SyncScroolValueVertical = reader.ReadSingle();
 		}
