@@ -279,8 +279,7 @@ public class ButtonSync : NetworkBehaviour
     /// There is no synced state: nothing is written, and false reports that nothing changed.
     /// </summary>
     public override bool OnSerialize( NetworkWriter writer, bool forceAll) {
-        bool flag = default(bool);
-        return flag;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState) {

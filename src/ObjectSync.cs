@@ -1692,8 +1692,7 @@ public class ObjectSync : NetworkBehaviour
     /// There is no synced state: nothing is written, and false reports that nothing changed.
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll) {
-        bool flag = default(bool);
-        return flag;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState) {
