@@ -190,9 +190,9 @@ public class FacebookManager : MonoBehaviour
                 this.gameObject.transform.parent = null;
                 float yRotation = Camera.main.gameObject.transform.eulerAngles.y;
                 this.gameObject.transform.eulerAngles = new Vector3(0.0f, yRotation, 0.0f);
-                Vector3 side = new Vector3(Mathf.Sin(yRotation * Mathf.Deg2Rad), 0.0f, Mathf.Cos(yRotation * Mathf.Deg2Rad));
-                side = side + this.gameObject.transform.forward * 0.5f;
-                this.gameObject.transform.position = side;
+                Vector3 panelPosition = new Vector3(Mathf.Sin(yRotation * Mathf.Deg2Rad), 0.0f, Mathf.Cos(yRotation * Mathf.Deg2Rad));
+                panelPosition = panelPosition + this.gameObject.transform.forward * 0.5f;
+                this.gameObject.transform.position = panelPosition;
 
                 FacebookButtons[i].TwoLensHandler();
             }
