@@ -22,10 +22,10 @@ public class ChannelDialogButton : UnityEngine.MonoBehaviour
 			
 			Button[] buttons = GameObject.Find ("Panel").GetComponentsInChildren<Button> ();
 			if (buttons != null) {
-				foreach (Button b in buttons) {
-					ColorBlock cb = b.colors;
-					cb.normalColor = Color.white;
-					b.colors = cb;
+				foreach (Button button in buttons) {
+					ColorBlock colors = button.colors;
+					colors.normalColor = Color.white;
+					button.colors = colors;
 				}
 			}
 
