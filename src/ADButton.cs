@@ -91,9 +91,7 @@ public class ADButton : ObjectHandler
 
         // Shown again, so the collider is re-enabled.
         isVisible = true;
-        if (isVisible) {
-            transform.GetComponent<BoxCollider> ().enabled = true;
-        }
+        transform.GetComponent<BoxCollider> ().enabled = true;
     }
 
     public void SetDisable ()
