@@ -66,15 +66,22 @@ public class ButtonSync : NetworkBehaviour
 		if( colligion.enabled == false ) return;
 	}
 
+	/// <summary>
+	/// The TapBehaviour of the named object; null when GameObject.Find finds no object of that name
+	/// (missing or inactive), so the tap is ignored.
+	/// </summary>
+	TapBehaviour FindTap( string objName )
+	{
+		var target = GameObject.Find( objName );
+		return target == null ? null : target.GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
+	}
+
 	[ClientRpc]
     public void RpcTapDown( string objName )
 	{
 		if( ReferenceEquals( objName, null ) ) return;
 
-		// GameObject.Find returns null when the name is missing or inactive, and the tap is ignored.
-		var target = GameObject.Find( objName );
-		if( target == null ) return;
-		var tap = target.GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
+		var tap = FindTap( objName );
 		// An empty hit is passed because the tap comes over the network, not from a local raycast.
 		RaycastHit hit = new RaycastHit();
 
@@ -86,9 +93,7 @@ public class ButtonSync : NetworkBehaviour
 	{
 		if( ReferenceEquals( objName, null ) ) return;
 
-		var target = GameObject.Find( objName );
-		if( target == null ) return;
-		var tap = target.GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
+		var tap = FindTap( objName );
 		RaycastHit hit = new RaycastHit();
 
 		if( tap != null ) tap.TapUp( ref hit );
@@ -99,9 +104,7 @@ public class ButtonSync : NetworkBehaviour
 	{
 		if( ReferenceEquals( objName, null ) ) return;
 
-		var target = GameObject.Find( objName );
-		if( target == null ) return;
-		var tap = target.GetComponent( typeof( TapBehaviour ) ) as TapBehaviour;
+		var tap = FindTap( objName );
 
 		if( tap != null ) tap.Click();
 	}
